@@ -1,0 +1,15 @@
+using UnityEngine;
+using Dordaria.Core._Piece;
+using Dordaria.Animation.DeckCreatorAnimation;
+
+namespace Dordaria.Animation.CardAnimation
+{
+    /// <summary>
+    /// Carries no extra behaviour of its own; it gives spells their own component type.
+    /// </summary>
+    public class Spell_AnimationList : Card_AnimationList
+    {
+
+      
+    }
+}

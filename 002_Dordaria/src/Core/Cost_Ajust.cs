@@ -1,0 +1,30 @@
+using UnityEngine;
+using TransformExtensions;
+using SerializeField = UnityEngine.SerializeField;
+
+namespace Dordaria.Core {
+	namespace _Ability {
+		using CustomPrint;
+		using Grid;
+        using _GridEvent;
+
+		/// <summary>
+		/// Every member is a no-op, so giving a piece this ability changes nothing.
+		/// </summary>
+		public class Cost_Ajust : Ability {
+            public Cost_Ajust() {
+                
+            }
+
+            public override void Excute(GridEvent e) {
+                return;
+            }
+
+            public override void Register() {
+                return;
+            }
+
+		}
+				
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Dordaria.Core._Ability
+{
+    /// <summary>
+    /// Lowers attack by ParameterX on add and gives it back on remove; ParameterX must stay
+    /// unchanged in between so the two cancel out.
+    /// </summary>
+    public class Buff_AttackDOWN:Ability
+    {
+        public override void OnAdd()
+        {
+            Me.IncreaseAttack(-ParameterX);
+        }
+        public override void OnRemove()
+        {
+            Me.IncreaseAttack(ParameterX);
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Dordaria.Core.Gesture._Target_Selector;
+namespace Dordaria.Core._Ability
+{
+    /// <summary>
+    /// Marker ability with no behaviour of its own.
+    /// </summary>
+    public class Confused : Ability
+    {
+     
+    }
+}
