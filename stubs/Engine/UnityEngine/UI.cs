@@ -1,0 +1,181 @@
+// Stand-in for Unity's UI, events and event-system types (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems);
+// the engine is not on this machine. Pointer events come from the console device in Player.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    // Listeners added at run time; they are not copied by Instantiate, as in Unity.
+    [Serializable]
+    public class UnityEvent
+    {
+        [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
+        public void Invoke() { if (calls != null) foreach (var c in calls.ToArray()) c(); }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0>
+    {
+        [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        internal void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
+        public void Invoke(T0 arg0) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0); }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0, T1>
+    {
+        [NonSerialized] List<UnityAction<T0, T1>> calls = new List<UnityAction<T0, T1>>();
+        internal void AddListener(UnityAction<T0, T1> call) => (calls ??= new List<UnityAction<T0, T1>>()).Add(call);
+        public void Invoke(T0 arg0, T1 arg1) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0, arg1); }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0, T1, T2>
+    {
+        [NonSerialized] List<UnityAction<T0, T1, T2>> calls = new List<UnityAction<T0, T1, T2>>();
+        internal void AddListener(UnityAction<T0, T1, T2> call) => (calls ??= new List<UnityAction<T0, T1, T2>>()).Add(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0, arg1, arg2); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        public Vector2 position { get; set; }
+    }
+
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+}
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Graphic : MonoBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] Material m_Material;
+        [SerializeField] bool m_RaycastTarget = true;
+
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public virtual Material material { get => m_Material; set => m_Material = value; }
+        public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
+        public RectTransform rectTransform => transform as RectTransform;
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+
+        // Fades the CanvasRenderer's alpha over the duration on simulated time.
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            var r = canvasRenderer;
+            if (duration <= 0 || !gameObject.activeInHierarchy) { r.alpha = alpha; return; }
+            StartCoroutine(Fade(r.alpha, alpha, duration, a => r.alpha = a));
+        }
+
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            var from = m_Color;
+            if (!useAlpha) targetColor.a = from.a;
+            if (duration <= 0 || !gameObject.activeInHierarchy) { m_Color = targetColor; return; }
+            StartCoroutine(Fade(0, 1, duration, t => m_Color = Color.Lerp(from, targetColor, t)));
+        }
+
+        static IEnumerator Fade(float from, float to, float duration, Action<float> set)
+        {
+            float start = Time.time;
+            while (Time.time - start < duration)
+            {
+                set(from + (to - from) * (Time.time - start) / duration);
+                yield return null;
+            }
+            set(to);
+        }
+    }
+
+    public class Image : Graphic
+    {
+        [SerializeField] Sprite m_Sprite;
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+    }
+
+    public class Text : Graphic
+    {
+        [SerializeField] string m_Text = "";
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        // Twenty units a line for the stand-in's plain font.
+        public float preferredHeight => m_Text.Split('\n').Length * 20f;
+    }
+
+    public class Mask : MonoBehaviour { }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        [SerializeField] RectTransform m_Content;
+        public RectTransform content { get => m_Content; set => m_Content = value; }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        internal bool Clickable => m_Interactable && enabled && gameObject.activeInHierarchy;
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [SerializeField] UnityEvent m_OnClick = new UnityEvent();
+        public UnityEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        void IPointerClickHandler.OnPointerClick(PointerEventData eventData) { if (Clickable) m_OnClick.Invoke(); }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [SerializeField] bool m_IsOn;
+        public bool isOn { get => m_IsOn; set => m_IsOn = value; }
+        void IPointerClickHandler.OnPointerClick(PointerEventData eventData) { if (Clickable) m_IsOn = !m_IsOn; }
+    }
+
+    public class Slider : Selectable
+    {
+        [SerializeField] float m_Value;
+        public float value { get => m_Value; set => m_Value = value; }
+    }
+
+    public class InputField : Selectable
+    {
+        [SerializeField] string m_Text = "";
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField] string m_Text;
+            public OptionData(string text) { m_Text = text; }
+            public string text { get => m_Text; set => m_Text = value; }
+        }
+
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] int m_Value;
+        public List<OptionData> options { get => m_Options; set => m_Options = value; }
+        public int value { get => m_Value; set => m_Value = value; }
+        public void AddOptions(List<OptionData> options) => m_Options.AddRange(options);
+    }
+}
