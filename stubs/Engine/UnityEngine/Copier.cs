@@ -2,6 +2,7 @@
 // with its components' serialized fields (public or [SerializeField], not [NonSerialized]); lists, arrays and
 // [Serializable] objects are copied, and references to objects inside the copied tree point at the copy.
 using System;
+#pragma warning disable SYSLIB0050 // IsSerializable / IsNotSerialized: Unity's rule for what it copies
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +89,7 @@ namespace UnityEngine
                 foreach (var e in (IList)v) { var x = Value(e, map); nl.Add(x == Skip ? null : x); }
                 return nl;
             }
-            if (!type.IsSerializable || v is Delegate) return Skip;
+            if (!type.IsSerializable || v is Delegate || type.Assembly == typeof(object).Assembly || type.Namespace?.StartsWith("System") == true) return Skip;
             var n = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
             foreach (var f in SerializedFields(type)) Set(f, n, Value(f.GetValue(v), map));

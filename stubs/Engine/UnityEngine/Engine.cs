@@ -181,8 +181,9 @@ namespace UnityEngine
 
     public class CanvasRenderer : Component
     {
-        [SerializeField] internal float alpha = 1;
-        public void SetAlpha(float alpha) => this.alpha = alpha;
+        // The tint that Graphic's cross fades drive, apart from the Graphic's own colour.
+        [SerializeField] internal Color tint = Color.white;
+        public void SetAlpha(float alpha) => tint.a = alpha;
     }
 
     public class Renderer : Component

@@ -158,7 +158,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool live, started;
-        internal override void Awaken() => SendMessage("Awake");
+        internal override void Awaken() => CallMessage("Awake");
 
         public static void print(object message) => Debug.Log(message);
 
@@ -169,7 +169,7 @@ namespace UnityEngine
         public void CancelInvoke() => Player.Invokes.RemoveAll(i => i.Item1 == (object)this);
 
         // Calls a message the way Unity does: by name, public or not, on the class or its bases.
-        internal object SendMessage(string message, params object[] args)
+        internal object CallMessage(string message, params object[] args)
         {
             var m = Player.FindMessage(GetType(), message, args.Length);
             if (m == null) return null;

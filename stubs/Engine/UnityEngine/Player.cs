@@ -56,7 +56,7 @@ namespace UnityEngine
             ActiveScene = NewObjectScene = default;
             Time.now = Time.levelLoadTime = 0;
             frame = 0;
-            hovered = null;
+            hovered = pressed = null;
             Input.mouse = Vector3.zero;
             Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
             Input.keysDown.Clear(); Input.keysUp.Clear();
@@ -67,7 +67,16 @@ namespace UnityEngine
 
         // ---- lifecycle ----
 
+        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
+
         internal static MethodInfo FindMessage(Type type, string name, int argCount)
+        {
+            if (!messages.TryGetValue((type, name, argCount), out var found))
+                messages[(type, name, argCount)] = found = LookUpMessage(type, name, argCount);
+            return found;
+        }
+
+        static MethodInfo LookUpMessage(Type type, string name, int argCount)
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -91,8 +100,8 @@ namespace UnityEngine
                 if (c is MonoBehaviour b && !b.destroyed && b.awoken)
                 {
                     bool should = active && b.enabled;
-                    if (should && !b.live) { b.live = true; b.SendMessage("OnEnable"); }
-                    else if (!should && b.live) { b.live = false; b.SendMessage("OnDisable"); }
+                    if (should && !b.live) { b.live = true; b.CallMessage("OnEnable"); }
+                    else if (!should && b.live) { b.live = false; b.CallMessage("OnDisable"); }
                 }
             }
             if (!active) Coroutines.RemoveAll(co => co.owner.gameObject == go && (co.done = true));
@@ -126,8 +135,8 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour b)
             {
-                if (b.live) { b.live = false; b.SendMessage("OnDisable"); }
-                if (b.awoken) b.SendMessage("OnDestroy");
+                if (b.live) { b.live = false; b.CallMessage("OnDisable"); }
+                if (b.awoken) b.CallMessage("OnDestroy");
                 Coroutines.RemoveAll(co => co.owner == b && (co.done = true));
                 Invokes.RemoveAll(i => i.Item1 == (object)b);
             }
@@ -201,7 +210,7 @@ namespace UnityEngine
         {
             foreach (var co in Coroutines.ToArray())
             {
-                if (co.done) continue;
+                if (co.done) { Coroutines.Remove(co); continue; }
                 bool ready;
                 try { ready = Ready(co, endOfFrame); }
                 catch (Exception e) { Debug.LogException(e); Finish(co); continue; }
@@ -220,13 +229,13 @@ namespace UnityEngine
             Time.now += Frame;
             if (Downloads.Count > 0) { try { Task.WaitAll(Downloads.ToArray(), 30000); } catch (AggregateException) { } Downloads.RemoveAll(t => t.IsCompleted); }
             foreach (var b in LiveBehaviours().Where(b => !b.started).ToArray())
-                if (b.live && !b.started) { b.started = true; b.SendMessage("Start"); }
+                if (b.live && !b.started) { b.started = true; b.CallMessage("Start"); }
             foreach (var b in LiveBehaviours().Where(b => b.started).ToArray())
-                if (b.live) b.SendMessage("Update");
+                if (b.live) b.CallMessage("Update");
             foreach (var inv in Invokes.Where(i => i.Item3 <= Time.now + 1e-5f).ToArray())
             {
                 Invokes.Remove(inv);
-                if (inv.Item1) inv.Item1.SendMessage(inv.Item2);
+                if (inv.Item1) inv.Item1.CallMessage(inv.Item2);
             }
             RunCoroutines(false);
             try { Tick?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
@@ -266,7 +275,7 @@ namespace UnityEngine
                 try { Scenes[name](); }
                 catch (Exception e) { Debug.LogException(e); }
                 finally { Building = false; NewObjectScene = ActiveScene; }
-                foreach (var g in Objects.Where(g => !before.Contains(g) && g.transform.parent == null).ToArray()) Refresh(g);
+                foreach (var g in Objects.Where(g => !before.Contains(g)).ToArray()) Refresh(g);
                 op.isDone = true; op.progressValue = 1;
             }
         }
@@ -339,7 +348,7 @@ namespace UnityEngine
             MoveTo(target);
             Input.mouseHeld = Input.mouseDown = true;
             pressed = Send<IPointerDownHandler>(target, (h, d) => h.OnPointerDown(d)) ?? target;
-            foreach (var b in target.Components.OfType<MonoBehaviour>().ToArray()) b.SendMessage("OnMouseDown");
+            foreach (var b in target.Components.OfType<MonoBehaviour>().ToArray()) b.CallMessage("OnMouseDown");
             Step();
         }
 
@@ -370,6 +379,7 @@ namespace UnityEngine
                 Send<IDragHandler>(dragged, (h, d) => h.OnDrag(d));
                 Step();
             }
+            if (to) MoveTo(to);
             Send<IEndDragHandler>(dragged, (h, d) => h.OnEndDrag(d));
             Input.mouseHeld = false; Input.mouseUp = true;
             Send<IPointerUpHandler>(pressed ?? from, (h, d) => h.OnPointerUp(d));
@@ -377,19 +387,17 @@ namespace UnityEngine
             Step();
         }
 
-        static List<string> Words(string s)
+        // The first word of a command's rest (a "quoted" one may hold spaces) and what follows it.
+        static (string, string) First(string s)
         {
-            var list = new List<string>();
-            var sb = new StringBuilder();
-            bool quoted = false;
-            foreach (var ch in s)
+            s = s.Trim();
+            if (s.StartsWith("\""))
             {
-                if (ch == '"') { quoted = !quoted; continue; }
-                if (ch == ' ' && !quoted) { if (sb.Length > 0) list.Add(sb.ToString()); sb.Clear(); continue; }
-                sb.Append(ch);
+                int q = s.IndexOf('"', 1);
+                return q < 0 ? (s.Substring(1), "") : (s.Substring(1, q - 1), s.Substring(q + 1).Trim());
             }
-            if (sb.Length > 0) list.Add(sb.ToString());
-            return list;
+            int sp = s.IndexOf(' ');
+            return sp < 0 ? (s, "") : (s.Substring(0, sp), s.Substring(sp + 1).Trim());
         }
 
         public static string Execute(string command)
@@ -397,16 +405,17 @@ namespace UnityEngine
             command = command.Trim();
             int sp = command.IndexOf(' ');
             string verb = sp < 0 ? command : command.Substring(0, sp), rest = sp < 0 ? "" : command.Substring(sp + 1).Trim();
-            var words = Words(rest);
+            var (first, second) = First(rest);
+            string whole = rest.Trim('"');
             GameObject Target(string p) => FindActive(p) ?? throw new ArgumentException("no active object " + p);
             try
             {
                 switch (verb)
                 {
-                    case "click": { var g = Target(words.Count == 1 ? words[0] : rest); Press(g); Release(g); return ""; }
-                    case "press": Press(Target(words.Count == 1 ? words[0] : rest)); return "";
-                    case "release": Release(Target(words.Count == 1 ? words[0] : rest)); return "";
-                    case "drag": Drag(Target(words[0]), Target(words[1])); return "";
+                    case "click": { var g = Target(whole); Press(g); Release(g); return ""; }
+                    case "press": Press(Target(whole)); return "";
+                    case "release": Release(Target(whole)); return "";
+                    case "drag": Drag(Target(first), Target(First(second).Item1)); return "";
                     case "key":
                         {
                             var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
@@ -415,11 +424,10 @@ namespace UnityEngine
                         }
                     case "type":
                         {
-                            var g = Target(words[0]);
-                            string text = rest.Substring(rest.IndexOf(words[0], StringComparison.Ordinal) + words[0].Length).Trim();
-                            if (text.Length > 1 && text[0] == '"' && text[text.Length - 1] == '"') text = text.Substring(1, text.Length - 2);
+                            var g = Target(first);
+                            var text = second.Length > 1 && second[0] == '"' && second[second.Length - 1] == '"' ? second.Substring(1, second.Length - 2) : second;
                             var field = g.Components.FirstOrDefault(c => c is InputField || c.GetType().Name == "TMP_InputField")
-                                ?? throw new ArgumentException(words[0] + " has no input field");
+                                ?? throw new ArgumentException(first + " has no input field");
                             field.GetType().GetProperty("text").SetValue(field, text);
                             Step();
                             return "";

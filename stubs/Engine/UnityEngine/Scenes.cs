@@ -21,7 +21,9 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            if (LoadSceneAsync(sceneName, mode) == null) Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: it is not registered.");
+            var op = LoadSceneAsync(sceneName, mode);
+            if (op != null) op.progressValue = 0.9f; // loads at the end of this frame
+            else Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: it is not registered.");
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
@@ -36,6 +38,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
+            if (scene.name == null) return null;
             var op = new AsyncOperation();
             Player.SceneUnloads.Add((scene, op));
             return op;

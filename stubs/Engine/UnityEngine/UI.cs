@@ -66,9 +66,10 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(RectTransform), typeof(CanvasRenderer))]
     public class Graphic : MonoBehaviour
     {
+        Coroutine fading;
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Material m_Material;
         [SerializeField] bool m_RaycastTarget = true;
@@ -77,33 +78,39 @@ namespace UnityEngine.UI
         public virtual Material material { get => m_Material; set => m_Material = value; }
         public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>();
 
-        // Fades the CanvasRenderer's alpha over the duration on simulated time.
+        // Cross fades tint the CanvasRenderer over the duration on simulated time; a new fade stops the last one.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            var r = canvasRenderer;
-            if (duration <= 0 || !gameObject.activeInHierarchy) { r.alpha = alpha; return; }
-            StartCoroutine(Fade(r.alpha, alpha, duration, a => r.alpha = a));
+            var to = canvasRenderer.tint;
+            to.a = alpha;
+            CrossFade(to, duration);
         }
 
         public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
-            var from = m_Color;
-            if (!useAlpha) targetColor.a = from.a;
-            if (duration <= 0 || !gameObject.activeInHierarchy) { m_Color = targetColor; return; }
-            StartCoroutine(Fade(0, 1, duration, t => m_Color = Color.Lerp(from, targetColor, t)));
+            if (!useAlpha) targetColor.a = canvasRenderer.tint.a;
+            CrossFade(targetColor, duration);
         }
 
-        static IEnumerator Fade(float from, float to, float duration, Action<float> set)
+        void CrossFade(Color to, float duration)
+        {
+            var r = canvasRenderer;
+            if (fading != null) fading.done = true;
+            if (duration <= 0 || !gameObject.activeInHierarchy) { r.tint = to; return; }
+            fading = StartCoroutine(Fade(r, r.tint, to, duration));
+        }
+
+        static IEnumerator Fade(CanvasRenderer r, Color from, Color to, float duration)
         {
             float start = Time.time;
             while (Time.time - start < duration)
             {
-                set(from + (to - from) * (Time.time - start) / duration);
+                r.tint = Color.Lerp(from, to, (Time.time - start) / duration);
                 yield return null;
             }
-            set(to);
+            r.tint = to;
         }
     }
 
