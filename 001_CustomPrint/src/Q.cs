@@ -7,7 +7,12 @@ namespace CustomPrint
 {
   public static class Q
   {
-    public enum PrintType { Battle, Test, Default, AI, Network, System };
+    public enum PrintType { Battle, Test, Default, AI, Network, System,
+      Error, Warning, Good, error, normal, Net, log, BL, Alrera, load, Debug, Warn, ERROR, Cache, debug,
+      Critical, warning, information, Cyan, mark, highlight, Info, ok, blue, Log, yellow, success, start,
+      red, VERTICAL, Program, JsonItemNode, JsonGetMember, CsharpOutput, Core,
+      _活动显示于场内默认打卡, _战斗信息显示于场内注释, _警告与错误信息显示于场内注释 };
+    public const PrintType ERR = PrintType.Error, WARN = PrintType.Warning;
     static List<PrintType> dict;
     public static List<PrintType> Dict
     {
@@ -25,9 +30,7 @@ namespace CustomPrint
               dict.Add((PrintType)System.Enum.Parse(typeof(PrintType), i));
           }
           catch
-          {dict = new List<PrintType>() {PrintType.Default,
-                   PrintType.Battle, PrintType.Test, PrintType.AI,
-                   PrintType.Network, PrintType.System};
+          {dict = new List<PrintType>((PrintType[])System.Enum.GetValues(typeof(PrintType)));
           }
            
         }
