@@ -1,0 +1,31 @@
+// Stand-in for Unity's UnityEngine.Networking (NetworkManager, NetworkServer, NetworkCRC; the engine is not on this
+// machine). No Unity networking runs here: the matchmaker is the in-process one of NetworkMatch, and starting a
+// host or a client, or listening, takes the call and does nothing more.
+namespace UnityEngine.Networking
+{
+    using UnityEngine.Networking.Match;
+
+    public class NetworkManager : MonoBehaviour
+    {
+        public NetworkMatch matchMaker;
+
+        public void StartMatchMaker()
+        {
+            if (matchMaker == null) matchMaker = new NetworkMatch();
+        }
+
+        public void StartHost(MatchInfo info) { }
+
+        public void StartClient(MatchInfo info) { }
+    }
+
+    public static class NetworkServer
+    {
+        public static bool Listen(MatchInfo matchInfo, int listenPort) => true;
+    }
+
+    public static class NetworkCRC
+    {
+        public static bool scriptCRCCheck { get; set; } = true;
+    }
+}
