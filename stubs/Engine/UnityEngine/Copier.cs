@@ -21,7 +21,7 @@ namespace UnityEngine
                         yield return f;
         }
 
-        internal static Object Copy(Object original, Transform parent, bool worldPositionStays, Vector3? position)
+        internal static Object Copy(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? placed)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var go = original as GameObject ?? (original as Component)?.gameObject;
@@ -44,7 +44,7 @@ namespace UnityEngine
                             Set(f, pair.Value, Value(f.GetValue(c), map));
                 copy.name = go.name + "(Clone)";
                 copy.transform.SetParent(parent, false);
-                if (position.HasValue) copy.transform.position = position.Value;
+                if (placed.HasValue) { copy.transform.position = placed.Value.Item1; copy.transform.localRotation = placed.Value.Item2; }
                 else if (worldPositionStays && parent != null) copy.transform.position = go.transform.position;
             }
             finally { Player.Building = wasBuilding; }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float timeSinceLevelLoad => now - levelLoadTime;
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning = 2, Log, Exception }
 
     public static class Debug
     {
@@ -47,9 +47,9 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, F2, F4, F7, F8 }
+    public enum KeyCode { F2 = 283, F4 = 285, F7 = 288, F8 = 289 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
@@ -212,7 +212,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear }
 
     // A particle effect without particles: it plays for its duration (one second) on simulated time.
     public class ParticleSystem : Component
@@ -230,7 +230,7 @@ namespace UnityEngine
             stopAt = Time.time + duration;
             if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.stopAt = stopAt;
         }
-        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
+        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             stopAt = -1;

@@ -44,7 +44,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Copier.Copy(original, parent, worldPositionStays, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Copier.Copy(original, null, false, position);
+            (T)Copier.Copy(original, null, false, (position, rotation));
     }
 
     public class GameObject : Object

@@ -468,9 +468,9 @@ namespace UnityEngine
         public static void RunConsole(TextReader input, TextWriter output)
         {
             string line;
-            while ((line = input.ReadLine()) != null)
+            Run(0.5f);
+            while ((line = input.ReadLine()) != null && line.Trim() != "quit")
             {
-                if (line.Trim() == "quit") break;
                 output.Write(Execute(line));
                 output.Flush();
                 Run(0.5f);

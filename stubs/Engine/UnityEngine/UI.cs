@@ -3,6 +3,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -13,13 +17,55 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-    // Listeners added at run time; they are not copied by Instantiate, as in Unity.
+    // A listener saved with the object (as a prefab's button wired to a method): the method by name on the target, or
+    // on a component of the target GameObject, with no argument or one (objectArgument, else argument converted).
+    [Serializable]
+    class PersistentCall
+    {
+        public Object target;
+        public string method;
+        public string argument;
+        public Object objectArgument;
+
+        internal void Invoke()
+        {
+            if (!target) return;
+            int wanted = argument != null || objectArgument ? 1 : 0;
+            var owners = target is GameObject g ? new Object[] { g }.Concat(g.Components) : new[] { target };
+            var found = owners.SelectMany(o => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(m => m.Name == method && m.GetParameters().Length <= 1).Select(m => (o, m)))
+                .OrderBy(x => x.m.GetParameters().Length == wanted ? 0 : 1).FirstOrDefault();
+            if (found.m == null) { Debug.LogError("UnityEvent: no method " + method + " on " + target.name); return; }
+            var ps = found.m.GetParameters();
+            try { found.m.Invoke(found.o, ps.Length == 0 ? new object[0] : new[] { Argument(ps[0].ParameterType) }); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        }
+
+        object Argument(Type type)
+        {
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (objectArgument is Component c && type == typeof(GameObject)) return c.gameObject;
+                if (objectArgument is GameObject o && typeof(Component).IsAssignableFrom(type)) return o.GetComponent(type);
+                return objectArgument;
+            }
+            if (argument == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            return type.IsEnum ? Enum.Parse(type, argument) : Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
+        }
+    }
+
+    // Saved listeners are copied by Instantiate; listeners added at run time are not, as in Unity.
     [Serializable]
     public class UnityEvent
     {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
-        public void Invoke() { if (calls != null) foreach (var c in calls.ToArray()) c(); }
+        public void Invoke()
+        {
+            if (m_PersistentCalls != null) foreach (var p in m_PersistentCalls.ToArray()) p.Invoke();
+            if (calls != null) foreach (var c in calls.ToArray()) c();
+        }
     }
 
     [Serializable]
