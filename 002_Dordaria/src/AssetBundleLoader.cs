@@ -99,7 +99,7 @@ public class AssetBundleLoader : MonoBehaviour
     /// <param name="assetBundleName">包裹名</param>
     /// <param name="assetName">物体名</param>
     /// <param name="isComponent">是否是组件</param>
-    public T LoadAsset<T>(string assetBundleName, string assetName, bool isComponent) where T : UnityEngine.Object
+    public T LoadAsset<T>(string assetBundleName, string assetName, bool isComponent = true) where T : UnityEngine.Object
     {
         Q.print("同步从" + assetBundleName + "中加载" + assetName, Q.PrintType.mark);
 

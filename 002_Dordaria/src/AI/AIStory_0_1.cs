@@ -3,11 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Dordaria.Core;
 using Dordaria.Core._Skill;
-using Dordaria.Core.Grid;
+using static Dordaria.Core.Grid;
 using Dordaria.Other;
 using Dordaria.Struct;
 using Fungus;
-using static Gnl;
 using UnityEngine;
 using Print = CustomPrint.Q;
 
@@ -112,7 +111,7 @@ namespace Dordaria.AI
                         Print.print("[AI]出牌", Print.PrintType.Alrera);
 
                         int idx = Rand.Current.Next() % MyHand.Current_Number;
-                        Piece p = MyHand.Get_Card(idx) as Piece;
+                        Piece p = MyHand.Get_Card(idx, true) as Piece;
                         // Coverage is weighted up and risk weighted down. For example, coverage 10
                         // and risk 5 score 10*1.1 - 5*0.9 = 6.5.
                         AnalyseMatrix resultmat = AnalyseCoverRange(p.Attack_Type) * 1.1f - AnalyseRisk(false) * 0.9f;

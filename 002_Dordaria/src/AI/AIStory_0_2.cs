@@ -1,10 +1,9 @@
 using System.Collections;
-using Dordaria.Core.Grid;
+using static Dordaria.Core.Grid;
 using Dordaria.Struct;
 using Dordaria.Core;
 using Dordaria.Other;
 using System.Collections.Generic;
-using static Gnl;
 using TMPro;
 using UnityEngine;
 using Print = CustomPrint.Q;

@@ -72,7 +72,7 @@ namespace Dordaria.AI
                 // else. Yield break ends this coroutine for good.
                 if (Grid.Current.Nbturn >= turn_to_win)
                 {
-                    UIAnimation.Performance.Adds(Winning());
+                    Animation.UIAnimation.Performance.Adds(Winning());
                     Grid.Current.FinishGame(true);
                     yield break;
                 }
@@ -205,7 +205,7 @@ namespace Dordaria.AI
                     if (firstskill)
                     {
                         firstskill = false;
-                        UIAnimation.Performance.Adds(FirstSkill());
+                        Animation.UIAnimation.Performance.Adds(FirstSkill());
                     }
                 });
                 yield return new WaitUntil(() => AllowToPlay);
@@ -223,7 +223,7 @@ namespace Dordaria.AI
         /// </summary>
         IEnumerator FirstSkill()
         {
-            UIAnimation.Performance.Performing = false;
+            Animation.UIAnimation.Performance.Performing = false;
             // The true argument includes inactive children. Each line runs 2.5 real seconds, so N
             // lines take N * 2.5 s regardless of time scale.
             foreach(var child in dialogue.GetComponentsInChildren<GameSceneSelfDestroyObject>(true))
@@ -239,7 +239,7 @@ namespace Dordaria.AI
                 child.Run(2.5f);
                 yield return new WaitForSecondsRealtime(2.5f);
             }
-            UIAnimation.Performance.Performing = false;
+            Animation.UIAnimation.Performance.Performing = false;
         }
         protected override Grid.Game_Setting PreSetGrid()
         {
@@ -271,7 +271,7 @@ namespace Dordaria.AI
                     AIHero.PlusHp(0, 49);
                     break;
             }
-            return new Grid.Game_Setting(scorerule: Grid.Score_Rule.Boss);
+            return new Grid.Game_Setting(rule: Grid.Score_Rule.Boss);
         }
     }
 }

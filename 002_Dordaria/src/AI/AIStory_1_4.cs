@@ -71,7 +71,7 @@ namespace Dordaria.AI
                 // game is finished and the coroutine exits.
                 if (Grid.Current.Nbturn >= turn_to_win)
                 {
-                    UIAnimation.Performance.Adds(Winning());
+                    Animation.UIAnimation.Performance.Adds(Winning());
                     Grid.Current.FinishGame(true);
                     yield break;
                 }
@@ -205,7 +205,7 @@ namespace Dordaria.AI
                     if (firstskill)
                     {
                         firstskill = false;
-                        UIAnimation.Performance.Adds(FirstSkill());
+                        Animation.UIAnimation.Performance.Adds(FirstSkill());
                     }
                 });
                 yield return new WaitUntil(() => AllowToPlay);
@@ -220,7 +220,7 @@ namespace Dordaria.AI
         IEnumerator FirstSkill()
         {
             // Clears Performing up front. Winning clears it only after all its lines finish.
-            UIAnimation.Performance.Performing = false;
+            Animation.UIAnimation.Performance.Performing = false;
             foreach(var child in dialogue.GetComponentsInChildren<GameSceneSelfDestroyObject>(true))
             {
                 // Lines include inactive children and run 2.5 real seconds each, one after
@@ -236,7 +236,7 @@ namespace Dordaria.AI
                 child.Run(2.5f);
                 yield return new WaitForSecondsRealtime(2.5f);
             }
-            UIAnimation.Performance.Performing = false;
+            Animation.UIAnimation.Performance.Performing = false;
         }
         protected override Grid.Game_Setting PreSetGrid()
         {
@@ -269,7 +269,7 @@ namespace Dordaria.AI
                     AIHero.PlusHp(0, 49);
                     break;
             }
-            var result = new Grid.Game_Setting(scorerule: Grid.Score_Rule.Boss);
+            var result = new Grid.Game_Setting(rule: Grid.Score_Rule.Boss);
             // Set on the settings object before it is returned, so it is part of the battle setup.
             result.Cristal_Initial_Max_M = 8;
             return result;

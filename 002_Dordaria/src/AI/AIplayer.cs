@@ -1,7 +1,7 @@
 using Dordaria.Core;
 using Dordaria.Other;
 using Dordaria.NetCommunication;
-using Dordaria.Core.Grid;
+using GridManager = Dordaria.Core.Grid;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
@@ -107,7 +107,7 @@ namespace Dordaria.AI
         //------------------------有默认实现的初始化
         protected virtual GridManager.Game_Setting PreSetGrid()
         {
-            return new GridManager.Game_Setting(Score_Rule.Puzzle);
+            return new GridManager.Game_Setting(GridManager.Score_Rule.Puzzle);
         }
 
         public virtual void AskMap(Action<string> callback)
@@ -123,7 +123,7 @@ namespace Dordaria.AI
             {
                 // The AI may act only when the UI is not blocking player actions and side 1 is the
                 // acting side. Both checks are needed so the AI never moves during an animation.
-                return UIPerformanceManager.Performance.AllowPlayerAction && GridManager.Current.Current_acting_side == 1;
+                return Animation.UIAnimation.Performance.AllowPlayerAction && GridManager.Current.Current_acting_side == 1;
             }
         }
 
@@ -162,7 +162,7 @@ namespace Dordaria.AI
             // starting this coroutine keeps the UI blocked for the whole delay.
             yield return new WaitForSeconds(delay);
             act();
-            UIPerformanceManager.Performance.Performing = false;
+            Animation.UIAnimation.Performance.Performing = false;
         }
 
         /// <summary>
@@ -196,13 +196,13 @@ namespace Dordaria.AI
         }
 
         //在指定位置预先放置一个棋子
-        public void Preput(int x, int y, int n, string pn, int side, int tx, int ty, int bloodpact, Action<Piece> callback = null)
+        public void Preput(int x, int y, int n, string pn, int player, int tx = -1, int ty = -1, int bloodpact = 0, Action<Piece> onPut = null)
         {
-            Piece piece = Piece.Create_Piece(pn, side, (Transform)null, (IPieceSource)null);
+            Piece piece = Piece.Create_Piece(pn, player, (Transform)null, (IPieceSource)null);
             GridEvent_Piece_Enter_Grid enter = new GridEvent_Piece_Enter_Grid()
             {
                 ThePiece = piece,
-                Side = side,
+                Side = player,
                 Coordinates = new IntPair(x, y)
             };
             enter.Callback += (GridEvent_Piece_Enter_Grid eve) =>
@@ -211,7 +211,7 @@ namespace Dordaria.AI
                 {
                     eve.ThePiece.Abilitylist.Add<Blood_Pact>(bloodpact, null, null, null, null);
                 }
-                callback?.Invoke(eve.ThePiece);
+                onPut?.Invoke(eve.ThePiece);
             };
             GridEventManager.instance.EnQueueEvent(enter);
         }
@@ -264,7 +264,7 @@ namespace Dordaria.AI
         protected void AI_Endturn()
         {
             // Passes the current turn number along with the end-turn request.
-            Gnl.Endturn(Dordaria._GridEvent.GridEvent_Endturn.Type.Single, Gnl.g.Nbturn);
+            Gnl.Endturn(0, Gnl.g.Nbturn);
         }
 
         public virtual void BeforeEvent(GridEvent e)
@@ -279,6 +279,7 @@ namespace Dordaria.AI
 
 
         public GridnetworkLocal Gnl { get => gnl; set => gnl = value; }
+        protected Grid g => Gnl.g;
 
         protected Hand MyHand
         {

@@ -1,11 +1,10 @@
 using Dordaria.Animation.UIAnimation;
 using Dordaria.Core;
 using Dordaria.Core._Skill;
-using Dordaria.Core.Grid;
+using static Dordaria.Core.Grid;
 using Dordaria.Other.Multiple_Language_Support;
 using Dordaria.Struct;
 using Dordaria.Tutorial;
-using Gnl;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +45,7 @@ namespace Dordaria.AI
             GridEvent_Game_Start gridEvent_Game_Start = e as GridEvent_Game_Start;
             if (gridEvent_Game_Start != null)
             {
-                UIAnimation.Performance.Adds(Tmp(()=> {
+                Animation.UIAnimation.Performance.Adds(Tmp(()=> {
                     TutorialHolder.Current.Show(new Multiple_Language_String("玩家技能1", string.Empty, string.Empty, string.Empty).Value);
                 }, 0f));
             }

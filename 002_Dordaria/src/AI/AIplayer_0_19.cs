@@ -5,7 +5,6 @@ using Dordaria.Animation;
 using Dordaria.Core;
 using Dordaria.Struct;
 using Dordaria.Tutorial;
-using Dordaria.UI;
 using Dordaria._GridEvent;
 using Dordaria.Other.Multiple_Language_Support;
 using UnityEngine;
@@ -71,7 +70,7 @@ namespace Dordaria.AI
         {
             if (e is GridEvent_Game_Start)
             {
-                UIAnimation.Performance.Adds(Tmp(() => { TutorialHolder.Current.Show(new Multiple_Language_String("玩家技能1").Value); }));
+                Animation.UIAnimation.Performance.Adds(Tmp(() => { TutorialHolder.Current.Show(new Multiple_Language_String("玩家技能1").Value); }));
             }
         }
         

@@ -6,8 +6,6 @@ using Dordaria.Other.Multiple_Language_Support;
 using Dordaria.Tutorial;
 using Dordaria.Animation;
 using Dordaria._GridEvent;
-using Dordaria.Battle;
-using Gnl;
 
 namespace Dordaria.AI
 {
@@ -38,7 +36,7 @@ namespace Dordaria.AI
         {
             if(e is GridEvent_Game_Start)
             {
-                UIAnimation.Performance.Adds(this.Tmp(()=>{
+                Animation.UIAnimation.Performance.Adds(this.Tmp(()=>{
                     TutorialHolder.Current.Show(new Multiple_Language_String("战吼2").Value);
                 }));
             }

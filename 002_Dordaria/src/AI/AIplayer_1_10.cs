@@ -14,7 +14,7 @@ namespace Dordaria.AI
         {
 			// Shuffle is off, so the assaulter is always drawn first.
 			GlobalConstants.shuffle = false;
-			List<string> deckset = new List<string>{"assaulter", "soldier", "soldier"};
+			List<string> deckset = new List<string>{"lycan_assaulter", "soldier", "soldier"};
 			GameDeckInfo info = new GameDeckInfo(){pk_hero = "nohero", deck_name = "puzzle1_10", CardKey = GlobalConstants.CardNameListToCardIdList(deckset), pk_deck = 10};
 			yield return StartCoroutine(Grid.Current.SetMyDeck(info));
         }

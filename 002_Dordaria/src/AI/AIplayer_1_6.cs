@@ -1,9 +1,8 @@
 using System.Collections;
-using Dordaria.Core.Grid;
+using static Dordaria.Core.Grid;
 using Dordaria.Struct;
 using Dordaria.Core;
 using System.Collections.Generic;
-using static Gnl;
 using TMPro;
 
 namespace Dordaria.AI

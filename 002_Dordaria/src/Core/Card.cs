@@ -440,14 +440,14 @@ namespace Dordaria.Core
                                 case Is_Test.me:
                                     return p == me_ref;
                                 case Is_Test.piece:
-                                    return p is global::Piece;
+                                    return p is Piece;
                                 case Is_Test.spell:
                                     return p is _Spell.Spell;
 
                             }
                             break;
                         case Target_Test.match:
-                            return judgement.Match((p as global::Piece), (me_ref as global::Piece));
+                            return judgement.Match((p as Piece), (me_ref as Piece));
                     }
                     return false;
                 }

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
     namespace _Ability {
         using CustomPrint;
-        using Grid;
         using _GridEvent;
 
         public class Convoy : Ability {
@@ -24,7 +22,7 @@ namespace Dordaria.Core {
                 if (e is GridEvent_Damage) {
                     GridEvent_Damage d_e = e as GridEvent_Damage;
                     // step 1, 检查自己当前的位置
-                    if(Me.Current_Postion == Grid.Position.Deck) {
+                    if(Me.Current_Postion == CardState.Grid) {
                         // step 2, 检查是不是受到了指定敌人的攻击
                         if (d_e.Victim.Side == Me.Side && d_e.Victim.IsInRangeOf(Me, Attacktypes.square)) {
                             Q.print( Me.Piecename + '(' + Me.X + ',' + Me.Y + ")结算<" + AbilityName + '>');//begin__________________________test only
@@ -66,7 +64,7 @@ namespace Dordaria.Core {
                 if (e is GridEvent_Damage) {
                     GridEvent_Damage d_e = e as GridEvent_Damage;
                     // step 1, 检查自己当前的位置
-                    if(Me.Current_Postion == Grid.Position.Deck) {
+                    if(Me.Current_Postion == CardState.Grid) {
                         // step 2, 检查是不是受到了指定敌人的攻击
                         if (d_e.Victim.Side == Me.Side && d_e.Victim.IsInRangeOf(Me, Attacktypes.square)) {
                             Q.print( Me.Piecename + '(' + Me.X + ',' + Me.Y + ")触发<" + AbilityName + '>');//begin__________________________test only

@@ -1,11 +1,9 @@
 using UnityEngine;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
 	namespace _Ability {
 		using CustomPrint;
-		using Grid;
         using _GridEvent;
 
 		/// <summary>

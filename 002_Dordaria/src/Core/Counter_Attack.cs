@@ -1,12 +1,10 @@
 using UnityEngine;
 using System;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
 	namespace _Ability {
 		using CustomPrint;
-		using Grid;
         using _GridEvent;
 
 		public class Counter_Attack : Ability {

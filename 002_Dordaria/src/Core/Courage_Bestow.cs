@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
 	namespace _Ability {
 		using CustomPrint;
-		using Grid;
         using _GridEvent;
-        using _Buff;
 
 		/// <summary>
 		/// After this piece attacks, one random ally anywhere on the map receives an attack buff

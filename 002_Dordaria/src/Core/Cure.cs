@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
 	namespace _Ability {
 		using CustomPrint;
-		using Grid;
         using _GridEvent;
 
 		/// <summary>
@@ -21,7 +19,7 @@ namespace Dordaria.Core {
             }
 
             public override void Excute(GridEvent e) {
-                if (e is GridEvent_Recover && Me.Current_Postion == Position.Deck) {//band__________________________test only
+                if (e is GridEvent_Recover && Me.Current_Postion == CardState.Grid) {//band__________________________test only
                     for(int i = 0; i < parameterX; ++ i) {
                         // The candidates are rebuilt on every pass, but heals are only enqueued,
                         // so the same ally may be chosen more than once.

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
     namespace _Ability {
         using CustomPrint;
-        using Grid;
         using _GridEvent;
 
         /// <summary>

@@ -2,13 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
 	namespace _Ability {
 		using CustomPrint;
-		using Grid;
 
         using _GridEvent;
 
@@ -26,7 +24,7 @@ namespace Dordaria.Core {
                     GridEvent_Piece_Enter_Grid gnp = (GridEvent_Piece_Enter_Grid)e;
                     if (gnp.ThePiece == Me) {
                         // step 1, 检查部署区的横竖各有几个雇佣兵
-                        List<List<IntPair>> Li_enemy = Me.SelectEnemys(Attacktypes.wholemap, checkBelivableOrCheatable : true);
+                        List<List<IntPair>> Li_enemy = Me.SelectEnemys(Attacktypes.wholemap, ignoringAbility : false);
                         List<IEnumerable<Piece>> Li_linearEnemy = new List<IEnumerable<Piece>>();
                         // 平
                         if (Li_enemy.Count(v => v[0].x == Me.X) >= parameterY) {

@@ -1,11 +1,9 @@
 using UnityEngine;
-using TransformExtensions;
 using SerializeField = UnityEngine.SerializeField;
 
 namespace Dordaria.Core {
 	namespace _Ability {
 		using CustomPrint;
-		using Grid;
         using _GridEvent;
 
 		/// <summary>
@@ -26,7 +24,7 @@ namespace Dordaria.Core {
                         GridEvent_Hero_Damage ge = new GridEvent_Hero_Damage();
                         // Looks up the hero by this piece's own side, so the damage falls on its
                         // own hero, not the opponent's.
-                        ge.TheHero = (Pd_Hero) Grid.Current.GetHero_By_Side(Me.Side);
+                        ge.TheHero = (Hero) Grid.Current.GetHero_By_Side(Me.Side);
                         ge.damage = parameterX;
                         ge.source = this;
                         GridEventManager.instance.EnQueueEvent(ge);

@@ -19,6 +19,12 @@ namespace Dordaria.Core {
 		public const float DisplaySpeed = 0.008333334f;
 		public const string ServerAddress = "http://203.0.113.10:8080";
 		public const string version = "1.1.0.7";
+		public static string Version => version;
+		/// <summary>
+		/// The server API. The file LocalServer in the working folder, like AssetBundleLoader's
+		/// LocalABLoader, points it at the address the file holds (e.g. http://127.0.0.1:8080).
+		/// </summary>
+		public static string db_url => System.IO.File.Exists("LocalServer") ? System.IO.File.ReadAllText("LocalServer").Trim() : ServerAddress;
 		public static bool debug = false;
 		public static bool shuffle = false;
 

@@ -58,7 +58,7 @@ namespace Dordaria.Core {
             }
             // The hide-and-reparent step is queued on the shared performance queue rather than
             // applied here, so the card stays visible until earlier animations finish.
-            UIAnimation.Performance.Adds(PAdd_Card(card));
+            Animation.UIAnimation.Performance.Adds(PAdd_Card(card));
             new _GridEvent.GridEvent_Enter_Storage() {
                 TheCard = card,
                 TheStorage = this
@@ -74,7 +74,7 @@ namespace Dordaria.Core {
             card.transform.SetParent(this.transform);
             card.transform.localPosition = new Vector3(0, 0);
             // Clears the busy flag so the queue can move on; the step itself takes one frame.
-            UIAnimation.Performance.Performing = false;
+            Animation.UIAnimation.Performance.Performing = false;
             yield return null;
         }
 
@@ -119,7 +119,7 @@ namespace Dordaria.Core {
             }
         }
 
-        public Dordaria.IntPair Inpair_ID {
+        public IntPair Inpair_ID {
 
             get {
                 return inpair_ID;

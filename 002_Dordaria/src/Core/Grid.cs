@@ -14,7 +14,6 @@ using Dordaria.NetCommunication;
 using Dordaria.Other;
 using Dordaria.Other.Multiple_Language_Support;
 using Dordaria.Struct;
-using Dordaria.Utility;
 using DG.Tweening;
 using System;
 using System.Collections;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Dordaria.Animation.UIAnimation;
 using Dordaria.Core._Skill;
-using Dordaria.Server;
 using UnityEngine;
 using UnityEngine.UI;
 using Dordaria._GridEvent;
@@ -23,7 +22,7 @@ namespace Dordaria.Core
 
         private int max_piece = 5;
 
-        [SerializeField] private List<UIAnimation.Case> cases;
+        [SerializeField] private List<Animation.UIAnimation.Case> cases;
 
         private List<Card> card_list = new List<Card>();
 

@@ -6,7 +6,6 @@ using Dordaria.Animation.HeroAnimation;
 using Dordaria.Animation.UIAnimation;
 using Dordaria.Core._Skill;
 using Dordaria.Other.Multiple_Language_Support;
-using Dordaria.Server;
 using Dordaria._Selector;
 using TMPro;
 using UnityEngine;
@@ -186,7 +185,7 @@ namespace Dordaria.Core
                 cur = max;
             }
 
-            // Current_Max_Hp has no listener call, so only the HP change below refreshes the UI.
+            // Max is set first, so the HP update below computes the bar against the new maximum.
             Current_Max_Hp = max;
             Current_HP = cur;
         }
@@ -263,6 +262,7 @@ namespace Dordaria.Core
             set
             {
                 current_max_hp = value;
+                Current_Max_HpListener?.Invoke(value);
             }
         }
 

@@ -57,23 +57,8 @@ namespace Dordaria.Core {
         /// nearest cell outward, or a single cell for area attacks. The implicit conversions
         /// flatten the lines, so a cell that sits in several lines shows up once per line.
         /// </summary>
-        public class Selected_Attack_Target {
-            List<List<IntPair>> list;
-            public Selected_Attack_Target(List<List<IntPair>> list) {
-                this.list = list;
-            }
-            public int Count => list.Count;
-            public static implicit operator Selected_Attack_Target(List<List<IntPair>> v) {
-                return new Selected_Attack_Target(v);
-            }
-            public static implicit operator List<List<IntPair>>(Selected_Attack_Target v) {
-                return v.list;
-            }
-            public IEnumerator<List<IntPair>> GetEnumerator() {
-                foreach( var ele in list ) {
-                    yield return ele;
-                }
-            }
+        public class Selected_Attack_Target : List<List<IntPair>> {
+            List<List<IntPair>> list => this;
             public static implicit operator List<IntPair>(Selected_Attack_Target v) {
                 List<IntPair> temp = new List<IntPair>();
                 for( int i = 0; i < v.list.Count; i++ ) {
@@ -133,8 +118,8 @@ namespace Dordaria.Core {
         /// <summary>
         /// 生成Piece
         /// </summary>
-        public static Piece Create_Piece(string piece_name, int side, Transform parent, IPieceSource create_by) {
-            return Create_Piece(piece_name, side, parent, create_by, Vector3.zero, Vector3.one);
+        public static Piece Create_Piece(string piece_name, int side, Transform parent = null, IPieceSource source = null) {
+            return Create_Piece(piece_name, side, parent, source, Vector3.zero, Vector3.one);
         }
         /// <summary>
         /// 生成Piece
@@ -542,7 +527,7 @@ namespace Dordaria.Core {
         /// </summary>
         public Selected_Attack_Target Calculateattackrange() {
             try {
-                List<List<IntPair>> targetlist = new List<List<IntPair>>();
+                Selected_Attack_Target targetlist = new Selected_Attack_Target();
                 // This reads the field directly, bypassing the lazy Attack_Range getter.
                 for( int i = 0; i < attack_Range.AttackRangeL.Count; i++ ) {
                     targetlist.Add(new List<IntPair>());
@@ -575,7 +560,7 @@ namespace Dordaria.Core {
                 Q.print(e, Q.PrintType.Error);
                 // On error an empty set is returned, so callers treat the piece as having no
                 // targets.
-                return new List<List<IntPair>>();
+                return new Selected_Attack_Target();
             }
         }
         /// <summary>
@@ -583,7 +568,7 @@ namespace Dordaria.Core {
         /// </summary>
         public static Selected_Attack_Target Calculateattackrange(Attacktypes attacktype, int X, int Y) {
             try {
-                List<List<IntPair>> targetlist = new List<List<IntPair>>();
+                Selected_Attack_Target targetlist = new Selected_Attack_Target();
                 switch( attacktype ) {
                     case Attacktypes.square: {
                         // The 8 neighbouring cells, each as its own single-cell line.
@@ -676,8 +661,15 @@ namespace Dordaria.Core {
                     Q.print("获取错误信息失败", Q.PrintType.Error);
                 }
                 Q.print(e, Q.PrintType.Error);
-                return new List<List<IntPair>>();
+                return new Selected_Attack_Target();
             }
+        }
+        /// <summary>
+        /// The living pieces of either side in the range of the given type around p, without p;
+        /// unless ignoringAbility, target-selection abilities filter them as in SelectPiece.
+        /// </summary>
+        public static List<Piece> Calculateattackrange(Attacktypes attacktype, Piece p, bool ignoringAbility) {
+            return p.SelectPiece(attacktype, ignoringAbility);
         }
         #endregion
         #region 随从技能在选择时额外添加的逻辑
@@ -724,7 +716,7 @@ namespace Dordaria.Core {
             // target-selection abilities then filter the result further.
             try {
                 // With UseMyRange, the piece's own range is used and area is ignored.
-                List<List<IntPair>> targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
+                Selected_Attack_Target targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
                 //判断选定的目标是否合法
                 for( int i = targetlist.Count - 1; i >= 0; i-- ) {
                     for( int j = targetlist[i].Count - 1; j >= 0; j-- ) {
@@ -756,7 +748,7 @@ namespace Dordaria.Core {
                     Q.print("获取错误信息失败", Q.PrintType.Error);
                 }
                 Q.print(e, Q.PrintType.Error);
-                return new List<List<IntPair>>();
+                return new Selected_Attack_Target();
             }
         }
         /// <summary>
@@ -766,7 +758,7 @@ namespace Dordaria.Core {
         /// </summary>
         public Selected_Attack_Target SelectAllys(Attacktypes area = Attacktypes.square, bool UseMyRange = false) {
             try {
-                List<List<IntPair>> targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
+                Selected_Attack_Target targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
                 //判断选定的目标是否合法
                 for( int i = targetlist.Count - 1; i >= 0; i-- ) {
                     for( int j = targetlist[i].Count - 1; j >= 0; j-- ) {
@@ -796,7 +788,7 @@ namespace Dordaria.Core {
                     Q.print("获取错误信息失败", Q.PrintType.Error);
                 }
                 Q.print(e, Q.PrintType.Error);
-                return new List<List<IntPair>>();
+                return new Selected_Attack_Target();
             }
         }
         /// <summary>
@@ -806,7 +798,7 @@ namespace Dordaria.Core {
         /// </summary>
         public Selected_Attack_Target SelectTiles(Attacktypes area = Attacktypes.square, bool UseMyRange = false) {
             try {
-                List<List<IntPair>> targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
+                Selected_Attack_Target targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
                 //判断选定的目标是否合法
                 for( int i = targetlist.Count - 1; i >= 0; i-- ) {
                     for( int j = targetlist[i].Count - 1; j >= 0; j-- ) {
@@ -830,7 +822,7 @@ namespace Dordaria.Core {
                     Q.print("获取错误信息失败", Q.PrintType.Error);
                 }
                 Q.print(e, Q.PrintType.Error);
-                return new List<List<IntPair>>();
+                return new Selected_Attack_Target();
             }
         }
         #endregion
@@ -842,7 +834,7 @@ namespace Dordaria.Core {
         /// </summary>
         public Selected_Attack_Target SelectPiece(Attacktypes area = Attacktypes.square, bool ignoringAbility = false, bool UseMyRange = false) {
             try {
-                List<List<IntPair>> targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
+                Selected_Attack_Target targetlist = UseMyRange ? Calculateattackrange() : Calculateattackrange(area,x,y);
                 //判断选定的目标是否合法
                 for( int i = targetlist.Count - 1; i >= 0; i-- ) {
                     for( int j = targetlist[i].Count - 1; j >= 0; j-- ) {
@@ -868,7 +860,7 @@ namespace Dordaria.Core {
                     Q.print("获取错误信息失败", Q.PrintType.Error);
                 }
                 Q.print(e, Q.PrintType.Error);
-                return new List<List<IntPair>>();
+                return new Selected_Attack_Target();
             }
         }
         #endregion

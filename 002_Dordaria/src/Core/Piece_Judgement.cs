@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Dordaria.CardModule;
 using System;
 using Dordaria.Core.ShortCut;
 using Dordaria.Other.Multiple_Language_Support;

@@ -4,16 +4,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
-using Back_End;
 using Dordaria.Core;
 using Dordaria.Core._Spell;
-using Dordaria.Core._Piece;
 using Dordaria.Core._Tile;
 using Dordaria.Audio;
 using Dordaria.Other;
 using DG.Tweening;
 using Dordaria._Selector;
-using Dordaria.Sound.SFX_Sound;
 
 namespace Dordaria.DeckCreator
 {

@@ -2,7 +2,6 @@ using System;
 using CustomPrint;
 using UnityEngine;
 using UnityEngine.UI;
-using Char = Dordaria.Core.Char;
 
 namespace Dordaria.DeckCreator
 {

@@ -4,7 +4,6 @@ using CustomPrint;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Char = Dordaria.Core.Char;
 
 namespace Dordaria.DeckCreator
 {

@@ -3,7 +3,6 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Char = Dordaria.Core.Char;
 using Text = UnityEngine.UI.Text;
 
 namespace Dordaria.DeckCreator

@@ -7,7 +7,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Char = Dordaria.Core.Char;
 
 namespace Dordaria.DeckCreator
 {

@@ -66,6 +66,7 @@ namespace Dordaria.NetCommunication
 						pk_deck=0,
 						pk_hero="h001",
 						deck_name="test1",
+						tag="Human",
 						deck="p002 p008 p004 p012 p001 p015 p032 p005 p030 p030 p015 p002 p011 p011 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001",
 					},
 					new Onedeck
@@ -73,6 +74,7 @@ namespace Dordaria.NetCommunication
 						pk_deck=1,
 						pk_hero="h001",
 						deck_name="test2",
+						tag="Human",
 						deck="p013 p103 p016 p002 p012 p015 p001 p002 p003 p007 p011 p017 p009 p005 p006 p016 p003 p003 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001"
 					},
 					new Onedeck
@@ -80,6 +82,7 @@ namespace Dordaria.NetCommunication
 						pk_deck=2,
 						pk_hero="h001",
 						deck_name="test3",
+						tag="Human",
 						deck="p099 p101 p037 p002 p012 p015 p001 p002 p003 p007 p011 p017 p009 p005 p006 p016 p003 p003 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001"
 					},
 					new Onedeck
@@ -87,6 +90,7 @@ namespace Dordaria.NetCommunication
 						pk_deck=3,
 						pk_hero="h001",
 						deck_name="test4",
+						tag="Human",
 						deck="p099 p101 p037 p002 p012 p015 p001 p002 p003 p007 p011 p017 p009 p005 p006 p016 p003 p003 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001"
 					}
 
@@ -123,14 +127,11 @@ namespace Dordaria.NetCommunication
 
             {
                 AllDeckAnswer answer;
-                // LocalMode returns an empty deck list here and does not read the PlayerDecks file
-                // that UpdateVersion and StartEditOneDeck write.
+                // LocalMode reads the PlayerDecks file that UpdateVersion and StartEditOneDeck write.
                 if (GlobalConstants.LocalMode)
                 {
-                    answer = new AllDeckAnswer()
-                    {
-                        alldecks = new List<Onedeck>(),
-                    };
+                    VersionCheck();
+                    answer = JsonMapper.ToObject<AllDeckAnswer>(File.ReadAllText(Application.persistentDataPath + "PlayerDecks"));
                 }
                 else
                 {
@@ -245,8 +246,7 @@ namespace Dordaria.NetCommunication
 
         /// <summary>
         /// In LocalMode this replaces the stored deck whose pk_deck matches. When no deck matches,
-        /// the file is rewritten unchanged and success is still reported. The tag is not stored
-        /// locally.
+        /// the file is rewritten unchanged and success is still reported.
         /// </summary>
         public IEnumerator StartEditOneDeck(int pk_deck,string pk_hero,string deck_name,string deck,string tag,Action<string> callback)
         {
@@ -261,9 +261,10 @@ namespace Dordaria.NetCommunication
                         answer.alldecks[i] = new Onedeck()
                         {
                             pk_deck = pk_deck,
-                            pk_hero = pk_hero,
+                            pk_hero = GlobalConstants.HeroNameToHeroId[pk_hero],
                             deck = deck,
                             deck_name = deck_name,
+                            tag = tag,
                         };
                     }
                 }
@@ -301,9 +302,9 @@ namespace Dordaria.NetCommunication
 
         public IEnumerator StartCreateCard(string pk_card, Action<string> callback)
         {
-            // In LocalMode the callback is never invoked.
             if (GlobalConstants.LocalMode)
             {
+                callback.Invoke("{\"success\":true}");
                 yield return null;
             }
             else
@@ -319,6 +320,7 @@ namespace Dordaria.NetCommunication
         {
             if (GlobalConstants.LocalMode)
             {
+                callback.Invoke("{\"success\":true}");
                 yield return null;
             }
             else

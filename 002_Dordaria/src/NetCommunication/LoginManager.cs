@@ -81,9 +81,9 @@ namespace Dordaria.NetCommunication
 		    }
 		    LoadingManager.Loading("验证用户");
 		    text.text = string.Empty;
-		    string url = "http://203.0.113.10:8080/user/login.json?user_id=" +id+"&password="+pass;
+		    string url = GlobalConstants.db_url + "/user/login.json?user_id=" +id+"&password="+pass;
 		    WWW www = new WWW(url);
-		    CustomPrint.Q.print("开始登陆" + "http://203.0.113.10:8080/user/login.json?user_id=" + id, CustomPrint.Q.PrintType.Network);
+		    CustomPrint.Q.print("开始登陆" + GlobalConstants.db_url + "/user/login.json?user_id=" + id, CustomPrint.Q.PrintType.Network);
 		    yield return www;
 		    CustomPrint.Q.print("登陆完毕", CustomPrint.Q.PrintType.Network);
 		    try
@@ -152,8 +152,8 @@ namespace Dordaria.NetCommunication
 		    }
 		    LoadingManager.Loading("新用户注册");
 		    text.text= string.Empty;
-			WWW www = new WWW("http://203.0.113.10:8080/user/register.json?user_id=" + id + "&password=" + pass + "&name=" + id);
-			CustomPrint.Q.print("http://203.0.113.10:8080/user/register.json?user_id=" + id + "&name=" + id, CustomPrint.Q.PrintType.Error);
+			WWW www = new WWW(GlobalConstants.db_url + "/user/register.json?user_id=" + id + "&password=" + pass + "&name=" + id);
+			CustomPrint.Q.print(GlobalConstants.db_url + "/user/register.json?user_id=" + id + "&name=" + id, CustomPrint.Q.PrintType.Error);
 		    yield return www;
 		    CustomPrint.Q.print(www.text, CustomPrint.Q.PrintType.Error);
 		    RegisterAnswer answer = JsonMapper.ToObject<RegisterAnswer>(www.text);

@@ -1,6 +1,6 @@
 using System;
 using Dordaria.Core;
-using Dordaria.Core.Normality;
+using Dordaria.Struct;
 using Dordaria.NetCommunication;
 using TMPro;
 using UnityEngine;

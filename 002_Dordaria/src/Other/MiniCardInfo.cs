@@ -6,7 +6,6 @@ using Dordaria.Core;
 using Dordaria.Core.ShortCut;
 using DG.Tweening;
 using Dordaria.Tutorial;
-using Dordaria.Core.Debugger;
 
 namespace Dordaria.Other
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using TMPro;
 using UnityEngine.Events;
-using Char = Dordaria.Core.Char;
 
 namespace Dordaria.Other
 {

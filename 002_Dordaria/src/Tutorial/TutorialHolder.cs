@@ -147,7 +147,7 @@ namespace Dordaria.Tutorial
 
         }
 
-        public static string AddLink(string s, string ignore, bool addlink = true, bool addbold = true)
+        public static string AddLink(string s, string ignore = null, bool addlink = true, bool addbold = true)
         {
             var sb = new StringBuilder(s);
             if (addlink)

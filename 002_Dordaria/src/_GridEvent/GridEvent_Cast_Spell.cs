@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dordaria;
-using Dordaria.UI;
 using Dordaria.Core;
 using Dordaria.Core._Ability;
 using Dordaria.Core._Spell;

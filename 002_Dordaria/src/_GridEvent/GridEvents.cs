@@ -414,7 +414,7 @@ namespace Dordaria._GridEvent
                 // ends the event quietly with no callback. This step needs Depart to be non-null.
                 if (Depart.Current_Number == 0) return;
                 //默认开顶部的盲盒
-                TheCard = Depart.Get_Card(0);
+                TheCard = Depart.Get_Card(0, true);
             }
             TriggerBefore();
 

@@ -312,7 +312,7 @@ namespace Dordaria._Selector
             }
             // showingminiinfo alternates clicks on a board piece: an even value shows attack
             // range, otherwise the mini card info appears.
-            if (target.Current_Postion == CardState.Board && showingminiinfo % 2 == 0)
+            if (target.Current_Postion == CardState.Grid && showingminiinfo % 2 == 0)
             {
                 Init();
                 SelectedPiece = target;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Dordaria.Core;
+using Dordaria.Animation.UIAnimation;
 
 namespace Dordaria.Animation.CardAnimation
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dordaria.Core._Piece;
 using Dordaria.Animation.DeckCreatorAnimation;
 
 namespace Dordaria.Animation.CardAnimation

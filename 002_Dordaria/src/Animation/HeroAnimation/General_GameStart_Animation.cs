@@ -13,7 +13,7 @@ namespace Dordaria.Animation.HeroAnimation {
         /// Plays on a copy of the hero in a temporary canvas while the real hero's image is hidden,
         /// then restores it when the canvas is destroyed.
         /// </summary>
-        public virtual void Play (bool enemyside, Action finishcallback = null) {
+        public virtual void Play (bool enemyside = false, Action finishcallback = null) {
             var canvas = Instantiate(AssetBundleLoader.Current.LoadAsset<Canvas>("standard", "HeroAnimationCanvas", true));
             var hero = GetComponent<Hero>();
             var pos = hero.transform.localPosition;

@@ -61,7 +61,7 @@ namespace Dordaria.Animation.UIAnimation
             Performance.Performing = false;
             yield return null;
         }
-        public void Increase(int n, bool enemy, bool fill)
+        public void Increase(int n, bool enemy = false, bool fill = false)
         {
             if (enemy == true)
             {
@@ -120,7 +120,7 @@ namespace Dordaria.Animation.UIAnimation
         }
 
 
-        public void Use(int n, bool enemy)
+        public void Use(int n, bool enemy = false)
         {
             if (enemy == true)
             {
@@ -157,7 +157,7 @@ namespace Dordaria.Animation.UIAnimation
             yield return null;
         }
 
-        public void Regenerate(int n, bool enemy)
+        public void Regenerate(int n, bool enemy = false)
         {
             if (enemy == true)
             {

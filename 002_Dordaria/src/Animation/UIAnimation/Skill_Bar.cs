@@ -2,7 +2,6 @@ using UnityEngine;
 using Dordaria.Core;
 using DG.Tweening;
 using UnityEngine.UI;
-using static Dordaria.Others.ObjectFind;
 using System.Linq;
 using CustomPrint;
 using Dordaria.Core._Skill;

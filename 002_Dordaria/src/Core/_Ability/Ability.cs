@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Dordaria.Animation;
 using Dordaria.Animation.UIAnimation;
-using Dordaria.Core.Grid;
 using Dordaria.Other;
 using Dordaria.Other.Multiple_Language_Support;
 using Dordaria.Struct;

@@ -16,7 +16,7 @@ namespace Dordaria.Core._Ability
                 // Reacts only to its own piece entering, not to other pieces arriving.
                 if (et.ThePiece == Me)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">，丢弃了" + ParameterX + "张牌");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">，丢弃了" + ParameterX + "张牌");
                     Hand hand = Grid.Current.GetHand_By_Side(Me.Side); //获取k手牌
                     // An empty hand ends the step here, which also keeps the modulo below from
                     // dividing by zero.

@@ -15,9 +15,9 @@ namespace Dordaria.Core._Ability
                 _GridEvent.GridEvent_Death et = e as _GridEvent.GridEvent_Death;
                 // Fires only while this piece is on the field and is itself the recorded source of
                 // the death.
-                if (Me.Current_Postion == Piece.Piece_Position.Field&&Me.Equals(et.source))
+                if (Me.Current_Postion == CardState.Grid&&Me.Equals(et.source))
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Piece_Enter_Grid et2 = new _GridEvent.GridEvent_Piece_Enter_Grid();
                     et2.ThePiece = Piece.Create_Piece(this.parameterT, Me.Side);
@@ -41,9 +41,9 @@ namespace Dordaria.Core._Ability
                 _GridEvent.GridEvent_Death et = e as _GridEvent.GridEvent_Death;
                 // Same condition as Excute, so a queued application still matches when it is
                 // applied.
-                if (Me.Current_Postion == Piece.Piece_Position.Field && Me.Equals(et.source))
+                if (Me.Current_Postion == CardState.Grid && Me.Equals(et.source))
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + ">" + "被触发");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + ">" + "被触发");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Apply_Ability et2 = new _GridEvent.GridEvent_Apply_Ability();
                     et2.TheAbility = this;

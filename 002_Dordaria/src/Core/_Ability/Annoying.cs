@@ -14,14 +14,14 @@ namespace Dordaria.Core._Ability
         {
             if (e is _GridEvent.GridEvent_Focus)
             {
-                if (Me.Current_Postion == Piece.Piece_Position.Field)
+                if (Me.Current_Postion == CardState.Grid)
                 {
                     List<List<IntPair>> targets = Me.SelectEnemys() as List<List<IntPair>>;
                     // No enemies to pick from ends the step and also avoids a modulo by zero.
                     if (targets.Count<=0) {
                         return;
                     }
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
                     int seed = Rand.Current.Next();
                     // The random index picks a group, and the first coordinate of that group is
                     // the target.

@@ -18,9 +18,9 @@ namespace Dordaria.Core._Ability
                 _GridEvent.GridEvent_Piece_Enter_Grid et = e as _GridEvent.GridEvent_Piece_Enter_Grid;
                 // Skips itself, needs this piece on the field, and only helps allies still under
                 // the threshold.
-                if (et.ThePiece != Me && Me.Current_Postion == Piece.Piece_Position.Field && et.ThePiece.Side == Me.Side && et.ThePiece.Current_HP < parameterX)
+                if (et.ThePiece != Me && Me.Current_Postion == CardState.Grid && et.ThePiece.Side == Me.Side && et.ThePiece.Current_HP < parameterX)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Add_Ability<Buff_HPUP> ee = new _GridEvent.GridEvent_Add_Ability<Buff_HPUP>();
                     ee.ThePiece = et.ThePiece;
@@ -40,9 +40,9 @@ namespace Dordaria.Core._Ability
             if (e is _GridEvent.GridEvent_Piece_Enter_Grid)
             {
                 _GridEvent.GridEvent_Piece_Enter_Grid et = e as _GridEvent.GridEvent_Piece_Enter_Grid;
-                if (et.ThePiece != Me && Me.Current_Postion == Piece.Piece_Position.Field && et.ThePiece.Side == Me.Side && et.ThePiece.Current_HP < parameterX)
+                if (et.ThePiece != Me && Me.Current_Postion == CardState.Grid && et.ThePiece.Side == Me.Side && et.ThePiece.Current_HP < parameterX)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + ">" + "被触发");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + ">" + "被触发");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Apply_Ability et2 = new _GridEvent.GridEvent_Apply_Ability();
                     et2.TheAbility = this;
@@ -68,7 +68,7 @@ namespace Dordaria.Core._Ability
         /// Plays the particle effect one unit above the given transform, clears the performing flag
         /// after one second and destroys the effect later.
         /// </summary>
-        private IEnumerator Performe(_UIAnimation.Performance perfo, Transform trs, _UIAnimation.Darkenscreen darken)
+        private IEnumerator Performe(Dordaria.Animation.UIAnimation.Performance perfo, Transform trs, Dordaria.Animation.UIAnimation.Darkenscreen darken)
         {
             GameObject go = GameObject.Instantiate(particle.gameObject) as GameObject;
             go.transform.position = trs.position + new Vector3(0, 0.9f, 0);

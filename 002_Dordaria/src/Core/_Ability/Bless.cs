@@ -20,11 +20,11 @@ namespace Dordaria.Core._Ability
                     Piece target = et.BattleCry_Target as Piece;
                     // No target, a non-piece target, or one no longer on the field cancels the
                     // effect.
-                    if (target == null||target.Current_Postion!=Piece.Piece_Position.Field)
+                    if (target == null||target.Current_Postion!=CardState.Grid)
                     {
                         return;
                     }
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Add_Ability<Buff_AttackUP> ee = new _GridEvent.GridEvent_Add_Ability<Buff_AttackUP>();
                     ee.ThePiece = target;

@@ -15,7 +15,7 @@ namespace Dordaria.Core._Ability
                 // Fires only for its own death, not for other pieces dying.
                 if (et.Victim == Me)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + "> ");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + "> ");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Hero_Damage ee = new _GridEvent.GridEvent_Hero_Damage();
                     ee.TheHero = Grid.Current.GetHero_By_Side(Me.Side);

@@ -13,9 +13,9 @@ namespace Dordaria.Core._Ability
             if (e is _GridEvent.GridEvent_Recover)
             {
                 // Needs this piece on the field and not having attacked this turn.
-                if (Me.Current_Postion == Piece.Piece_Position.Field && Me.Attacked == false)
+                if (Me.Current_Postion == CardState.Grid && Me.Attacked == false)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 发动了<" + AbilityName + "> ");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 发动了<" + AbilityName + "> ");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Damage ee=new _GridEvent.GridEvent_Damage();
                     ee.Victim = Me;

@@ -30,7 +30,7 @@ namespace Dordaria.Core._Ability
                     // Both stats must be strictly higher; a tie in either one gives no bonus.
                     if (et.Victim.Current_Attack > Me.Current_Attack && et.Victim.Current_HP > Me.Current_HP)
                     {
-                        Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + "> 被触发");
+                        CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + "> 被触发");
                         _GridEvent.GridEvent_Apply_Ability ee = new _GridEvent.GridEvent_Apply_Ability();
                         ee.TheAbility = this;
                         ee.Parameter_event = et;

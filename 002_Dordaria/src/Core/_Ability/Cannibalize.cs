@@ -13,9 +13,9 @@ namespace Dordaria.Core._Ability
             {
                 _GridEvent.GridEvent_Death et = (_GridEvent.GridEvent_Death)e;
                 // Its own death never heals it, and it must be on the field.
-                if(Me.Current_Postion == Piece.Piece_Position.Field && et.Victim!= Me)
+                if(Me.Current_Postion == CardState.Grid && et.Victim!= Me)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + ">");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Heal ee = new _GridEvent.GridEvent_Heal();
                     ee.Target = Me;
@@ -33,9 +33,9 @@ namespace Dordaria.Core._Ability
             if (e is _GridEvent.GridEvent_Death)
             {
                 _GridEvent.GridEvent_Death et = (_GridEvent.GridEvent_Death)e;
-                if (Me.Current_Postion == Piece.Piece_Position.Field && et.Victim != Me)
+                if (Me.Current_Postion == CardState.Grid && et.Victim != Me)
                 {
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + ">" + "被触发");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "<" + AbilityName + ">" + "被触发");
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Apply_Ability ee = new _GridEvent.GridEvent_Apply_Ability();
                     ee.TheAbility = this;

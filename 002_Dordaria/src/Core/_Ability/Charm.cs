@@ -23,7 +23,7 @@ namespace Dordaria.Core._Ability
                         {
                             return;
                         }
-                        Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + " 结算<" + AbilityName + ">");
+                        CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + " 结算<" + AbilityName + ">");
                         int seed = Rand.Current.Next();
                         // The random index picks a group, and its first coordinate is the charmed
                         // piece.

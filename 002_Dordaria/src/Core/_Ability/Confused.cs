@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dordaria.Core.Gesture._Target_Selector;
 namespace Dordaria.Core._Ability
 {
     /// <summary>

@@ -17,7 +17,7 @@ namespace Dordaria.Core._Ability
                 if (et.ThePiece == Me)
                 {
 
-                    Dordaria.CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + " >");
+                    CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")" + "结算<" + AbilityName + " >");
                     // Candidates are pieces on its own side other than itself.
                     List<Piece> result = Grid.Current[delegate (Piece x) { return x.Side == Me.Side && x != Me; }] as List<Piece>;
                     if (result.Count > 0)
@@ -31,7 +31,7 @@ namespace Dordaria.Core._Ability
                         ee.Victim = target;
                         ee.source = this;
                         // The consumed piece dies normally, so its last words still apply.
-                        ee.LastWord = Piece.Last_Word_Type.Normal;
+                        ee.LastWord = 1;
                         m.EnQueueEvent(ee);
                     }
                     else

@@ -6,7 +6,6 @@ using Dordaria;
 using Dordaria.Core;
 using Dordaria.Core.ShortCut;
 using Dordaria._GridEvent;
-using Dordaria.Other.Music;
 using Dordaria.Other.Multiple_Language_Support;
 
 

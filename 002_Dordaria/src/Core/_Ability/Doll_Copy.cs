@@ -6,7 +6,6 @@ using Dordaria;
 using Dordaria.Core;
 using Dordaria.Core.ShortCut;
 using Dordaria._GridEvent;
-using Dordaria.Other.Music;
 
 namespace Dordaria.Core._Ability
 {
@@ -26,7 +25,7 @@ namespace Dordaria.Core._Ability
             if (e is GridEvent_Piece_Enter_Grid)
             {
                 GridEvent_Piece_Enter_Grid g = (GridEvent_Piece_Enter_Grid)e;
-                if (Me.Current_Postion == Position.hand && g.ThePiece != null && g.ThePiece != Me && g.ThePiece.Rarity <= ParameterX && g.ThePiece.Side == Me.Side && g.ThePiece.Current_Postion == Position.hand)
+                if (Me.Current_Postion == CardState.Grid && g.ThePiece != null && g.ThePiece != Me && g.ThePiece.Rarity <= ParameterX && g.ThePiece.Side == Me.Side && g.ThePiece.Current_Postion == CardState.Grid)
                 {
                     // Entries caused by another Doll_Copy are ignored, so copies never trigger
                     // further copying.
@@ -44,7 +43,7 @@ namespace Dordaria.Core._Ability
                                 IntPair choice = l[r % l.Count][0];
                                 Piece copy = Piece.Create_Piece(g.ThePiece, Me.Side);
                                 // Copies lose all abilities, so a copied Doll_Copy cannot chain.
-                                copy.Abilitylist.RemoveAll();
+                                copy.Abilitylist.RemoveAll<Ability>();
                                 GridEventManager.instance.EnQueueEvent(new GridEvent_Piece_Enter_Grid()
                                 {
                                     ThePiece = copy,
@@ -64,7 +63,7 @@ namespace Dordaria.Core._Ability
             if (e is GridEvent_Piece_Enter_Grid)
             {
                 GridEvent_Piece_Enter_Grid g = e as GridEvent_Piece_Enter_Grid;
-                if (Me.Current_Postion == Position.hand && g.ThePiece != null && g.ThePiece != Me && g.ThePiece.Rarity <= ParameterX && g.ThePiece.Side == Me.Side && g.ThePiece.Current_Postion == Position.hand)
+                if (Me.Current_Postion == CardState.Grid && g.ThePiece != null && g.ThePiece != Me && g.ThePiece.Rarity <= ParameterX && g.ThePiece.Side == Me.Side && g.ThePiece.Current_Postion == CardState.Grid)
                 {
                     if (g.source == null || !g.source.GetType().Equals(GetType()))
                     {
@@ -80,7 +79,7 @@ namespace Dordaria.Core._Ability
                 }
             }
             // The per-phase counter resets only while this piece is on the board.
-            if (e is GridEvent_After_Battle_Phase_End && Me.Current_Postion == Position.hand)
+            if (e is GridEvent_After_Battle_Phase_End && Me.Current_Postion == CardState.Grid)
             {
                 count = 0;
             }

@@ -5,7 +5,6 @@ using Dordaria;
 using Dordaria.Core;
 using Dordaria.Core.ShortCut;
 using Dordaria._GridEvent;
-using Dordaria.Other.Music;
 
 namespace Dordaria.Core._Ability
 {
@@ -21,7 +20,7 @@ namespace Dordaria.Core._Ability
         {
             // The position is checked again at execution, since the piece may have left the board
             // between queueing and resolution.
-            if (Me.Current_Postion != Position.hand)
+            if (Me.Current_Postion != CardState.Grid)
             {
                 return;
             }
@@ -41,7 +40,7 @@ namespace Dordaria.Core._Ability
 
         public override void AfterEvent(GridEvent e)
         {
-            if (Me.Current_Postion != Position.hand)
+            if (Me.Current_Postion != CardState.Grid)
             {
                 return;
             }

@@ -24,7 +24,7 @@ namespace Dordaria.Core._Ability
                 GridEvent_Death g = e as GridEvent_Death;
                 // A death event is cancelled only while this piece still has positive HP, so a
                 // death with HP at or below zero proceeds.
-                if (Me.Current_Postion == Position.hand && g.Victim == Me && Me.Current_HP > 0)
+                if (Me.Current_Postion == CardState.Grid && g.Victim == Me && Me.Current_HP > 0)
                 {
                     CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")结算<" + AbilityName +">");
                     g.successful = false;
@@ -66,7 +66,7 @@ namespace Dordaria.Core._Ability
             if (e is GridEvent_Death)
             {
                 GridEvent_Death g = e as GridEvent_Death;
-                if (Me.Current_Postion == Position.hand && g.Victim == Me && Me.Current_HP > 0)
+                if (Me.Current_Postion == CardState.Grid && g.Victim == Me && Me.Current_HP > 0)
                 {
                     CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")<" + AbilityName +">被触发");
                     // Applied synchronously in the before-phase, because a queued cancel would

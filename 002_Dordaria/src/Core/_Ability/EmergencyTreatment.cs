@@ -24,7 +24,7 @@ namespace Dordaria.Core._Ability
 
             if (e is GridEvent_Recover)
             {
-                if (Me.Current_Postion == Position.hand && beattacked)
+                if (Me.Current_Postion == CardState.Grid && beattacked)
                 {
                     CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 发动了<" + AbilityName + ">");
                     GridEventManager.instance.EnQueueEvent(new GridEvent_Heal { Target = Me, source = this, Value = parameterX });

@@ -7,7 +7,6 @@ using Dordaria.Core;
 using Dordaria.Core._Tile;
 using Dordaria.Core.ShortCut;
 using Dordaria._GridEvent;
-using Dordaria.Other.Music;
 
 namespace Dordaria.Core._Ability
 {
@@ -63,7 +62,7 @@ namespace Dordaria.Core._Ability
                     // AddDamage is counted too, so damage 3 plus bonus 2 adds 5 toward the
                     // threshold.
                     ParameterY += g.Damage + g.AddDamage;
-                    if (Me.Current_Postion == Position.hand && ParameterY >= ParameterX)
+                    if (Me.Current_Postion == CardState.Grid && ParameterY >= ParameterX)
                     {
                         GridEventManager.instance.EnQueueEvent(new GridEvent_Apply_Ability
                         {

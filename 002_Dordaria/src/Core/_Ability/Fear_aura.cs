@@ -39,7 +39,7 @@ namespace Dordaria.Core._Ability
                         }
                     }
                 }
-                else if (Me.Current_Postion == Position.FIELD && _e.ThePiece.Side != Me.Side && _e.ThePiece.IsInRangeOf(Me,Attacktypes.square))
+                else if (Me.Current_Postion == CardState.Grid && _e.ThePiece.Side != Me.Side && _e.ThePiece.IsInRangeOf(Me,Attacktypes.square))
                 {
                     CustomPrint.Q.print(Me.Piecename + "("+Me.X+","+Me.Y+")结算<" + AbilityName + ">");
                     GridEventManager manager=GridEventManager.instance;
@@ -64,7 +64,7 @@ namespace Dordaria.Core._Ability
 
                 if (_e.ThePiece != Me)
                 {
-                    if (Me.Current_Postion == Position.FIELD && _e.ThePiece.Side != Me.Side && _e.ThePiece.IsInRangeOf(Me, Attacktypes.square))
+                    if (Me.Current_Postion == CardState.Grid && _e.ThePiece.Side != Me.Side && _e.ThePiece.IsInRangeOf(Me, Attacktypes.square))
                     {
                         CustomPrint.Q.print(Me.Piecename+"(" + Me.X +","+Me.Y+")<" + AbilityName + ">被触发");
                         GridEventManager manager = GridEventManager.instance;

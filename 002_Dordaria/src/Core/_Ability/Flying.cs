@@ -52,10 +52,11 @@ namespace Dordaria.Core._Ability
                 {
                     if (_e.TheTile is Abyss_Tile || _e.TheTile is Deep_River_Tile || _e.TheTile is Lava_Tile)
                     {
-                        // The apply event is built but neither queued nor executed here.
+                        // Runs the apply event at once, so the tile effect is cancelled before it resolves.
                         GridEvent_Apply_Ability ability = new GridEvent_Apply_Ability();
                         ability.TheAbility = this;
                         ability.Parameter_event = e;
+                        ability.Excute();
                     }
                 }
             }

@@ -14,7 +14,7 @@ namespace Dordaria.Core._Ability
         public Focus() { }
         public override void Excute(GridEvent e)
         {
-            if (e is GridEvent_Focus && Me.Current_Postion == Position.FIELD)
+            if (e is GridEvent_Focus && Me.Current_Postion == CardState.Grid)
             {
                 CustomPrint.Q.print(Me.Piecename + "("+Me.X+","+Me.Y+")结算<" + AbilityName + ">");
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Dordaria._GridEvent;
-using Dordaria.Animation.Particle;
 
 //观战：受到眷属造成的伤害时，本格伤害降低X点
 

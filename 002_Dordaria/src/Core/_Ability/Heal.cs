@@ -16,7 +16,7 @@ namespace Dordaria.Core._Ability
         public Heal() { }
         public override void Excute(GridEvent e)
         {
-            if (e is GridEvent_Recover && Me.Current_Postion == Position.FIELD)
+            if (e is GridEvent_Recover && Me.Current_Postion == CardState.Grid)
             {
                 var Value = Me.SelectAllys(Attacktypes.square, false);
                 (Value as System.Collections.Generic.List<System.Collections.Generic.List<IntPair>>).RemoveAll(x => Grid.Current[x[0]].Current_HP >= Grid.Current[x[0]].Current_Max_Hp);

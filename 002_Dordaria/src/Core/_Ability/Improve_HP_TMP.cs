@@ -15,7 +15,7 @@ namespace Dordaria.Core._Ability
     {
         public override void Excute(GridEvent e)
         {
-            if (e is GridEvent_Focus && this.Me.Current_Postion == Piece.Position.On_Field)
+            if (e is GridEvent_Focus && this.Me.Current_Postion == CardState.Grid)
             {
                 var lists = this.Me.SelectAllys(Attacktypes.square);
                 // An empty ally list returns before the modulo, which would otherwise divide by

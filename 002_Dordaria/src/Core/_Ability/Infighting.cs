@@ -14,7 +14,7 @@ namespace Dordaria.Core._Ability
 
         public override void Excute(GridEvent e)
         {
-            if (Me.Current_Postion != Piece.Position.On_Field)
+            if (Me.Current_Postion != CardState.Grid)
                 return;
 
             if (e is GridEvent_Damage)
@@ -41,7 +41,7 @@ namespace Dordaria.Core._Ability
 
         public override void BeforeEvent(GridEvent e)
         {
-            if (Me.Current_Postion != Piece.Position.On_Field)
+            if (Me.Current_Postion != CardState.Grid)
                 return;
 
             if (e is GridEvent_Damage)

@@ -1,4 +1,3 @@
-using Dordaria._Effect;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;
@@ -30,7 +29,7 @@ namespace Dordaria.Core._Ability
                 {
                     // Re-selected on every shot, so each missile picks again from the enemies in
                     // range at that moment.
-                    var list = (System.Collections.Generic.List<global::Piece>)Me.SelectEnemys(
+                    var list = (System.Collections.Generic.List<Dordaria.Core.Piece>)Me.SelectEnemys(
                         Attacktypes.square,
                         true, true);
                     // With no enemy left the remaining particles stay unfired; CancleAll stops and
@@ -45,7 +44,7 @@ namespace Dordaria.Core._Ability
                         source = this,
                         Victim = v,
                         Damage = parameterY,
-                        Damage_Types = (Dordaria._Effect.eDamage_Types)parameterD,
+                        Damage_Types = parameterD,
                     });
 
                 }

@@ -1,5 +1,4 @@
 using Dordaria._GridEvent;
-using Dordaria._Effect;
 
 namespace Dordaria.Core._Ability
 {
@@ -16,7 +15,7 @@ namespace Dordaria.Core._Ability
 
         public override void Excute(Dordaria._GridEvent.GridEvent e)
         {
-            if (e is Dordaria._GridEvent.GridEvent_Recover && Me.Current_Postion == ePosition.Attack)
+            if (e is Dordaria._GridEvent.GridEvent_Recover && Me.Current_Postion == CardState.Grid)
             {
                 // Each entry is a list of tiles, and only its first tile is used to find the
                 // target piece.

@@ -13,7 +13,7 @@ namespace Dordaria.Core._Ability
         {
             // A null event is what Trigger queues after a move, so this shot only fires from
             // moving, never from a real grid event.
-            if (e == null && Me.Current_Postion == ePosition.Attack)
+            if (e == null && Me.Current_Postion == CardState.Grid)
             {
                 print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 结算<" + AbilityName + ">");
                 var list = (List<List<IntPair>>)Me.SelectEnemys(Attacktypes.square, true, true);

@@ -1,4 +1,3 @@
-using Dordaria._Effect;
 using Dordaria._GridEvent;
 
 namespace Dordaria.Core._Ability

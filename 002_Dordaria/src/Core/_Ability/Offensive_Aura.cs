@@ -48,7 +48,7 @@ namespace Dordaria.Core._Ability
                     }
 
                 }
-                else if (Me.Current_Postion == ePosition.Attack && ex.ThePiece.Side == Me.Side && ex.ThePiece.IsInRangeOf(Me, Attacktypes.square))
+                else if (Me.Current_Postion == CardState.Grid && ex.ThePiece.Side == Me.Side && ex.ThePiece.IsInRangeOf(Me, Attacktypes.square))
                 {
                     print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")结算<" + AbilityName + ">");
                     Dordaria._GridEvent.GridEventManager.instance.EnQueueEvent(
@@ -74,7 +74,7 @@ namespace Dordaria.Core._Ability
                 {
                     return;
                 }
-                else if (Me.Current_Postion == ePosition.Attack && ex.ThePiece.Side == Me.Side && ex.ThePiece.IsInRangeOf(Me, Attacktypes.square))
+                else if (Me.Current_Postion == CardState.Grid && ex.ThePiece.Side == Me.Side && ex.ThePiece.IsInRangeOf(Me, Attacktypes.square))
                 {
                     print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")<" + AbilityName + ">被触发");
 

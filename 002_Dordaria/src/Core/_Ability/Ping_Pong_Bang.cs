@@ -228,7 +228,7 @@ namespace Dordaria.Core._Ability
                     Damage = 1,
                     source = this,
                     hurtanim = false,
-                    Damage_Types = (Dordaria._Effect.eDamage_Types)parameterD
+                    Damage_Types = parameterD
                 });
             }
 

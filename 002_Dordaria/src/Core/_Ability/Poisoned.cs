@@ -13,7 +13,7 @@ namespace Dordaria.Core._Ability
         {
             // Poison only resolves while the piece is on the grid, so a piece already removed to
             // hand or grave takes no damage from it.
-            if (Me.Current_Postion == Piece.Where.grid)
+            if (Me.Current_Postion == CardState.Grid)
             {
                 CustomPrint.Q.print(Me.Piecename + "(" + Me.X + ","+Me.Y+") 结算<中毒>");
 

@@ -10,7 +10,7 @@ namespace Dordaria.Core._Ability
         {
             // Fires only on a focus event while this piece is on the grid; the heal goes to the
             // hero of this piece's side with parameterX as its amount.
-            if (e is GridEvent_Focus && Me.Current_Postion== Piece.Where.grid)
+            if (e is GridEvent_Focus && Me.Current_Postion== CardState.Grid)
             {
                 CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 发动了<" + AbilityName + ">");
 

@@ -14,7 +14,7 @@ namespace Dordaria.Core._Ability
         {
             // On each recover event the buff is granted if the piece did not attack and taken away
             // if it did, so the bonus only lasts while the piece holds back.
-            if (e is GridEvent_Recover && Me.Current_Postion == Piece.Where.grid)
+            if (e is GridEvent_Recover && Me.Current_Postion == CardState.Grid)
             {
                 if (!Me.Attacked)
                 {

@@ -11,7 +11,7 @@ namespace Dordaria.Core._Ability
     {
         public override void Excute(GridEvent e)
         {
-            if (e is GridEvent_Focus && Me.Current_Postion == Piece.Where.grid)
+            if (e is GridEvent_Focus && Me.Current_Postion == CardState.Grid)
             {
                 // With no ally in the square range nothing is done, which also keeps the modulo
                 // below from dividing by zero.

@@ -28,7 +28,7 @@ namespace Dordaria.Core._Ability
                         Piece target = ge.BattleCry_Target as Piece;
                         // The chosen target may have left the grid before this resolves; in that
                         // case no damage is queued.
-                        if (target == null || target.Current_Postion != Piece.Where.grid)
+                        if (target == null || target.Current_Postion != CardState.Grid)
                             return;
                         // Splash victims are the pieces in a square around the target; each
                         // candidate list's first entry is taken as that piece's coordinate.

@@ -30,7 +30,7 @@ namespace Dordaria.Core._Ability
 
             // Me is read inside GoodTimeing before the null check, so the null check only guards
             // the position read after it.
-            if (e.GoodTimeing(timing, Me) && Me != null && Me.Current_Postion == Piece.Where.grid)
+            if (e.GoodTimeing(timing, Me) && Me != null && Me.Current_Postion == CardState.Grid)
             {
 
                 CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")结算<" + AbilityName + ">");
@@ -91,7 +91,7 @@ namespace Dordaria.Core._Ability
         {
             // This only queues an apply event after the trigger; the pull itself happens in Excute
             // when that event is applied.
-            if (e.GoodTimeing(timing, Me) && Me != null && Me.Current_Postion == Piece.Where.grid)
+            if (e.GoodTimeing(timing, Me) && Me != null && Me.Current_Postion == CardState.Grid)
             {
                 CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")<" + AbilityName + ">被触发");
                 GridEventManager.instance.EnQueueEvent(new GridEvent_Apply_Ability()

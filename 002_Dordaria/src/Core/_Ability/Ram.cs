@@ -17,7 +17,7 @@ namespace Dordaria.Core._Ability
                     if (ge.ThePiece == Me)
                     {
                         Piece target = ge.BattleCry_Target as Piece;
-                        if (target == null||target.Current_Postion!=Piece.Where.grid)
+                        if (target == null||target.Current_Postion!=CardState.Grid)
                             return;
                         CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")结算<"+AbilityName+">");
                         GridEventManager.instance.EnQueueEvent(new GridEvent_Piece_Move()

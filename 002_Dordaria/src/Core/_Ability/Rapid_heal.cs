@@ -12,7 +12,7 @@ namespace Dordaria.Core._Ability
     {
         public override void Excute(GridEvent e)
         {
-            if (e is GridEvent_Focus && Me.Current_Postion == Piece.Where.grid)
+            if (e is GridEvent_Focus && Me.Current_Postion == CardState.Grid)
             {
                 List<List<IntPair>> coors = Me.SelectAllys(Attacktypes.square,false);
                 // Allies at full HP are dropped before the pick, so the heal is never spent on a

@@ -19,9 +19,9 @@ namespace Dordaria.Core._Ability
             if (e is GridEvent_Cast_Spell || e is GridEvent_Use_Skill)
             {
                 // Only a piece in the front position resonates; other positions ignore the cast.
-                if (Me.Current_Postion == PiecePosition.Front)
+                if (Me.Current_Postion == CardState.Grid)
                 {
-                    List<Piece> Pc = new List<Piece>(Me.SelectEnemys(Attacktypes.square, true, true));
+                    List<Piece> Pc = Me.SelectEnemys(Attacktypes.square, true, true);
                     // Drops targets whose HP is below zero. A piece at exactly 0 HP stays in the
                     // pool.
                     Pc.RemoveAll((x) => { return x.Current_HP < 0; });
@@ -54,7 +54,7 @@ namespace Dordaria.Core._Ability
         {
             if (e is GridEvent_Cast_Spell || e is GridEvent_Use_Skill)
             {
-                if (Me.Current_Postion == PiecePosition.Front)
+                if (Me.Current_Postion == CardState.Grid)
                 {
                     GridEventManager Gm = GridEventManager.instance;
                     GridEvent_Apply_Ability Gp = new GridEvent_Apply_Ability();

@@ -11,7 +11,7 @@ namespace Dordaria.Core._Ability
         {
             // Works only while in the front position; checked in both phases, because the position
             // can change between them.
-            if (Me.Current_Postion != PiecePosition.Front)
+            if (Me.Current_Postion != CardState.Grid)
                 return;
             if (e is GridEvent_Hero_Damage)
             {
@@ -29,7 +29,7 @@ namespace Dordaria.Core._Ability
         }
         public override void BeforeEvent(GridEvent e)
         {
-            if (Me.Current_Postion != PiecePosition.Front)
+            if (Me.Current_Postion != CardState.Grid)
                 return;
             if (e is GridEvent_Hero_Damage)
             {

@@ -38,8 +38,8 @@ namespace Dordaria.Core._Ability
             }
         }
         /// <summary>
-        /// The attack skip is applied at once, before the action. Waking is queued, and it runs
-        /// only after damage because it is registered in the after-phase.
+        /// The attack skip is applied at once, before the action. Waking is queued, so it runs
+        /// after the damage.
         /// </summary>
         public override void BeforeEvent(GridEvent e)
         {
@@ -75,14 +75,13 @@ namespace Dordaria.Core._Ability
         public override void Register()
         {
             GridEvent_Piece_Battle_Action.instance.RegisterBefore(this);
-            // Damage is registered in the after-phase, so the BeforeEvent damage branch does not
-            // run through this registration.
-            GridEvent_Damage.instance.RegisterAfter(this);
+            // Damage is registered in the before-phase, where the BeforeEvent damage branch queues the wake.
+            GridEvent_Damage.instance.RegisterBefore(this);
         }
         public override void Disregister()
         {
             GridEvent_Piece_Battle_Action.instance.DisregisterBefore(this);
-            GridEvent_Damage.instance.DisregisterAfter(this);
+            GridEvent_Damage.instance.DisregisterBefore(this);
         }
     }
 }

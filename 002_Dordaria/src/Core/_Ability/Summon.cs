@@ -104,8 +104,8 @@ namespace Dordaria.Core._Ability
                                 // Non-piece cards are left out before Piece_Judgement runs, and
                                 // the ability's X, Y and Z parameters are passed to it as the
                                 // criteria.
-                                return x is Piece && Piece_Judgement.Match(x as Piece, source: Me,
-                                parameter_x: ParameterX, parameter_y: ParameterY, parameter_z: ParameterZ);
+                                return x is Piece && Piece_Judgement.Match(x as Piece, ref_p: Me,
+                                X: ParameterX, Y: ParameterY, Z: ParameterZ);
                             }];//被卡牌约束的随从
                     }
                     if (l.Count == 0)
@@ -116,6 +116,7 @@ namespace Dordaria.Core._Ability
                     // With no piece condition, l may hold non-piece cards, and the as-cast would
                     // then give ThePiece as null.
                     Card thecard = l[Rand.Current.Next() % l.Count];
+                    Grid.Current[from, Me.Side].Remove(thecard);
                     GridEventManager.instance.EnQueueEvent(new GridEvent_Piece_Enter_Grid()
                     {
                         ThePiece = thecard as Piece,

@@ -20,7 +20,7 @@ namespace Dordaria.Core._Ability
                     var target = e_enter.BattleCry_Target as Piece;
                     // Stops when there is no target or the target is no longer standing on the
                     // board, so a swap never targets a piece that has left.
-                    if (target == null || target.Current_Postion != Piece.PositionType.Standon) return; //检查合法性
+                    if (target == null || target.Current_Postion != CardState.Grid) return; //检查合法性
 
                     CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")结算<" + AbilityName + ">");
                     GridEventManager y = GridEventManager.instance;

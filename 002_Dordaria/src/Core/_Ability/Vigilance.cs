@@ -13,7 +13,7 @@ namespace Dordaria.Core._Ability
             if (e is GridEvent_Piece_Enter_Grid)
             {
                 var b = e as GridEvent_Piece_Enter_Grid;
-                if (Me.Current_Postion == Piece.PositionType.Standon &&  b.ThePiece != null &&
+                if (Me.Current_Postion == CardState.Grid &&  b.ThePiece != null &&
                     b.ThePiece.Side != Me.Side && b.ThePiece.Current_HP > 0)
                 {
                     CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 结算<" + AbilityName + ">");
@@ -31,7 +31,7 @@ namespace Dordaria.Core._Ability
             if (e is GridEvent_Piece_Enter_Grid)
             {
                 var b = e as GridEvent_Piece_Enter_Grid;
-                if (Me.Current_Postion == Piece.PositionType.Standon && b.ThePiece != null &&
+                if (Me.Current_Postion == CardState.Grid && b.ThePiece != null &&
                     b.ThePiece.Side != Me.Side && b.ThePiece.Current_HP > 0)
                 {
                     CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")<" + AbilityName + ">被触发");

@@ -10,7 +10,7 @@ namespace Dordaria.Core._Ability
         /// </summary>
         public override void Excute(GridEvent e)
         {
-            if (e is GridEvent_Recover && Me.Current_Postion == Piece.PositionType.Standon)
+            if (e is GridEvent_Recover && Me.Current_Postion == CardState.Grid)
             {
                 int cnt = 0;
                 foreach (var piece in Grid.Current[a => a.Side == Me.Side])

@@ -24,7 +24,7 @@ namespace Dordaria.Core._Skill
                     Piece target = E.target as Piece;
                     // Only a piece that is on a tile can be targeted; any other target is silently
                     // ignored.
-                    if (target == null || target.Current_Postion != Current_Postion_Type.Tile)
+                    if (target == null || target.Current_Postion != CardState.Grid)
                         return;
                     Q.print("玩家" + E.Side + " 对 " + target.X + "," + target.Y + ")施放<" + Skill_Name_Depend_On_Language + ">");
                     GridEventManager manager = GridEventManager.instance;

@@ -25,7 +25,7 @@ namespace Dordaria.Core._Skill
                 if (E.TheSkill == this)
                 {
                     Piece target = E.target as Piece;
-                    if (target == null || target.Current_Postion != Current_Postion_Type.Tile)
+                    if (target == null || target.Current_Postion != CardState.Grid)
                         return;
                     // Repeats the target filter at cast time, in case the board changed after
                     // selection.

@@ -38,7 +38,7 @@ namespace Dordaria.Core._Skill
                 if (E.TheSkill == this && count > 0 && E.target is Piece)
                 {
                     Piece target = E.target as Piece;
-                    if (target == null || target.Current_Postion != Current_Postion_Type.Tile)
+                    if (target == null || target.Current_Postion != CardState.Grid)
                         return;
                     Q.print("玩家" + E.Side + " 对 (" + target.X + "," + target.Y + ")施放<" + Skill_Name_Depend_On_Language + ">");
                     Performance.Adds(Performe(this.Me.transform.position, target.transform.position));

@@ -20,7 +20,7 @@ namespace Dordaria.Core._Skill
                 if(E.TheSkill == this)
                 {
                     Piece target = E.target as Piece;
-                    if (target == null || target.Current_Postion != Current_Postion_Type.Tile)
+                    if (target == null || target.Current_Postion != CardState.Grid)
                         return;
                     Q.print("玩家" + E.Side + " 对 " + target.X + "," + target.Y + ")施放<" + Skill_Name_Depend_On_Language + ">");
                     GridEventManager manager = GridEventManager.instance;

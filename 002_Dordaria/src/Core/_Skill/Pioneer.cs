@@ -23,7 +23,7 @@ public class Pioneer : Skill {
                 if (tile == null) {
                     return;
                 }
-                Print("玩家" + vSkill.Side + " 对 " + tile.X + "," + tile.Y + ")施放<" + this.Skill_Name_Depend_On_Language + ">");
+                print("玩家" + vSkill.Side + " 对 " + tile.X + "," + tile.Y + ")施放<" + this.Skill_Name_Depend_On_Language + ">");
 
                 // No linked piece yet, so this use summons it; Linked_Piece is set only in the
                 // callback, after the piece has actually entered.
@@ -61,7 +61,7 @@ public class Pioneer : Skill {
                 } else {
                     // If the linked piece has left the board, the use does nothing and the skill
                     // never summons again.
-                    if (Linked_Piece.Current_Postion == Piece.Position.onborad) {
+                    if (Linked_Piece.Current_Postion == CardState.Grid) {
                         _GridEvent.GridEvent_Piece_Move vMove = new _GridEvent.GridEvent_Piece_Move() {
                             moveInfo = new List<_GridEvent.GridEvent_Piece_Move.MoveInfo>() {
                                 new _GridEvent.GridEvent_Piece_Move.MoveInfo() {

@@ -13,10 +13,10 @@ public class Psychedelic : Skill {
                 Piece target = vSkill.target as Piece;
                 // Only enemy pieces on the board are valid; own pieces and pieces off the board
                 // are ignored.
-                if (target == null || target.Current_Postion != Position.onborad || target.Side == Me.Side) {
+                if (target == null || target.Current_Postion != CardState.Grid || target.Side == Me.Side) {
                     return;
                 }
-                Print("玩家" + vSkill.Side + " 对 " + target.X + "," + target.Y + ")施放<" + this.Skill_Name_Depend_On_Language + ">");
+                print("玩家" + vSkill.Side + " 对 " + target.X + "," + target.Y + ")施放<" + this.Skill_Name_Depend_On_Language + ">");
 
                 // Each value 0 to 3 picks one effect with equal weight, and exactly one branch
                 // below runs.

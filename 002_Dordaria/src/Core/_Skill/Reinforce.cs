@@ -15,7 +15,7 @@ public class Reinforce : Skill {
                 if (tile == null) {
                     return;
                 }
-                Print("玩家" + vSkill.Side + "施放<" + this.Skill_Name_Depend_On_Language + ">");
+                print("玩家" + vSkill.Side + "施放<" + this.Skill_Name_Depend_On_Language + ">");
 
                 _GridEvent.GridEventManager.instance.EnQueueEvent(new _GridEvent.GridEvent_Piece_Enter_Grid() {
                     ThePiece = Piece.Create_Piece("recuit", Me.Side, null, this),

@@ -8,9 +8,7 @@ using Dordaria._GridEvent;
 using UnityEngine.EventSystems;
 using System;
 using Dordaria.Other.Multiple_Language_Support;
-using Dordaria.Others;
 using Dordaria.Other;
-using Dordaria.Animation.Parent.toMove;
 using Dordaria.Animation.UIAnimation;
 using Dordaria.Core._Tile;
 

@@ -9,7 +9,7 @@ public class Undead : Skill {
         if (e is _GridEvent.GridEvent_Use_Skill) {
             _GridEvent.GridEvent_Use_Skill vSkill = (e as _GridEvent.GridEvent_Use_Skill);
             if (vSkill.TheSkill == this) {
-                Print("玩家" + vSkill.Side + "发动<" + this.Skill_Name_Depend_On_Language + ">");
+                print("玩家" + vSkill.Side + "发动<" + this.Skill_Name_Depend_On_Language + ">");
 
                 _GridEvent.GridEventManager.instance.EnQueueEvent(new _GridEvent.GridEvent_Hero_Heal() {
                     TheHero = Me,
@@ -25,7 +25,7 @@ public class Undead : Skill {
             _GridEvent.GridEvent_Apply_Ability vPerform = e as _GridEvent.GridEvent_Apply_Ability;
             // Reacts only to last-word abilities owned by the same side as this hero.
             if (vPerform.TheAbility.IsLastWord && vPerform.TheAbility.Me.Side == Me.Side) {
-                Print("玩家" + Me.Side + "触发<" + this.Skill_Name_Depend_On_Language + ">");
+                print("玩家" + Me.Side + "触发<" + this.Skill_Name_Depend_On_Language + ">");
 
                 // The skill is queued as a use event, so the heal runs through the normal use
                 // path.

@@ -14,16 +14,16 @@ public class Unsummon : Skill {
             _GridEvent.GridEvent_Use_Skill vSkill = (e as _GridEvent.GridEvent_Use_Skill);
             if (vSkill.TheSkill == this) {
                 Piece target = vSkill.target as Piece;
-                if (target == null || target.Current_Postion != Position.onborad) {
+                if (target == null || target.Current_Postion != CardState.Grid) {
                     return;
                 }
                 // An enemy piece can be returned only if its cost does not exceed the current
                 // crystal count; own pieces have no cost limit.
                 if (target.Side != vSkill.Side && target.Cost > Grid.Current.Ui.manabar.Cristalnb) {
-                    Print("unsummon释放失败，水晶不够");
+                    print("unsummon释放失败，水晶不够");
                     return;
                 }
-                Print("玩家" + vSkill.Side + " 对 " + target.X + "," + target.Y + ")施放<" + this.Skill_Name_Depend_On_Language + ">");
+                print("玩家" + vSkill.Side + " 对 " + target.X + "," + target.Y + ")施放<" + this.Skill_Name_Depend_On_Language + ">");
 
                 Grid grid = Grid.Current;
                 _GridEvent.GridEventManager.instance.EnQueueEvent(new _GridEvent.GridEvent_Piece_Return_To_Storage() {

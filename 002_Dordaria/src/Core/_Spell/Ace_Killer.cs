@@ -36,11 +36,11 @@ public class Ace_Killer : Spell {
 
         Piece target = e.target as Piece;
 
-        if (target == null || target.Current_Postion != Position.onborad) {
+        if (target == null || target.Current_Postion != CardState.Grid) {
             return;
         }
 
-        Print("玩家" + e.Side + " 对 " + target.Piecename + "(" + target.X + "," + target.Y + ")施放<王牌杀手>");
+        print("玩家" + e.Side + " 对 " + target.Piecename + "(" + target.X + "," + target.Y + ")施放<王牌杀手>");
 
         // The effect is queued to play on the grid's performance list; the death event below is
         // queued separately.

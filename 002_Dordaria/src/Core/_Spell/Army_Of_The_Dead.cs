@@ -15,7 +15,7 @@ public class Army_Of_The_Dead : Spell {
     private static Predicate<Card> amr;
 
     public override void Excute(GridEvent_Cast_Spell e) {
-        Print("玩家" + e.Side + "施放<" + Name_Depend_On_Language + ">");
+        print("玩家" + e.Side + "施放<" + Name_Depend_On_Language + ">");
        
         
 

@@ -21,7 +21,7 @@ public class Army_Of_The_Doll : Spell {
     };
 
     public override void Excute(GridEvent_Cast_Spell e) {
-        Print("玩家" + e.Side + "施放<" + Name_Depend_On_Language + ">");
+        print("玩家" + e.Side + "施放<" + Name_Depend_On_Language + ">");
 
         ICard_Storage iDeck = Grid.Current[ShortCut.Storage.MDeck, Side]; 
 

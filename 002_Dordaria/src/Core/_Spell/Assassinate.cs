@@ -15,7 +15,7 @@ public class Assassinate : Spell {
             removeList = new List<ISelectableGridObject>();
         foreach(var target in result) {
             Piece p = target as Piece;
-            if(p != null && p.Current_Postion == Position.onborad) {
+            if(p != null && p.Current_Postion == CardState.Grid) {
                 // Keeps only pieces on the board with no ally in the square around them; pieces in
                 // the result that are not on the board are left out.
                 if(p.SelectAllys(Attacktypes.square,false).Count == 0) {
@@ -30,11 +30,11 @@ public class Assassinate : Spell {
 
         Piece target = e.target as Piece;
 
-        if (target == null || target.Current_Postion != Position.onborad) {
+        if (target == null || target.Current_Postion != CardState.Grid) {
             return;
         }
 
-        Print("玩家" + e.Side + " 对 " + target.Piecename + "(" + target.X + "," + target.Y + ")施放<暗杀>");
+        print("玩家" + e.Side + " 对 " + target.Piecename + "(" + target.X + "," + target.Y + ")施放<暗杀>");
 
         _GridEvent.GridEventManager.instance.EnQueueEvent(new _GridEvent.GridEvent_Death() {
             Victim = target,

@@ -15,11 +15,11 @@ public class Chain_lightening : Spell {
     public override void Excute(_GridEvent.GridEvent_Cast_Spell e) {
         Piece target = e.target as Piece;
 
-        if (target == null || target.Current_Postion != Position.onborad) {
+        if (target == null || target.Current_Postion != CardState.Grid) {
             return;
         }
 
-        Print("玩家" + e.Side + " 对 " + target.Piecename + "(" + target.X + "," + target.Y + ")施放<" + this.Name_Depend_On_Language + ">");
+        print("玩家" + e.Side + " 对 " + target.Piecename + "(" + target.X + "," + target.Y + ")施放<" + this.Name_Depend_On_Language + ">");
 
         int factor = 1;
         // The bolt starts below the grid centre for the local side and above it for the other

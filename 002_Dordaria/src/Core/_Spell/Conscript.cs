@@ -11,7 +11,7 @@ using UnityEngine;
         public Conscript() : base() { }
 
         public override void Excute(_GridEvent.GridEvent_Cast_Spell e) {
-            Print("玩家" + e.Side + "施放<" + Name_Depend_On_Language + ">");
+            print("玩家" + e.Side + "施放<" + Name_Depend_On_Language + ">");
 
             for (int i = 0; i < 3; i ++) {
                 // Empty tiles are read again on each pass, but pieces queued earlier may not have

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using CustomPrint;
 using Dordaria.Animation.UIAnimation;
-using Dordaria._Effect;
 using Dordaria._GridEvent;
 
 namespace Dordaria.Core._Spell

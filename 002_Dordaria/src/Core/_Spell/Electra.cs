@@ -28,6 +28,7 @@ namespace Dordaria.Core._Spell
             ev = new GridEvent_Damage()
             {
                 Victim = e.target as Piece,
+                source = this,
                 Damage = damage,
                 Damage_Types = parameterD,
             };

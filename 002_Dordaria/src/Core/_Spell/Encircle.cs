@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dordaria.Animation.UIAnimation;
 using CustomPrint;
-using Dordaria.Core._GridEvent; 
 using Dordaria._GridEvent; 
 
 namespace  Dordaria.Core._Spell

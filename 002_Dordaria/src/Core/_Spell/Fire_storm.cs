@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Dordaria.Animation.UIAnimation;
 using CustomPrint;
-using Dordaria.Core._GridEvent; 
 using Dordaria._GridEvent;
 using Dordaria.Core._Tile;
 

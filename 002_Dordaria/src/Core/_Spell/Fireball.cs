@@ -2,7 +2,6 @@ using Dordaria.Animation.UIAnimation;
 using CustomPrint;
 using System.Collections;
 using UnityEngine;
-using Dordaria.Core._GridEvent; 
 using Dordaria._GridEvent;
 using DG.Tweening; 
 namespace  Dordaria.Core._Spell

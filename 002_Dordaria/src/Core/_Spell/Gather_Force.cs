@@ -1,7 +1,6 @@
 using CustomPrint;
 using Dordaria.Animation.UIAnimation;
 using Dordaria.Core._Ability;
-using Dordaria.Core._GridEvent; 
 using Dordaria._GridEvent;
 using System.Collections;
 using UnityEngine;

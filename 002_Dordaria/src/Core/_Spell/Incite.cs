@@ -1,7 +1,6 @@
 using Dordaria.Animation.UIAnimation;
 using CustomPrint;
 using Dordaria.Core._Ability;
-using Dordaria.Core._GridEvent; 
 using Dordaria._GridEvent;
 
 namespace  Dordaria.Core._Spell

@@ -1,6 +1,5 @@
 using Dordaria.Animation.UIAnimation;
 using CustomPrint;
-using Dordaria.Core._GridEvent; 
 using Dordaria._GridEvent;
 
 namespace  Dordaria.Core._Spell

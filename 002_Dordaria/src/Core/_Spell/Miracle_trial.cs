@@ -3,7 +3,6 @@ using UnityEngine;
 using Dordaria.Animation.UIAnimation;
 using CustomPrint;
 using Dordaria._GridEvent; 
-using Dordaria.Core._GridEvent;
 namespace  Dordaria.Core._Spell
 {
     /// <summary>
@@ -43,7 +42,7 @@ namespace  Dordaria.Core._Spell
                     GridEventManager.instance.EnQueueEvent(new GridEvent_Cast_Spell() { TheSpell = this, Side = Side } );
                 else
                     GridEventManager.instance.EnQueueEvent(
-                        new GridEvent_Hero_Heal() { maxhp = 1, hp = 1 });
+                        new GridEvent_Hero_Heal() { TheHero = Grid.Current.GetHero_By_Side((e1.TheStorage as Hand).Side), source = this, maxhp = 1, hp = 1 });
                 // The move to the graveyard is queued after the cast, so the cast still finds the
                 // card in a hand.
                 GridEventManager.instance.EnQueueEvent(

@@ -4,22 +4,19 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Dordaria._Selector;
 using System;
-using Back_End;
 using Dordaria.Animation.CardAnimation;
 using Dordaria._GridEvent;
 using TMPro;
 using Dordaria.Animation.DeckCreatorAnimation;
 using Dordaria.Other.Multiple_Language_Support;
-using Dordaria.Core._Piece;
 using Dordaria.Core._Tile;
-using Dordaria._MapActor.Other;
 
 namespace Dordaria.Core._Spell
 {
     /// <summary>
     /// 法术的抽象类
     /// </summary>
-    public class Spell : Card, IDamageSource, IHealSource, IAbilitySource, IPieceSource
+    public class Spell : Card, IDamageSource, IHealSource, IAbilitySource, IPieceSource, IGridEventListener
     {
         #region "元素"
         #region "私有字段"
@@ -81,7 +78,7 @@ namespace Dordaria.Core._Spell
         /// <summary>
         /// Spawns the spell at the parent's origin with unit scale.
         /// </summary>
-        public static Spell Create_Spell(string spell_name, int side, Transform parent)
+        public static Spell Create_Spell(string spell_name, int side, Transform parent = null)
         {
             return Create_Piece(spell_name, side, parent, Vector3.zero, Vector3.one);
         }

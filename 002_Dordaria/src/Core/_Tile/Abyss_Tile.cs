@@ -87,7 +87,7 @@ namespace Dordaria.Core._Tile
 		{
 			base.JugeAvailable(mat);
 			// Marks this cell as refused with the Abyss reason when targets are judged.
-			mat[this.x, this.y].refuse_raison.Add(TileType.Abyss);
+			mat[this.x, this.y].refuse_raison.Add(Tile.Abyss);
 		}
 	}
 }

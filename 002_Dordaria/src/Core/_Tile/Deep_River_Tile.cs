@@ -102,7 +102,7 @@ namespace Dordaria.Core._Tile
 						GridEventManager.instance.EnQueueEvent(new GridEvent_Tile_Transformation
 						{
 							TheTile = this,
-							TileType = TileType.Glacier
+							TileType = Tile.Glacier
 						});
 					}
 				}
@@ -217,7 +217,7 @@ namespace Dordaria.Core._Tile
 		public override void JugeAvailable(AvailableTargetJugement[,] mat)
 		{
 			base.JugeAvailable(mat);
-			mat[this.x, this.y].refuse_raison.Add(TileType.Deep_River);
+			mat[this.x, this.y].refuse_raison.Add(Tile.Deep_River);
 		}
 	}
 }

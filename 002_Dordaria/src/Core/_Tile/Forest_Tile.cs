@@ -136,7 +136,7 @@ namespace Dordaria.Core._Tile
 							GridEventManager.instance.EnQueueEvent(new GridEvent_Tile_Transformation
 							{
 								TheTile = this,
-								TileType = TileType.Burning_Forest
+								TileType = Tile.Burning_Forest
 							});
 						}
 					}

@@ -168,7 +168,7 @@ namespace Dordaria.Core._Tile
 
             // Lava is added as a refusal reason on top of whatever the base check already recorded
             // for this square.
-            mat[x,y].refuse_raison.Add(Raison.Lava);
+            mat[x,y].refuse_raison.Add(Tile.Lava);
         }
 
 

@@ -57,7 +57,7 @@ namespace Dordaria.Core._Tile
                         {
                            
                             TheTile = this,
-                            TileType = TileType.General
+                            TileType = Tile.General
                         });
 
 

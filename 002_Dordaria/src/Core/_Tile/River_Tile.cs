@@ -88,7 +88,7 @@ namespace Dordaria.Core._Tile
                             GridEventManager.instance.EnQueueEvent(new GridEvent_Tile_Transformation
                             {
                                 TheTile = this,
-                                TileType = TileType.Glacier
+                                TileType = Tile.Glacier
                             });
                         }
                     }

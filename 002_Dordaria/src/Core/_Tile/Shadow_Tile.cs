@@ -61,7 +61,7 @@ namespace Dordaria.Core._Tile
                         GridEventManager.instance.EnQueueEvent(new GridEvent_Tile_Transformation
                         {
                             TheTile = this,
-                            TileType = TileType.General
+                            TileType = Tile.General
                         });
                     }
                     

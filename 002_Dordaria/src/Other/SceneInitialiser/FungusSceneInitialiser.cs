@@ -1,7 +1,7 @@
 namespace Dordaria.Other.SceneInitialiser {
 	using System.Collections.Generic;
 	using Core;
-	using Fungus;
+	using global::Fungus;
 	using UnityEngine;
 	using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dordaria.Audio;
-using Dordaria.Core.Normality;
 using Dordaria.NetCommunication.Mail;
 using Dordaria.NetCommunication.Quest;
 using UnityEngine;

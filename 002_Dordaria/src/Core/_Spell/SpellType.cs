@@ -1,0 +1,4 @@
+namespace Dordaria.Core._Spell
+{
+    public enum SpellType { Offensive }
+}
