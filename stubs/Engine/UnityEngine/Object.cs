@@ -86,11 +86,20 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
+        static readonly List<Type> adding = new List<Type>();
+
+        // The components that the type requires come first (but not one that is being added, which requirements of
+        // each other would make endless).
         internal Component AddComponent(Type type)
         {
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in r.types)
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+            adding.Add(type);
+            try
+            {
+                foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                    foreach (var t in r.types)
+                        if (t != null && GetComponent(t) == null && !adding.Any(t.IsAssignableFrom)) AddComponent(t);
+            }
+            finally { adding.Remove(type); }
             if (typeof(Transform).IsAssignableFrom(type))
                 return type == typeof(RectTransform) && !(transform is RectTransform) ? transform.BecomeRect() : transform;
             var c = (Component)Activator.CreateInstance(type, true);

@@ -20,7 +20,6 @@ namespace UnityEngine
         const float Frame = 1f / 60;
 
         public static string ResourcesPath = FindUpward(Path.Combine("002_Dordaria", "Resources"));
-        public static string DataPath = FindUpward("002_Dordaria");
         public static string PersistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
         public static event Action Tick;
 

@@ -18,7 +18,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     // A listener saved with the object (as a prefab's button wired to a method): the method by name on the target, or
-    // on a component of the target GameObject, with no argument or one (objectArgument, else argument converted).
+    // on a component of the target GameObject, taking the event's own arguments, or none or one fixed argument
+    // (objectArgument, else argument converted).
     [Serializable]
     class PersistentCall
     {
@@ -27,17 +28,31 @@ namespace UnityEngine.Events
         public string argument;
         public Object objectArgument;
 
-        internal void Invoke()
+        internal static void InvokeAll(List<PersistentCall> calls, params object[] args)
+        {
+            if (calls != null) foreach (var p in calls.ToArray()) p.Invoke(args);
+        }
+
+        void Invoke(object[] args)
         {
             if (!target) return;
-            int wanted = argument != null || objectArgument ? 1 : 0;
+            bool Takes(MethodInfo m, object[] a) =>
+                m.Name == method && m.GetParameters().Length == a.Length && m.GetParameters().Zip(a, (p, v) => v == null || p.ParameterType.IsInstanceOfType(v)).All(x => x);
             var owners = target is GameObject g ? new Object[] { g }.Concat(g.Components) : new[] { target };
-            var found = owners.SelectMany(o => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .Where(m => m.Name == method && m.GetParameters().Length <= 1).Select(m => (o, m)))
+            var all = owners.SelectMany(o => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Select(m => (o, m))).ToList();
+            var found = args.Length > 0 ? all.FirstOrDefault(x => Takes(x.m, args)) : default;
+            if (found.m != null) { Call(found.o, found.m, args); return; }
+            int wanted = argument != null || objectArgument ? 1 : 0;
+            found = all.Where(x => x.m.Name == method && x.m.GetParameters().Length <= 1)
                 .OrderBy(x => x.m.GetParameters().Length == wanted ? 0 : 1).FirstOrDefault();
             if (found.m == null) { Debug.LogError("UnityEvent: no method " + method + " on " + target.name); return; }
             var ps = found.m.GetParameters();
-            try { found.m.Invoke(found.o, ps.Length == 0 ? new object[0] : new[] { Argument(ps[0].ParameterType) }); }
+            Call(found.o, found.m, ps.Length == 0 ? new object[0] : new[] { Argument(ps[0].ParameterType) });
+        }
+
+        static void Call(object o, MethodInfo m, object[] args)
+        {
+            try { m.Invoke(o, args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
@@ -63,7 +78,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
         public void Invoke()
         {
-            if (m_PersistentCalls != null) foreach (var p in m_PersistentCalls.ToArray()) p.Invoke();
+            PersistentCall.InvokeAll(m_PersistentCalls);
             if (calls != null) foreach (var c in calls.ToArray()) c();
         }
     }
@@ -71,25 +86,40 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0>
     {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         internal void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
-        public void Invoke(T0 arg0) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0); }
+        public void Invoke(T0 arg0)
+        {
+            PersistentCall.InvokeAll(m_PersistentCalls, (object)arg0);
+            if (calls != null) foreach (var c in calls.ToArray()) c(arg0);
+        }
     }
 
     [Serializable]
     public abstract class UnityEvent<T0, T1>
     {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] List<UnityAction<T0, T1>> calls = new List<UnityAction<T0, T1>>();
         internal void AddListener(UnityAction<T0, T1> call) => (calls ??= new List<UnityAction<T0, T1>>()).Add(call);
-        public void Invoke(T0 arg0, T1 arg1) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0, arg1); }
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            PersistentCall.InvokeAll(m_PersistentCalls, arg0, arg1);
+            if (calls != null) foreach (var c in calls.ToArray()) c(arg0, arg1);
+        }
     }
 
     [Serializable]
     public abstract class UnityEvent<T0, T1, T2>
     {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] List<UnityAction<T0, T1, T2>> calls = new List<UnityAction<T0, T1, T2>>();
         internal void AddListener(UnityAction<T0, T1, T2> call) => (calls ??= new List<UnityAction<T0, T1, T2>>()).Add(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0, arg1, arg2); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            PersistentCall.InvokeAll(m_PersistentCalls, arg0, arg1, arg2);
+            if (calls != null) foreach (var c in calls.ToArray()) c(arg0, arg1, arg2);
+        }
     }
 }
 
