@@ -137,7 +137,7 @@ namespace Dordaria.Core {
 			}
 		}
 
-		public static GameObject FatalError => AssetBundleLoader.Current.LoadAsset<GameObject>("standard", "Fatal Error", true);
+		public static GameObject FatalError => AssetBundleLoader.Current.LoadAsset<GameObject>("standard", "Fatal Error", false);
 
 		public static GridDebuger GridCheater => AssetBundleLoader.Current.LoadAsset<GridDebuger>("standard", "GridCheater", true);
 

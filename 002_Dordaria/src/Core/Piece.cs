@@ -1229,9 +1229,9 @@ namespace Dordaria.Core {
             Transform t = transform.Find("frame");
             if( t != null ) Destroy(t.gameObject);
             if( c == SideColor.red ) {
-                prefab = GameObject.Instantiate(AssetBundleLoader.Current.LoadAsset<GameObject>("frame_prefab/2","framer" + rarity));
+                prefab = GameObject.Instantiate(AssetBundleLoader.Current.LoadAsset<GameObject>("frame_prefab/2","framer" + rarity, false));
             } else {
-                prefab = GameObject.Instantiate(AssetBundleLoader.Current.LoadAsset<GameObject>("frame_prefab/2","frameb" + rarity));
+                prefab = GameObject.Instantiate(AssetBundleLoader.Current.LoadAsset<GameObject>("frame_prefab/2","frameb" + rarity, false));
             }
             prefab.transform.SetParent(transform);
             prefab.name = "frame";
