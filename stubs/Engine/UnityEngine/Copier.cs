@@ -76,7 +76,7 @@ namespace UnityEngine
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var type = v.GetType();
             if (type.IsPrimitive || type.IsEnum || v is string || type.IsValueType) return v;
-            if (v is Array) return Skip;
+            if (v is Array multi && multi.Rank != 1) return Skip;
             if (v is Array a && a.Rank == 1)
             {
                 var na = Array.CreateInstance(type.GetElementType(), a.Length);
