@@ -32,7 +32,7 @@ namespace GameServer
             "/user/login.json", "/user/register.json", "/user/heros", "/user/rankingList.json", "/card/getAllDecks",
             "/card/getAllCards", "/card/editDeck", "/card/uploadDeck", "/card/createCard", "/card/destroyCard",
             "/chapter/getChapters", "/chapter/getRewards", "/statistics/update", "/admin/bugRecord", "/mail/get",
-            "/mail/receive", "/mail/delete", "/quest/get", "/quest/complete",
+            "/mail/receive", "/mail/delete", "/quest/get", "/quest/complete", "/admin/bugRecords",
         };
 
         readonly GameState state;
@@ -96,6 +96,8 @@ namespace GameServer
                     Console.WriteLine("bug report " + state.BugReports.Count + ": " + (p("content") ?? string.Empty).Split('\n')[0]);
                     return new { success = true };
                 }
+                case "/admin/bugRecords": // not the client's: lets a look (the tests) see the reports received
+                    return new { success = true, reports = state.BugReports };
             }
 
             if (!state.Tokens.TryGetValue(p("access_token") ?? string.Empty, out var user))

@@ -15,6 +15,9 @@ namespace Dordaria.Tests
     {
       if (!setUp) { Program.Setup(); setUp = true; }
       Player.Reset();
+      // The game's statics that a start begins with: no open loading requests, local mode until a login.
+      Dordaria.Other.LoadingManager.ForceFinish();
+      Dordaria.Core.GlobalConstants.LocalMode = true;
       Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "dordaria-tests", Guid.NewGuid().ToString("N"));
       SceneManager.LoadScene(scene);
       Player.Step();

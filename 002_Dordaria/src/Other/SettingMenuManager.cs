@@ -49,8 +49,8 @@ namespace Dordaria.Other
         }
 
         /// <summary>
-        /// Settings are rebuilt from the labels the sliders currently show; InfoStyle is carried
-        /// over unchanged and language is always reset to CN.
+        /// Settings are rebuilt from the labels the sliders currently show; InfoStyle, the AI
+        /// difficulty and the match mode are carried over unchanged and language is always reset to CN.
         /// </summary>
         public void Comfirm()
         {
@@ -60,6 +60,8 @@ namespace Dordaria.Other
                 SkipTutorial = skipturorail_CustomSlider.text.text == "是" ? true : false,
                 ShowUIhelper = showUIhelper_CustomSlider.text.text == "是" ? true : false,
                 InfoStyle = GlobalConstants.PlayerSetting.InfoStyle,
+                Difficulty = GlobalConstants.PlayerSetting.Difficulty,
+                match_type = GlobalConstants.PlayerSetting.match_type,
                 UiStyle = battle_UI_mode_CustomSlider.text.text,
                 FrameStyle = frameStyle_CustomSlider.text.text,
                 Resolution = resolution_CustomSlider.text.text,

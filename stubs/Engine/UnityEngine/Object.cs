@@ -51,7 +51,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> Components = new List<Component>();
         internal bool activeSelf = true, isAsset;
-        internal string tag = "Untagged";
+        public string tag { get; set; } = "Untagged";
         Scene sceneOf;
 
         // For the start and the tests: a new object in the scene being built (or the active scene).
