@@ -57,7 +57,7 @@ namespace Dordaria._GridEvent
                         IntPair p = planned[m];
                         Piece there = g[p];
                         if (p.x < 0 || p.y < 0 || p.x >= g.Tilelist.GetLength(0) || p.y >= g.Tilelist.GetLength(1)
-                            || moving.Exists(o => o != m && planned[o] == p)
+                            || moveInfo.Exists(o => o != m && planned[o] == p)
                             || (there != null && !moving.Exists(o => o.ThePiece == there)))
                         {
                             moving.Remove(m);
@@ -87,7 +87,8 @@ namespace Dordaria._GridEvent
 
         public override string ToString()
         {
-            return "TheTile=" + (TheTile != null ? "{" + TheTile + "}" : "null") + "\nParameter_event=" + (Parameter_event != null ? "{" + Parameter_event + "}" : "null") + "\n";
+            // River and Abyss tiles give the event itself as its parameter.
+            return "TheTile=" + (TheTile != null ? "{" + TheTile + "}" : "null") + "\nParameter_event=" + (Parameter_event == this ? "itself" : Parameter_event != null ? "{" + Parameter_event + "}" : "null") + "\n";
         }
 
         protected override void RealExcute()

@@ -104,7 +104,7 @@ namespace Dordaria.Core._Spell
         {
             InitFrame();
             Full_Img((sprite => { if (sprite != null) GetComponent<Image>().sprite = sprite; }));
-            RegisterListener();
+            if (!inited) RegisterListener();
             inited = true;
         }
         /// <summary>
