@@ -44,11 +44,12 @@ namespace DG.Tweening
         internal abstract void Begin();
         internal abstract void Apply(float eased);
 
+        // An error inside a callback is reported as a warning and the tween goes on.
         internal static void Call(Action action)
         {
             if (action == null) return;
             try { action(); }
-            catch (Exception e) { UnityEngine.Debug.LogException(e); }
+            catch (Exception e) { UnityEngine.Debug.LogWarning("Error inside a tween callback: " + e); }
         }
     }
 
