@@ -71,7 +71,6 @@ namespace AssetBundles
         // Downloads the manifest bundle; the operation ends when it is in.
         public static AssetBundleLoadAssetOperation Initialize()
         {
-            Forget();
             LoadAssetBundle(Platform, true);
             return new AssetBundleLoadAssetOperation(Platform, "AssetBundleManifest", typeof(AssetBundleManifest));
         }
@@ -85,7 +84,6 @@ namespace AssetBundles
         // True when the bundle is loaded or on its way already; else starts its download.
         public static bool LoadAssetBundleInternal(string assetBundleName, bool isLoadingAssetBundleManifest)
         {
-            Forget();
             if (m_LoadedAssetBundles.ContainsKey(assetBundleName) || m_DownloadingWWWs.ContainsKey(assetBundleName))
                 return true;
             errors.Remove(assetBundleName);
@@ -100,7 +98,6 @@ namespace AssetBundles
         // one failed.
         public static LoadedAssetBundle GetLoadedAssetBundle(string assetBundleName, out string error)
         {
-            Forget();
             if (errors.TryGetValue(assetBundleName, out error)) return null;
             if (!m_LoadedAssetBundles.TryGetValue(assetBundleName, out var bundle)) return null;
             if (m_Dependencies.TryGetValue(assetBundleName, out var dependencies))
@@ -152,11 +149,11 @@ namespace AssetBundles
             loaded.m_AssetBundle.Unload(false);
         }
 
-        // After the player's reset unloaded every bundle, the maps start again empty.
-        static void Forget()
+        // The player's reset unloaded every bundle: the maps start again empty, and downloads begun before it are dropped.
+        internal static void Forget()
         {
-            if (m_LoadedAssetBundles.Count == 0 || AssetBundle.Loaded.Count > 0) return;
             m_LoadedAssetBundles.Clear();
+            m_DownloadingWWWs.Clear();
             m_Dependencies.Clear();
             errors.Clear();
             m_AssetBundleManifest = null;

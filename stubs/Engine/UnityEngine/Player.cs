@@ -47,9 +47,13 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => Scenes[name] = build;
 
+        static GameObject[] Roots() => Objects.Where(g => g.transform.parent == null).ToArray();
+
         public static void Reset()
         {
-            foreach (var g in Objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
+            // An OnDestroy may create objects (e.g. look up a singleton): those go too.
+            for (var roots = Roots(); roots.Length > 0; roots = Roots())
+                foreach (var g in roots) DestroyNow(g);
             Objects.Clear(); Coroutines.Clear(); Invokes.Clear(); Destroys.Clear(); SceneLoads.Clear(); SceneUnloads.Clear(); Downloads.Clear();
             LoadedScenes.Clear();
             ActiveScene = NewObjectScene = default;
@@ -62,6 +66,7 @@ namespace UnityEngine
             Random.rng = new System.Random(1);
             PlayerPrefs.Forget();
             AssetBundle.UnloadAll();
+            AssetBundles.AssetBundleManager.Forget();
         }
 
         // ---- lifecycle ----
