@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Networking (NetworkManager, NetworkServer, NetworkCRC; the engine is not on this
-// machine). No Unity networking runs here: the matchmaker is the in-process one of NetworkMatch, and starting a
-// host or a client, or listening, takes the call and does nothing more.
+// machine). No Unity networking runs here: the matchmaker is the in-process one of NetworkMatch, listening takes the
+// call and does nothing more, and starting a host or a client loads the manager's online scene, as the engine does.
 namespace UnityEngine.Networking
 {
     using UnityEngine.Networking.Match;
@@ -8,15 +8,21 @@ namespace UnityEngine.Networking
     public class NetworkManager : MonoBehaviour
     {
         public NetworkMatch matchMaker;
+        public string onlineScene;
 
         public void StartMatchMaker()
         {
             if (matchMaker == null) matchMaker = new NetworkMatch();
         }
 
-        public void StartHost(MatchInfo info) { }
+        public void StartHost(MatchInfo info) => GoOnline();
 
-        public void StartClient(MatchInfo info) { }
+        public void StartClient(MatchInfo info) => GoOnline();
+
+        void GoOnline()
+        {
+            if (!string.IsNullOrEmpty(onlineScene)) SceneManagement.SceneManager.LoadScene(onlineScene);
+        }
     }
 
     public static class NetworkServer
