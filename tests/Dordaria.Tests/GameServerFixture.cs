@@ -21,7 +21,7 @@ namespace Dordaria.Tests
       var root = AppContext.BaseDirectory;
       while (!Directory.Exists(Path.Combine(root, "002_Dordaria")))
         root = Path.GetDirectoryName(root);
-      var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+      var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
       var dll = Path.Combine(root, "stubs", "GameServer", "bin", configuration, "net10.0", "GameServer.dll");
       server = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" \"{root}\"") { RedirectStandardOutput = true, UseShellExecute = false });
       for (int i = 0; i < 300 && !Listening(8080); i++)
