@@ -15,8 +15,10 @@ namespace Dordaria.Tests
     {
       if (!setUp) { Program.Setup(); setUp = true; }
       Player.Reset();
-      // The game's statics that a start begins with: no open loading requests, local mode until a login, the first deck.
+      // The game's statics that a start begins with: no open loading requests, local mode until a login, the first deck,
+      // the main menu opening on its main page.
       Dordaria.Other.LoadingManager.ForceFinish();
+      Dordaria.Other.MainSceneObjectActiver.UnlockObject = Dordaria.Other.MainSceneObjectActiver.MainSceneUnlockInfo.Main;
       Dordaria.Core.GlobalConstants.LocalMode = true;
       Dordaria.Core.GlobalConstants.current_selected_deck_num = 0;
       Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "dordaria-tests", Guid.NewGuid().ToString("N"));

@@ -1,4 +1,6 @@
 using System.Text.RegularExpressions;
+using Dordaria._Selector;
+using Dordaria.Core;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +42,48 @@ namespace Dordaria.Tests
 
       Game.Do("click Continue", "drag Hand/Slot0/soldier(Clone) General_Tile(Clone)3_1");
       Assert.True(Player.RunUntil(() => OnTile("3_1", "soldier(Clone)"), 5));
+    }
+
+    // On easy, with the lesson on: its hint lines show, the computer plays its scripted moves, and the soldier and
+    // lancer the lesson asks for win the battle, whose next button goes on to the second story battle.
+    [Fact]
+    public void TheFirstStoryBattleIsWonByFollowingItsLessonAndGoesOnToTheNext()
+    {
+      var original = GlobalConstants.PlayerSetting;
+      var setting = original;
+      setting.SkipTutorial = false;
+      setting.Difficulty = Dordaria.Struct.Difficulty.Easy;
+      GlobalConstants.PlayerSetting = setting;
+      try
+      {
+        Game.Begin("story0_1");
+        Assert.True(Player.RunUntil(() => Screen.Contains("Dialogue"), 30));
+        var g = Grid.Current;
+        bool MyTurn(int turn) => g.Nbturn == turn && !Selector.Current.Ignore;
+        Game.Do("click Continue");
+        Assert.True(Player.RunUntil(() => Screen.Contains("Helper1\n      Line \"……\""), 2) && Player.RunUntil(() => MyTurn(1), 5));
+
+        Game.Do("drag Hand/Slot0/soldier(Clone) General_Tile(Clone)3_3");
+        Assert.True(Player.RunUntil(() => MyTurn(1), 5));
+        Game.Do("click endturn");
+        Assert.True(Player.RunUntil(() => MyTurn(3), 30));
+        Assert.Equal("soldier", g.Tilelist[4, 3].Piece?.Piecename);
+        Game.Do("drag Hand/Slot0/lancer(Clone) General_Tile(Clone)4_4");
+        Assert.True(Player.RunUntil(() => MyTurn(3), 5));
+        Game.Do("click endturn");
+        Assert.True(Player.RunUntil(() => Screen.Contains("finish [finish]"), 60));
+        Assert.Equal("archer", g.Tilelist[2, 5].Piece?.Piecename);
+        Assert.Equal(0, g.Ehero.Current_HP);
+        Assert.Contains("下一关", Screen);
+
+        Game.Do("click next");
+        Assert.True(Game.Reach("story0_2"));
+        Assert.True(Player.RunUntil(() => Grid.Current != null && Grid.Current != g && Grid.Current.Ehero?.Hero_Name == "Yunis", 30));
+      }
+      finally
+      {
+        GlobalConstants.PlayerSetting = original;
+      }
     }
   }
 }
