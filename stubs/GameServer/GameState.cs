@@ -68,9 +68,8 @@ namespace GameServer
         // A new player's cards, exactly as Database.UpdateVersion writes them for local play.
         const string NewPlayerCards = "{\"allcards\":[{\"pk_card\":\"p001\",\"quantity\":3},{\"pk_card\":\"p002\",\"quantity\":3},{\"pk_card\":\"p003\",\"quantity\":3},{\"pk_card\":\"p004\",\"quantity\":3},{\"pk_card\":\"p005\",\"quantity\":3},{\"pk_card\":\"p006\",\"quantity\":3},{\"pk_card\":\"p007\",\"quantity\":3},{\"pk_card\":\"p008\",\"quantity\":3},{\"pk_card\":\"p009\",\"quantity\":3},{\"pk_card\":\"p010\",\"quantity\":3},{\"pk_card\":\"p011\",\"quantity\":3},{\"pk_card\":\"p012\",\"quantity\":3},{\"pk_card\":\"p013\",\"quantity\":3},{\"pk_card\":\"p014\",\"quantity\":3},{\"pk_card\":\"p015\",\"quantity\":3},{\"pk_card\":\"p016\",\"quantity\":3},{\"pk_card\":\"p017\",\"quantity\":3},{\"pk_card\":\"p018\",\"quantity\":3},{\"pk_card\":\"p021\",\"quantity\":3},{\"pk_card\":\"p023\",\"quantity\":3},{\"pk_card\":\"p024\",\"quantity\":3},{\"pk_card\":\"p026\",\"quantity\":3},{\"pk_card\":\"p027\",\"quantity\":3},{\"pk_card\":\"p028\",\"quantity\":3},{\"pk_card\":\"p029\",\"quantity\":3},{\"pk_card\":\"p030\",\"quantity\":3},{\"pk_card\":\"p031\",\"quantity\":3},{\"pk_card\":\"p032\",\"quantity\":3},{\"pk_card\":\"p033\",\"quantity\":3},{\"pk_card\":\"p035\",\"quantity\":3},{\"pk_card\":\"p037\",\"quantity\":3},{\"pk_card\":\"p038\",\"quantity\":3},{\"pk_card\":\"p039\",\"quantity\":3},{\"pk_card\":\"p040\",\"quantity\":3},{\"pk_card\":\"p044\",\"quantity\":3},{\"pk_card\":\"p077\",\"quantity\":3},{\"pk_card\":\"p099\",\"quantity\":3},{\"pk_card\":\"p101\",\"quantity\":3},{\"pk_card\":\"p103\",\"quantity\":3},{\"pk_card\":\"s001\",\"quantity\":3},{\"pk_card\":\"s002\",\"quantity\":3},{\"pk_card\":\"s005\",\"quantity\":3},{\"pk_card\":\"s008\",\"quantity\":3},{\"pk_card\":\"s009\",\"quantity\":3},{\"pk_card\":\"s016\",\"quantity\":3},{\"pk_card\":\"s017\",\"quantity\":3},{\"pk_card\":\"s020\",\"quantity\":3},{\"pk_card\":\"s021\",\"quantity\":3},{\"pk_card\":\"s026\",\"quantity\":3},{\"pk_card\":\"s028\",\"quantity\":3},{\"pk_card\":\"s037\",\"quantity\":3},{\"pk_card\":\"s040\",\"quantity\":3},{\"pk_card\":\"s041\",\"quantity\":3}]}";
 
-        // A new player's decks, as Database.UpdateVersion writes them. The local file carries no
-        // tag; the client parses the tag of every deck it reads from the server as a PieceTag, so
-        // these get the enum's first member.
+        // A new player's decks, as Database.UpdateVersion writes them (tag "Human"; the client parses
+        // the tag of every deck it reads from the server as a PieceTag).
         static List<Onedeck> NewPlayerDecks() => new List<Onedeck>
         {
             new Onedeck
@@ -79,7 +78,7 @@ namespace GameServer
                 pk_hero="h001",
                 deck_name="test1",
                 deck="p002 p008 p004 p012 p001 p015 p032 p005 p030 p030 p015 p002 p011 p011 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001",
-                tag="Unknown",
+                tag="Human",
             },
             new Onedeck
             {
@@ -87,7 +86,7 @@ namespace GameServer
                 pk_hero="h001",
                 deck_name="test2",
                 deck="p013 p103 p016 p002 p012 p015 p001 p002 p003 p007 p011 p017 p009 p005 p006 p016 p003 p003 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001",
-                tag="Unknown",
+                tag="Human",
             },
             new Onedeck
             {
@@ -95,7 +94,7 @@ namespace GameServer
                 pk_hero="h001",
                 deck_name="test3",
                 deck="p099 p101 p037 p002 p012 p015 p001 p002 p003 p007 p011 p017 p009 p005 p006 p016 p003 p003 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001",
-                tag="Unknown",
+                tag="Human",
             },
             new Onedeck
             {
@@ -103,7 +102,7 @@ namespace GameServer
                 pk_hero="h001",
                 deck_name="test4",
                 deck="p099 p101 p037 p002 p012 p015 p001 p002 p003 p007 p011 p017 p009 p005 p006 p016 p003 p003 p002 p001 p001 p002 p001 p002 p001 p001 p002 p001 p002 p001",
-                tag="Unknown",
+                tag="Human",
             },
         };
 

@@ -11,177 +11,177 @@ using Xunit;
 
 namespace Dordaria.Tests
 {
-  // The battle against the computer: a stage scene per AI stage, played through the selector, the battle buttons and
-  // the AI's turns.
-  [Collection("Game")]
-  public class BattleTests
-  {
-    static Grid G => Grid.Current;
-
-    // The player may act: the game started, it is our turn, nothing plays and no page or dialogue is up.
-    static bool MyTurn() => G != null && G.Nbturn > 0 && Selector.Current != null && !Selector.Current.Ignore && !Over();
-
-    static bool Over() => G != null && G.Hero != null && G.Ehero != null && (G.Hero.Current_HP <= 0 || G.Ehero.Current_HP <= 0);
-
-    static bool Shown(string text) => Player.Execute("screen").Contains(text);
-
-    static void LogIn()
+    // The battle against the computer: a stage scene per AI stage, played through the selector, the battle buttons and
+    // the AI's turns.
+    [Collection("Game")]
+    public class BattleTests
     {
-      Game.Begin();
-      Game.Login("battle_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-      Assert.True(Game.Reach("mainscene"));
-      Player.Run(8);
-    }
+        static Grid G => Grid.Current;
 
-    // Logs in and loads the stage's scene, as its menu button or the deck selector does.
-    static void Enter(string stage)
-    {
-      LogIn();
-      SceneManager.LoadScene(stage);
-      Assert.True(Game.Reach(stage));
-    }
+        // The player may act: the game started, it is our turn, nothing plays and no page or dialogue is up.
+        static bool MyTurn() => G != null && G.Nbturn > 0 && Selector.Current != null && !Selector.Current.Ignore && !Over();
 
-    [Fact]
-    public void TheFirstStageIsWonByPuttingASoldierAndEndingTheTurn()
-    {
-      LogIn();
-      Game.Do("click Tutorial", "click level0_1");
-      Assert.True(Player.RunUntil(() => Shown("召唤随从1"), 60));
-      Game.Do("click close");
-      Assert.True(Player.RunUntil(MyTurn, 10));
-      Game.Do("drag soldier(Clone) General_Tile(Clone)3_1");
-      Assert.Equal("soldier", G.Tilelist[3, 1].Piece?.Piecename);
-      Assert.True(Player.RunUntil(() => Shown("回合结束1"), 10));
-      Game.Do("click close", "click endturn");
-      Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30));
-      Assert.Equal(0, G.Ehero.Current_HP);
-      Assert.Contains("下一关", Player.Execute("screen"));
-      Game.Do("click main");
-      Assert.True(Game.Reach("mainscene"));
-    }
+        static bool Over() => G != null && G.Hero != null && G.Ehero != null && (G.Hero.Current_HP <= 0 || G.Ehero.Current_HP <= 0);
 
-    [Fact]
-    public void SurrenderShowsTheLostResultAndItsRetryReloadsTheStage()
-    {
-      Enter("level0_1");
-      Assert.True(Player.RunUntil(MyTurn, 60));
-      Game.Do("click close", "click menubutton", "click surrender");
-      Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30));
-      Assert.Contains("再试一次", Player.Execute("screen"));
-      Assert.Equal(1, G.Ehero.Current_HP);
-      var lost = G;
-      Game.Do("click next");
-      Assert.True(Player.RunUntil(() => G != null && G != lost && MyTurn(), 60));
-      Assert.Equal("level0_1", Game.Scene);
-    }
+        static bool Shown(string text) => Player.Execute("screen").Contains(text);
 
-    public static IEnumerable<object[]> Stages() =>
-      typeof(AIplayer).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(AIplayer)) && !t.IsAbstract)
-        .Select(t => t.Name.Split('_'))
-        .Select(p => new object[] { (p[0] == "AIStory" ? "story" : "level") + p[1] + "_" + p[2] });
-
-    // Each stage loads its decks, heroes and map, plays its opening (pages closed, dialogue continued) and the turn
-    // goes to the computer and back (or the battle ends), with no error logged.
-    [Theory]
-    [MemberData(nameof(Stages))]
-    public void EveryStageLoadsAndPlaysItsFirstTurns(string stage)
-    {
-      var errors = new List<string>();
-      Application.LogCallback log = (c, s, t) =>
-      {
-        if ((t == LogType.Exception || t == LogType.Error) && c != "Game_Over: Game Over") errors.Add(c + "\n" + s);
-      };
-      Enter(stage);
-      Application.logMessageReceived += log;
-      try
-      {
-        int ended = 0;
-        for (float t = 0; t < 120 && ended < 2 && !Over(); t += 0.5f)
+        static void LogIn()
         {
-          if (MyTurn())
-          {
-            Game.Do("click endturn");
-            ended++;
-          }
-          else if (Player.Execute("click bg/close") != "" && Player.Execute("click Continue") != "")
-            Player.Run(0.5f);
+            Game.Begin();
+            Game.Login("battle_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Assert.True(Game.Reach("mainscene"));
+            Player.Run(8);
         }
-        Assert.True(Player.RunUntil(() => MyTurn() || Over(), 60), "the turn never came back to the player");
-        if (Over())
-          Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30), "the battle ended without its result");
-        else
-          Assert.True(G.Nbturn >= 5);
-        Assert.Equal(49, G.Tilelist.Cast<Tile>().Count(x => x != null));
-        Assert.NotNull(G.Hero);
-        Assert.NotNull(G.Ehero);
-        Assert.True(G.Deck.Current_Number + G.Hand.Current_Number + G.Edeck.Current_Number + G.Ehand.Current_Number > 0
-          || G.Tilelist.Cast<Tile>().Any(x => x.Piece != null));
-      }
-      finally
-      {
-        Application.logMessageReceived -= log;
-      }
-      Assert.Empty(errors);
-    }
 
-    [Fact]
-    public void APieceIsPutOnlyOnAFreeTileAndThenNoCrystalIsLeftToDraw()
-    {
-      Enter("level0_2");
-      Assert.True(Player.RunUntil(MyTurn, 60));
-      Game.Do("click close");
-      Assert.Equal("lancer", G.Tilelist[3, 3].Piece?.Piecename);
-      Game.Do("drag soldier(Clone) General_Tile(Clone)3_3");
-      Assert.Equal("lancer", G.Tilelist[3, 3].Piece.Piecename);
-      Assert.Equal(1, G.Hand.Current_Number);
-      Assert.Equal(1, G.Count_Mana(0));
-      Game.Do("drag soldier(Clone) General_Tile(Clone)2_3");
-      Assert.Equal("soldier", G.Tilelist[2, 3].Piece?.Piecename);
-      Assert.Equal(0, G.Hand.Current_Number);
-      Assert.Equal(0, G.Count_Mana(0));
-      Game.Do("click draw");
-      Assert.Equal(0, G.Hand.Current_Number);
-      Assert.Equal(1, G.Deck.Current_Number);
-    }
+        // Logs in and loads the stage's scene, as its menu button or the deck selector does.
+        static void Enter(string stage)
+        {
+            LogIn();
+            SceneManager.LoadScene(stage);
+            Assert.True(Game.Reach(stage));
+        }
 
-    [Fact]
-    public void ACardCostingMoreThanTheCrystalsStaysInTheHand()
-    {
-      Enter("story0_2");
-      Assert.True(Player.RunUntil(MyTurn, 60));
-      var card = G.Hand.All_Card.First(c => c.Cost > G.Count_Mana(0));
-      int hand = G.Hand.Current_Number, mana = G.Count_Mana(0);
-      Game.Do($"drag Hand/{card.transform.parent.name}/{card.name} General_Tile(Clone)3_1");
-      Assert.Null(G.Tilelist[3, 1].Piece);
-      Assert.Equal(hand, G.Hand.Current_Number);
-      Assert.Equal(mana, G.Count_Mana(0));
-    }
+        [Fact]
+        public void TheFirstStageIsWonByPuttingASoldierAndEndingTheTurn()
+        {
+            LogIn();
+            Game.Do("click Tutorial", "click level0_1");
+            Assert.True(Player.RunUntil(() => Shown("召唤随从1"), 60));
+            Game.Do("click close");
+            Assert.True(Player.RunUntil(MyTurn, 10));
+            Game.Do("drag soldier(Clone) General_Tile(Clone)3_1");
+            Assert.Equal("soldier", G.Tilelist[3, 1].Piece?.Piecename);
+            Assert.True(Player.RunUntil(() => Shown("回合结束1"), 10));
+            Game.Do("click close", "click endturn");
+            Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30));
+            Assert.Equal(0, G.Ehero.Current_HP);
+            Assert.Contains("下一关", Player.Execute("screen"));
+            Game.Do("click main");
+            Assert.True(Game.Reach("mainscene"));
+        }
 
-    [Fact]
-    public void DrawingManuallySpendsACrystalForTheDecksNextCard()
-    {
-      Enter("level0_1");
-      Assert.True(Player.RunUntil(MyTurn, 60));
-      Game.Do("click close", "click draw");
-      Assert.True(Player.RunUntil(MyTurn, 10));
-      Assert.Equal(new[] { "soldier", "recruit" }, G.Hand.All_Card.Select(c => c.CardName));
-      Assert.Equal(0, G.Deck.Current_Number);
-      Assert.Equal(0, G.Count_Mana(0));
-    }
+        [Fact]
+        public void SurrenderShowsTheLostResultAndItsRetryReloadsTheStage()
+        {
+            Enter("level0_1");
+            Assert.True(Player.RunUntil(MyTurn, 60));
+            Game.Do("click close", "click menubutton", "click surrender");
+            Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30));
+            Assert.Contains("再试一次", Player.Execute("screen"));
+            Assert.Equal(1, G.Ehero.Current_HP);
+            var lost = G;
+            Game.Do("click next");
+            Assert.True(Player.RunUntil(() => G != null && G != lost && MyTurn(), 60));
+            Assert.Equal("level0_1", Game.Scene);
+        }
 
-    [Fact]
-    public void TheTurnPassesToTheComputerWhichPlaysItsScriptedOpeningAndBack()
-    {
-      Enter("story0_1");
-      Assert.True(Player.RunUntil(() => G != null && G.Fungusing, 60));
-      Game.Do("click Continue");
-      Assert.True(Player.RunUntil(MyTurn, 30));
-      Game.Do("click endturn");
-      Assert.True(Player.RunUntil(() => G.Current_acting_side == 1, 10));
-      Assert.True(Player.RunUntil(MyTurn, 30));
-      Assert.Equal(3, G.Nbturn);
-      Assert.Equal("soldier", G.Tilelist[4, 3].Piece?.Piecename);
-      Assert.Equal(1, G.Tilelist[4, 3].Piece.Side);
+        public static IEnumerable<object[]> Stages() =>
+            typeof(AIplayer).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(AIplayer)) && !t.IsAbstract)
+                .Select(t => t.Name.Split('_'))
+                .Select(p => new object[] { (p[0] == "AIStory" ? "story" : "level") + p[1] + "_" + p[2] });
+
+        // Each stage loads its decks, heroes and map, plays its opening (pages closed, dialogue continued) and the turn
+        // goes to the computer and back (or the battle ends), with no error logged.
+        [Theory]
+        [MemberData(nameof(Stages))]
+        public void EveryStageLoadsAndPlaysItsFirstTurns(string stage)
+        {
+            var errors = new List<string>();
+            Application.LogCallback log = (c, s, t) =>
+            {
+                if ((t == LogType.Exception || t == LogType.Error) && c != "Game_Over: Game Over") errors.Add(c + "\n" + s);
+            };
+            Enter(stage);
+            Application.logMessageReceived += log;
+            try
+            {
+                int ended = 0;
+                for (float t = 0; t < 120 && ended < 2 && !Over(); t += 0.5f)
+                {
+                    if (MyTurn())
+                    {
+                        Game.Do("click endturn");
+                        ended++;
+                    }
+                    else if (Player.Execute("click bg/close") != "" && Player.Execute("click Continue") != "")
+                        Player.Run(0.5f);
+                }
+                Assert.True(Player.RunUntil(() => MyTurn() || Over(), 60), "the turn never came back to the player");
+                if (Over())
+                    Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30), "the battle ended without its result");
+                else
+                    Assert.True(G.Nbturn >= 5);
+                Assert.Equal(49, G.Tilelist.Cast<Tile>().Count(x => x != null));
+                Assert.NotNull(G.Hero);
+                Assert.NotNull(G.Ehero);
+                Assert.True(G.Deck.Current_Number + G.Hand.Current_Number + G.Edeck.Current_Number + G.Ehand.Current_Number > 0
+                    || G.Tilelist.Cast<Tile>().Any(x => x.Piece != null));
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void APieceIsPutOnlyOnAFreeTileAndThenNoCrystalIsLeftToDraw()
+        {
+            Enter("level0_2");
+            Assert.True(Player.RunUntil(MyTurn, 60));
+            Game.Do("click close");
+            Assert.Equal("lancer", G.Tilelist[3, 3].Piece?.Piecename);
+            Game.Do("drag soldier(Clone) General_Tile(Clone)3_3");
+            Assert.Equal("lancer", G.Tilelist[3, 3].Piece.Piecename);
+            Assert.Equal(1, G.Hand.Current_Number);
+            Assert.Equal(1, G.Count_Mana(0));
+            Game.Do("drag soldier(Clone) General_Tile(Clone)2_3");
+            Assert.Equal("soldier", G.Tilelist[2, 3].Piece?.Piecename);
+            Assert.Equal(0, G.Hand.Current_Number);
+            Assert.Equal(0, G.Count_Mana(0));
+            Game.Do("click draw");
+            Assert.Equal(0, G.Hand.Current_Number);
+            Assert.Equal(1, G.Deck.Current_Number);
+        }
+
+        [Fact]
+        public void ACardCostingMoreThanTheCrystalsStaysInTheHand()
+        {
+            Enter("story0_2");
+            Assert.True(Player.RunUntil(MyTurn, 60));
+            var card = G.Hand.All_Card.First(c => c.Cost > G.Count_Mana(0));
+            int hand = G.Hand.Current_Number, mana = G.Count_Mana(0);
+            Game.Do($"drag Hand/{card.transform.parent.name}/{card.name} General_Tile(Clone)3_1");
+            Assert.Null(G.Tilelist[3, 1].Piece);
+            Assert.Equal(hand, G.Hand.Current_Number);
+            Assert.Equal(mana, G.Count_Mana(0));
+        }
+
+        [Fact]
+        public void DrawingManuallySpendsACrystalForTheDecksNextCard()
+        {
+            Enter("level0_1");
+            Assert.True(Player.RunUntil(MyTurn, 60));
+            Game.Do("click close", "click draw");
+            Assert.True(Player.RunUntil(MyTurn, 10));
+            Assert.Equal(new[] { "soldier", "recruit" }, G.Hand.All_Card.Select(c => c.CardName));
+            Assert.Equal(0, G.Deck.Current_Number);
+            Assert.Equal(0, G.Count_Mana(0));
+        }
+
+        [Fact]
+        public void TheTurnPassesToTheComputerWhichPlaysItsScriptedOpeningAndBack()
+        {
+            Enter("story0_1");
+            Assert.True(Player.RunUntil(() => G != null && G.Fungusing, 60));
+            Game.Do("click Continue");
+            Assert.True(Player.RunUntil(MyTurn, 30));
+            Game.Do("click endturn");
+            Assert.True(Player.RunUntil(() => G.Current_acting_side == 1, 10));
+            Assert.True(Player.RunUntil(MyTurn, 30));
+            Assert.Equal(3, G.Nbturn);
+            Assert.Equal("soldier", G.Tilelist[4, 3].Piece?.Piecename);
+            Assert.Equal(1, G.Tilelist[4, 3].Piece.Side);
+        }
     }
-  }
 }

@@ -4,33 +4,33 @@ using Xunit;
 
 namespace Dordaria.Tests
 {
-  // The battle's debug keys: F4 opens the cheat panel (its Apply puts the picked card into the hand), F7 wins.
-  [Collection("Game")]
-  public class DebugToolTests
-  {
-    static string Screen => Player.Execute("screen");
-
-    [Fact]
-    public void F4OpensTheCheatPanelThatAddsACardAndF7WinsTheGame()
+    // The battle's debug keys: F4 opens the cheat panel (its Apply puts the picked card into the hand), F7 wins.
+    [Collection("Game")]
+    public class DebugToolTests
     {
-      Game.Begin("level0_2");
-      Assert.True(Player.RunUntil(() => Screen.Contains("攻击范围1(Clone)"), 30));
-      Game.Do("click 攻击范围1(Clone)/bg/close");
-      Assert.DoesNotContain("Slot1\n      soldier(Clone)", Screen);
-      try
-      {
-        Game.Do("key F4");
-        Assert.Contains("GridCheater(Clone)", Screen);
-        Game.Do("click GridCheater(Clone)/apply");
-        Assert.True(Player.RunUntil(() => Screen.Contains("Slot1\n      soldier(Clone) [soldier]"), 3));
+        static string Screen => Player.Execute("screen");
 
-        Game.Do("key F7");
-        Assert.True(Player.RunUntil(() => Screen.Contains("finish [finish]"), 10));
-      }
-      finally
-      {
-        GlobalConstants.debug = false;
-      }
+        [Fact]
+        public void F4OpensTheCheatPanelThatAddsACardAndF7WinsTheGame()
+        {
+            Game.Begin("level0_2");
+            Assert.True(Player.RunUntil(() => Screen.Contains("攻击范围1(Clone)"), 30));
+            Game.Do("click 攻击范围1(Clone)/bg/close");
+            Assert.DoesNotContain("Slot1\n      soldier(Clone)", Screen);
+            try
+            {
+                Game.Do("key F4");
+                Assert.Contains("GridCheater(Clone)", Screen);
+                Game.Do("click GridCheater(Clone)/apply");
+                Assert.True(Player.RunUntil(() => Screen.Contains("Slot1\n      soldier(Clone) [soldier]"), 3));
+
+                Game.Do("key F7");
+                Assert.True(Player.RunUntil(() => Screen.Contains("finish [finish]"), 10));
+            }
+            finally
+            {
+                GlobalConstants.debug = false;
+            }
+        }
     }
-  }
 }

@@ -6,67 +6,67 @@ using Xunit;
 
 namespace Dordaria.Tests
 {
-  // The title's login and register (LoginManager); the checks run within the 5 s before Timeoutcpt leaves the title.
-  [Collection("Game")]
-  public class LoginTests
-  {
-    [Theory]
-    [InlineData("wrong", "密码错误")]
-    [InlineData(null, "没有该用户")]
-    public void FailedLoginShowsWhyAndStaysOnTheTitle(string password, string message)
+    // The title's login and register (LoginManager); the checks run within the 5 s before Timeoutcpt leaves the title.
+    [Collection("Game")]
+    public class LoginTests
     {
-      var user = Menu.NewUser("bad");
-      Game.Begin();
-      if (password != null)
-        Game.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pw", "click Register");
-      Game.Do($"type UserId {user}", $"type Password {password ?? "pw"}", "click Login");
-      Assert.Contains($"LoginMessage \"{message}\"", Menu.Screen);
-      Assert.Equal("title", Game.Scene);
-    }
+        [Theory]
+        [InlineData("wrong", "密码错误")]
+        [InlineData(null, "没有该用户")]
+        public void FailedLoginShowsWhyAndStaysOnTheTitle(string password, string message)
+        {
+            var user = Menu.NewUser("bad");
+            Game.Begin();
+            if (password != null)
+                Game.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pw", "click Register");
+            Game.Do($"type UserId {user}", $"type Password {password ?? "pw"}", "click Login");
+            Assert.Contains($"LoginMessage \"{message}\"", Menu.Screen);
+            Assert.Equal("title", Game.Scene);
+        }
 
-    [Fact]
-    public void RegisteringATakenIdIsRefused()
-    {
-      var user = Menu.NewUser("taken");
-      Game.Begin();
-      Game.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pw", "click Register");
-      Assert.Contains("RegisterMessage \"注册成功\"", Menu.Screen);
-      Game.Do("type NewPassword other", "type RepeatPassword other", "click Register");
-      Assert.Contains("RegisterMessage \"用户名已存在\"", Menu.Screen);
-      Assert.Equal(JsonValueKind.Object, Api.User(user).ValueKind); // the first password still logs in
-    }
+        [Fact]
+        public void RegisteringATakenIdIsRefused()
+        {
+            var user = Menu.NewUser("taken");
+            Game.Begin();
+            Game.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pw", "click Register");
+            Assert.Contains("RegisterMessage \"注册成功\"", Menu.Screen);
+            Game.Do("type NewPassword other", "type RepeatPassword other", "click Register");
+            Assert.Contains("RegisterMessage \"用户名已存在\"", Menu.Screen);
+            Assert.Equal(JsonValueKind.Object, Api.User(user).ValueKind); // the first password still logs in
+        }
 
-    [Fact]
-    public void MismatchedRepeatedPasswordIsRefused()
-    {
-      var user = Menu.NewUser("mism");
-      Game.Begin();
-      Game.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pq", "click Register");
-      Assert.Contains("RegisterMessage \"两次密码不一致\"", Menu.Screen);
-      Assert.Equal("no_user", Api.Get($"/user/login.json?user_id={user}&password=pw").GetProperty("error").GetString());
-    }
+        [Fact]
+        public void MismatchedRepeatedPasswordIsRefused()
+        {
+            var user = Menu.NewUser("mism");
+            Game.Begin();
+            Game.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pq", "click Register");
+            Assert.Contains("RegisterMessage \"两次密码不一致\"", Menu.Screen);
+            Assert.Equal("no_user", Api.Get($"/user/login.json?user_id={user}&password=pw").GetProperty("error").GetString());
+        }
 
-    // The next start fills in the saved account, and with auto login its password too.
-    [Theory]
-    [InlineData("SaveAccount", "")]
-    [InlineData("AutoLogin", "pw")]
-    public void TheNextStartFillsInTheSavedAccount(string toggle, string password)
-    {
-      var user = Menu.NewUser("save");
-      Game.Begin();
-      var save = Player.PersistentDataPath;
-      Game.Do($"click {toggle}");
-      Game.Login(user);
-      Assert.True(Game.Reach("mainscene"));
+        // The next start fills in the saved account, and with auto login its password too.
+        [Theory]
+        [InlineData("SaveAccount", "")]
+        [InlineData("AutoLogin", "pw")]
+        public void TheNextStartFillsInTheSavedAccount(string toggle, string password)
+        {
+            var user = Menu.NewUser("save");
+            Game.Begin();
+            var save = Player.PersistentDataPath;
+            Game.Do($"click {toggle}");
+            Game.Login(user);
+            Assert.True(Game.Reach("mainscene"));
 
-      Player.Reset();
-      Player.PersistentDataPath = save;
-      SceneManager.LoadScene("title");
-      Player.Step();
-      Player.Run(0.5f);
-      var screen = Menu.Screen;
-      Assert.Matches($"(?m)^ *UserId \"{user}\"$", screen);
-      Assert.Matches($"(?m)^ *Password \"{password}\"$", screen);
+            Player.Reset();
+            Player.PersistentDataPath = save;
+            SceneManager.LoadScene("title");
+            Player.Step();
+            Player.Run(0.5f);
+            var screen = Menu.Screen;
+            Assert.Matches($"(?m)^ *UserId \"{user}\"$", screen);
+            Assert.Matches($"(?m)^ *Password \"{password}\"$", screen);
+        }
     }
-  }
 }
