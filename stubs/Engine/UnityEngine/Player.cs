@@ -154,6 +154,9 @@ namespace UnityEngine
             var co = new Coroutine { owner = owner };
             if (routine == null) { co.done = true; return co; }
             co.stack.Push(routine);
+            // A destroyed behaviour throws, as every member of a destroyed object does in Unity.
+            if (owner.destroyed)
+                throw new NullReferenceException("The object of type '" + owner.GetType().Name + "' has been destroyed but you are still trying to access it.");
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
