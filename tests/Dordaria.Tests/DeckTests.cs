@@ -62,8 +62,10 @@ namespace Dordaria.Tests
             return OpenCreator("click DeckCreator");
         }
 
+        // Finds the card by its name, which brings it to the first column, above the deck, and drags it down.
         static void Drag(string card, int times = 1)
         {
+            Game.Do($"type Filter/Keyword {card}", "click Sort");
             for (int i = 0; i < times; i++) Game.Do($"drag Cards/Content/DeckCardRoot(Clone)/Cage/{card}(Clone) Deck");
         }
 
@@ -172,6 +174,37 @@ namespace Dordaria.Tests
             var shown = Object.FindObjectsOfType<DeckCardRoot>().Where(r => !r.IsInDeck && r.transform.position.y < 10000)
                 .Select(r => r.Card.CardName).OrderBy(n => n);
             Assert.Equal(new[] { "dragon_lancer", "lancer", "light_lancer" }, shown);
+        }
+
+        // The filter's options (cost, rarity, side, owned count) and the sort's choice change the collection's cards
+        // shown and their order (by column, the upper row first).
+        [Fact]
+        public void TheFilterOptionsAndTheSortChoiceChangeTheCardsShown()
+        {
+            Game.Begin();
+            MainMenu();
+            OpenCreator("click DeckCreator");
+            System.Collections.Generic.List<DeckCardRoot> Shown(params string[] commands)
+            {
+                Game.Do(commands.Append("click Sort").ToArray());
+                return Object.FindObjectsOfType<DeckCardRoot>().Where(r => !r.IsInDeck && r.transform.position.y < 10000)
+                    .OrderBy(r => r.transform.position.x).ThenByDescending(r => r.transform.position.y).ToList();
+            }
+            var all = Shown();
+            void Only(System.Func<DeckCardRoot, bool> kept, params string[] commands)
+            {
+                var shown = Shown(commands);
+                Assert.InRange(shown.Count, 1, all.Count - 1);
+                Assert.Equal(all.Where(kept), shown);
+            }
+            Assert.DoesNotContain(all, r => r.Own == 0);
+            Only(r => r.Card.Cost == 2, "click Cost/2");
+            Only(r => r.Card.Rarity == 2, "click Cost/2", "click Rarity/2");
+            Only(r => r.Card.Tags.Contains(PieceTag.Human), "click Rarity/2", "click Side/Neutral"); // the deck's side
+            var sorted = Shown("click Side/Neutral", "click Own/0", "click SortBy/稀有度");
+            Assert.Contains(sorted, r => r.Own == 0);
+            Assert.Equal(sorted.Select(r => r.Card.Rarity).OrderBy(x => x), sorted.Select(r => r.Card.Rarity));
+            Assert.NotEqual(all.Select(r => r.Card.Rarity).OrderBy(x => x), all.Select(r => r.Card.Rarity));
         }
 
         [Fact]
