@@ -4,11 +4,23 @@ using Xunit;
 
 namespace Dordaria.Tests
 {
-    // The battle's debug keys: F4 opens the cheat panel (its Apply puts the picked card into the hand), F7 wins.
+    // The battle's debug keys: F4 opens the cheat panel (its Apply puts the picked card into the hand), F7 wins; the
+    // log panel that F2 shows while held.
     [Collection("Game")]
     public class DebugToolTests
     {
         static string Screen => Player.Execute("screen");
+
+        [Fact]
+        public void HoldingF2ShowsTheLog()
+        {
+            Game.Begin();
+            GlobalConstants.log.Add("a warning\n\n");
+            Game.Do("press F2");
+            Assert.Contains("a warning", Screen);
+            Game.Do("release F2");
+            Assert.DoesNotContain("a warning", Screen);
+        }
 
         [Fact]
         public void F4OpensTheCheatPanelThatAddsACardAndF7WinsTheGame()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -21,6 +22,9 @@ namespace Dordaria.Tests
             Dordaria.Other.MainSceneObjectActiver.UnlockObject = Dordaria.Other.MainSceneObjectActiver.MainSceneUnlockInfo.Main;
             Dordaria.Core.GlobalConstants.LocalMode = true;
             Dordaria.Core.GlobalConstants.current_selected_deck_num = 0;
+            // No log panel or click particles kept yet: the title's are the first.
+            typeof(Dordaria.BetaOnly.LogText).GetField("inited", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(Dordaria.Animation.UIAnimation.Mouseclickparticle).GetField("inited", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "dordaria-tests", Guid.NewGuid().ToString("N"));
             SceneManager.LoadScene(scene);
             Player.Step();

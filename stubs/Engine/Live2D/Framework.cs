@@ -1,6 +1,8 @@
 // Stand-in for the Live2D framework types that the project's Live2D/framework folder lacks (live2d.framework's
 // IPlatformManager, L2DPhysics, L2DTargetPoint) and for the Live2D sample's LAppLive2DManager (the SDK is not on
 // this machine).
+using System.Linq;
+using System.Reflection;
 using live2d;
 
 namespace live2d.framework
@@ -40,10 +42,19 @@ namespace live2d.framework
     }
 }
 
-// The sample's model switcher: the sample's model list is not here, so a change keeps the model shown.
+// The sample's model switcher: the models are the scene's behaviours that hold a Live2D model; a change hides the one
+// shown and shows the next.
 public class LAppLive2DManager
 {
     public static LAppLive2DManager Instance { get; } = new LAppLive2DManager();
 
-    public void ChangeModel() { }
+    public void ChangeModel()
+    {
+        var models = UnityEngine.Player.Objects.Where(g => g.Components.Any(c => c.GetType()
+            .GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(Live2DModelUnity)))).ToList();
+        if (models.Count == 0) return;
+        int shown = models.FindIndex(g => g.activeSelf);
+        if (shown >= 0) models[shown].SetActive(false);
+        models[(shown + 1) % models.Count].SetActive(true);
+    }
 }

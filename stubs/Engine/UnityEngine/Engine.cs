@@ -176,6 +176,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
+    // A disabled canvas draws nothing and takes no clicks: the console device neither shows nor finds what it holds.
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour { }
 
@@ -274,17 +275,26 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour { }
+    // A 2D collider covers its sprite around its object: the stand-in's sprites are a unit square, scaled as the object.
+    public class Collider2D : Behaviour
+    {
+        internal bool Holds(Vector2 p)
+        {
+            Vector3 c = transform.position, s = transform.lossyScale;
+            return Mathf.Abs(p.x - c.x) <= Mathf.Abs(s.x) / 2 && Mathf.Abs(p.y - c.y) <= Mathf.Abs(s.y) / 2;
+        }
+    }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
     }
 
-    // No physics world in the stand-in: a ray meets no collider.
+    // The code casts only with a zero direction, which meets an active collider that holds the origin.
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => new RaycastHit2D();
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
+            new RaycastHit2D { collider = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.enabled && c.Holds(origin)) };
     }
 
 }

@@ -304,10 +304,13 @@ namespace UnityEngine
         // ---- the console device ----
 
         static IEnumerable<GameObject> ActiveTree() =>
-            Objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray().SelectMany(Walk);
+            Objects.Where(g => g.transform.parent == null && g.activeInHierarchy && Shown(g)).ToArray().SelectMany(Walk);
 
         static IEnumerable<GameObject> Walk(GameObject g) =>
-            new[] { g }.Concat(g.transform.children.Where(c => c.gameObject.activeSelf).SelectMany(c => Walk(c.gameObject)));
+            new[] { g }.Concat(g.transform.children.Where(c => Shown(c.gameObject)).SelectMany(c => Walk(c.gameObject)));
+
+        // Active and not held by a disabled canvas.
+        static bool Shown(GameObject g) => g.activeSelf && !(g.GetComponent<Canvas>() is Canvas c && !c.enabled);
 
         static GameObject FindActive(string path)
         {
@@ -404,6 +407,9 @@ namespace UnityEngine
             return sp < 0 ? (s, "") : (s.Substring(0, sp), s.Substring(sp + 1).Trim());
         }
 
+        // A key named by a press or release (held down between them), or null for an object's name.
+        static KeyCode? Key(string name) => Enum.TryParse(name, true, out KeyCode k) && Enum.IsDefined(typeof(KeyCode), k) ? k : (KeyCode?)null;
+
         public static string Execute(string command)
         {
             command = command.Trim();
@@ -417,8 +423,8 @@ namespace UnityEngine
                 switch (verb)
                 {
                     case "click": { var g = Target(whole); Press(g); Release(g); return ""; }
-                    case "press": Press(Target(whole)); return "";
-                    case "release": Release(Target(whole)); return "";
+                    case "press": if (Key(rest) is KeyCode down) { Input.keysDown.Add(down); Step(); } else Press(Target(whole)); return "";
+                    case "release": if (Key(rest) is KeyCode up) { Input.keysUp.Add(up); Step(); } else Release(Target(whole)); return "";
                     case "drag": Drag(Target(first), Target(First(second).Item1)); return "";
                     case "key":
                         {
@@ -463,9 +469,9 @@ namespace UnityEngine
                         sb.Append(" \"" + s.Replace("\n", "\\n") + "\"");
                 }
                 sb.Append('\n');
-                foreach (var child in g.transform.children) if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1);
+                foreach (var child in g.transform.children) if (Shown(child.gameObject)) Print(child.gameObject, depth + 1);
             }
-            foreach (var g in Objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray()) Print(g, 0);
+            foreach (var g in Objects.Where(g => g.transform.parent == null && g.activeInHierarchy && Shown(g)).ToArray()) Print(g, 0);
             return sb.ToString();
         }
 
