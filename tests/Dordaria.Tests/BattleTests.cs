@@ -4,6 +4,7 @@ using System.Linq;
 using Dordaria.AI;
 using Dordaria.Core;
 using Dordaria.Core._Tile;
+using Dordaria.Struct;
 using Dordaria._Selector;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -167,6 +168,87 @@ namespace Dordaria.Tests
             Assert.Equal(new[] { "soldier", "recruit" }, G.Hand.All_Card.Select(c => c.CardName));
             Assert.Equal(0, G.Deck.Current_Number);
             Assert.Equal(0, G.Count_Mana(0));
+        }
+
+        // Opens story1_1 from the menu (a new player has it on easy) with the player's first deck, hero Alicia; plays
+        // until the player's turn, reading the stage's dialogue and closing its pages, or until the battle is over.
+        static void EnterStoryOneOne()
+        {
+            LogIn();
+            while (GlobalConstants.PlayerSetting.Difficulty != Difficulty.Easy)
+                Game.Do("click Difficulty");
+            Game.Do("click Story", "click story1_1");
+            Assert.True(Player.RunUntil(() => Shown("\"test1\""), 10));
+            Game.Do("click deck0", "click start");
+            Assert.True(Game.Reach("story1_1"));
+            AwaitMyTurn();
+        }
+
+        static void AwaitMyTurn()
+        {
+            for (float t = 0; !(MyTurn() && G.Current_acting_side == G.Side) && !Over(); t += 0.5f)
+            {
+                Assert.True(t < 90, "the turn never came back to the player");
+                Player.Execute("click bg/close");
+                Player.Execute("click Continue");
+                Player.Run(0.5f);
+            }
+        }
+
+        // The boss shares the enemy hero's health: archers two tiles away shoot it down, the game is finished once and
+        // its one report (the chapter's reward and the statistics) counts one win on the server.
+        [Fact]
+        public void AStoryBossKilledFinishesTheGameOnce()
+        {
+            var setting = GlobalConstants.PlayerSetting;
+            try
+            {
+                EnterStoryOneOne();
+                var tiles = G.Tilelist.Cast<Tile>();
+                static int Far(Tile a, Tile b) => Math.Max(Math.Abs(a.X - b.X), Math.Abs(a.Y - b.Y));
+                for (int turn = 0; !Over(); turn++)
+                {
+                    Assert.True(turn < 8, "the boss still stands");
+                    var archer = G.Hand.All_Card.FirstOrDefault(c => c.CardName == "archer");
+                    // A free tile two from the boss (on 3,3), the farthest from the other enemy pieces.
+                    var tile = tiles.Where(t => t.Piece == null && Far(t, G.Tilelist[3, 3]) == 2)
+                        .OrderBy(t => tiles.Count(o => o.Piece?.Side == 1 && Far(o, t) <= 2)).First();
+                    if (archer != null)
+                        Game.Do($"drag Hand/{archer.transform.parent.name}/{archer.name} {tile.name}");
+                    Game.Do("click endturn");
+                    AwaitMyTurn();
+                }
+                Assert.True(Player.RunUntil(() => Shown("下一关"), 30));
+                Player.Run(2);
+                var token = GlobalConstants.access_token;
+                Assert.Equal(1, Api.Get($"/statistics/update?access_token={token}").GetProperty("statistics").GetProperty("win").GetInt32());
+                Assert.Contains("EP1_2", Api.Get($"/chapter/getChapters?access_token={token}").GetProperty("chapters").EnumerateArray().Select(c => c.GetString()));
+            }
+            finally { GlobalConstants.PlayerSetting = setting; }
+        }
+
+        // The crystal maximum grows by one each turn: on their third turn the player, having spent nothing, holds three
+        // crystals and casts the hero's Pioneer (cost 3), which summons Alicia.
+        [Fact]
+        public void TheCrystalMaximumGrowsSoAHeroSkillCostingThreeIsCastOnTheThirdTurn()
+        {
+            var setting = GlobalConstants.PlayerSetting;
+            try
+            {
+                EnterStoryOneOne();
+                for (int turn = 1; turn < 3; turn++)
+                {
+                    Game.Do("click endturn");
+                    AwaitMyTurn();
+                }
+                Assert.Equal(5, G.Nbturn);
+                Assert.Equal(3, G.Count_Mana(0));
+                var tile = G.Tilelist.Cast<Tile>().First(t => t.Piece == null);
+                Game.Do("click herocase/Alicia(Clone)", $"drag Pioneer(Clone) {tile.name}");
+                Assert.True(Player.RunUntil(() => tile.Piece?.Piecename == "Alicia", 10));
+                Assert.Equal(0, G.Count_Mana(0));
+            }
+            finally { GlobalConstants.PlayerSetting = setting; }
         }
 
         [Fact]

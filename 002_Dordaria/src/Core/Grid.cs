@@ -1960,11 +1960,11 @@ namespace Dordaria.Core
             /// <summary>
             /// 我方某个回合开始阶段获取水晶最大值的增长
             /// </summary>
-            public int Cristal_Increase_Max_M;
+            public int Cristal_Increase_Max_M = 1;
             /// <summary>
             /// 敌方某个回合开始阶段获取水晶最大值的增长
             /// </summary>
-            public int Cristal_Increase_Max_E;
+            public int Cristal_Increase_Max_E = 1;
             /// <summary>
             /// 我方游戏开始时水晶存量
             /// </summary>

@@ -952,7 +952,7 @@ namespace Dordaria.Core {
                     // sacrifice instead of a normal death.
                     GridEventManager.instance.EnQueueEvent(new GridEvent_Death() { Victim = this, source = s, LastWord = Current_Max_Hp <= 0 ? 0 : 1 });
                 }
-            } catch( Exception e ) {
+            } catch( Game_Over ) { throw; } catch( Exception e ) {
                 Q.print("######随从受到伤害时出现了错误######", Q.PrintType.Error);
                 try {
                     string text = string.Empty;
