@@ -68,5 +68,27 @@ namespace Dordaria.Tests
             Assert.Matches($"(?m)^ *UserId \"{user}\"$", screen);
             Assert.Matches($"(?m)^ *Password \"{password}\"$", screen);
         }
+
+        // With auto login on, the next start (local mode until a login) logs the saved account in by itself: the main
+        // menu lists the player's quests from the server.
+        [Fact]
+        public void AutoLoginLogsTheSavedAccountInAtTheNextStart()
+        {
+            Game.Begin();
+            var save = Player.PersistentDataPath;
+            Game.Do("click AutoLogin");
+            Game.Login(Menu.NewUser("auto"));
+            Assert.True(Game.Reach("mainscene"));
+
+            Player.Reset();
+            Player.PersistentDataPath = save;
+            GlobalConstants.LocalMode = true;
+            SceneManager.LoadScene("title");
+            Player.Step();
+            Assert.True(Game.Reach("mainscene"));
+            Menu.Loaded();
+            Game.Do("click Quest");
+            Assert.Contains("title \"赢得1场对战\"", Menu.Screen);
+        }
     }
 }

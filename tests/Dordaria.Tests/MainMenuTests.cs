@@ -135,6 +135,23 @@ namespace Dordaria.Tests
             Assert.DoesNotContain("Fatal Error", screen);
         }
 
+        // A min above the max: the max field is corrected to the min and the search asks for that place, the second.
+        [Fact]
+        public void RankingSearchAsksForTheCorrectedBounds()
+        {
+            Api.Get($"/user/register.json?user_id={Menu.NewUser("first")}&password=pw");
+            Menu.LoginAs(Menu.NewUser("rank"));
+            var second = Api.Get($"/user/rankingList.json?access_token={GlobalConstants.access_token}&minRanking=2&maxRanking=2")
+                .GetProperty("data")[0].GetProperty("name").GetString();
+
+            Game.Do("click Ranking", "type Min 2", "type Max 1", "click Search");
+            Player.Run(1);
+            var screen = Menu.Screen;
+            Assert.Contains("Max \"2\"", screen);
+            Assert.Contains($"name \"{second}\"", screen);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "ranking \""));
+        }
+
         // Opening a sub-menu slides its entries in from the right, one after another.
         [Fact]
         public void SubMenuSlidesIn()

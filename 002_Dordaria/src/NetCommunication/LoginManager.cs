@@ -49,6 +49,7 @@ namespace Dordaria.NetCommunication
 		    {
 			    username.text = PlayerPrefs.GetString("Saved_Account", "0");
 			    password.text = PlayerPrefs.GetString("Saved_Passport", "0");
+			    Login();
 		    }
 		    else if (Save_Account.isOn)
 		    {

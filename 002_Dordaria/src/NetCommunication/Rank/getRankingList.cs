@@ -65,16 +65,15 @@ namespace Dordaria.NetCommunication.Rank{
             // Unparseable text leaves the bound at 0.
             int.TryParse(min.text,out int _min);
             int.TryParse(max.text, out int _max );
-            // These corrections only rewrite the max field; the query below still uses the
-            // unadjusted _min and _max.
+            // These corrections rewrite both the max field and the _max that the query below uses.
             if(_min>_max)
             {
-                max.text = _min.ToString();
+                max.text = (_max = _min).ToString();
             }
             // Caps the span at 50 above min, e.g. min 10 and max 100 show max 60.
             if (_max>_min+50)
             {
-                max.text = (_min + 50).ToString();
+                max.text = (_max = _min + 50).ToString();
             }
             CustomPrint.Q.print("查询的排名"+_min+"-"+_max, CustomPrint.Q.PrintType.blue);
             StartCoroutine(GlobalConstants.DataBase.StartGetRankingList(_min,_max,Get_Ranking_CallBack));
