@@ -74,7 +74,7 @@ namespace Dordaria.NetCommunication
             yield return new WaitForEndOfFrame();
             yield return StartCoroutine(g.StartAskDeck());
             yield return new WaitForEndOfFrame();
-            g.Startgame(new Grid.Game_Setting());
+            g.Startgame(new Grid.Game_Setting { Limited_Time = true });
             started = true;
             while (waiting.Count > 0)
             {
@@ -83,11 +83,14 @@ namespace Dordaria.NetCommunication
         }
 
         /// <summary>
-        /// Sends the selected deck with a seed; both clients seed the random numbers with both
-        /// seeds and load side 0's deck first, so a shuffle draws the same numbers on each.
+        /// Reads the player's decks and sends the selected one with a seed; both clients shuffle,
+        /// seed the random numbers with both seeds and load side 0's deck first, so a shuffle
+        /// draws the same numbers on each.
         /// </summary>
         public override IEnumerator Askdeck(int n)
         {
+            GlobalConstants.shuffle = true;
+            yield return StartCoroutine(GlobalConstants.DataBase.StartGetAllDeck((d, e) => { }));
             GameDeckInfo deck = GlobalConstants.PlayerDecks[n];
             Tcp.Send("DECK " + (int)(UnityEngine.Random.value * 1000000) + " " + deck.pk_hero + " " + string.Join(" ", deck.CardKey));
             yield return new WaitUntil(() => decks.Count == 2);

@@ -13,7 +13,10 @@ namespace Dordaria.NetCommunication
     /// </summary>
     public class TcpNetWorkCustom : MonoBehaviour
     {
-        public string host = "127.0.0.1";
+        /// <summary>
+        /// The relay runs on the game's server: the host of GlobalConstants.db_url.
+        /// </summary>
+        public string host => new System.Uri(Core.GlobalConstants.db_url).Host;
         public int port = 8081;
         public GridNetworkTCP gn;
 

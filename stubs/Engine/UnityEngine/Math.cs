@@ -214,7 +214,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random rng = new System.Random(1);
+        // Seeded differently at each start, as the engine does.
+        internal static System.Random rng = new System.Random();
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static float value => (float)rng.NextDouble();
