@@ -1,5 +1,6 @@
-// Stand-in for the game's server machine: starts the HTTP API (127.0.0.1:8080), the asset bundle
-// server (127.0.0.1:7888) and the battle relay (TCP 127.0.0.1:8081); state lives in memory.
+// Stand-in for the game's server machine: starts the HTTP API (127.0.0.1:8080, with the matchmaking
+// service under /match/), the asset bundle server (127.0.0.1:7888) and the battle relay
+// (TCP 127.0.0.1:8081); state lives in memory.
 // Usage: GameServer [folder holding 002_Dordaria]; without it the folder is searched upward from
 // the working folder, then from the program's folder. Ends on SIGTERM or Ctrl+C (stdin is not read).
 using System;
@@ -22,12 +23,14 @@ namespace GameServer
             var assets = new AssetServer(Path.Combine(FindRoot(args), "002_Dordaria", "AssetBundles", "Android"));
             var api = new ApiServer(new GameState());
             var relay = new BattleRelay();
+            var matchmaker = new Matchmaker();
 
             var builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls($"http://127.0.0.1:{ApiPort}", $"http://127.0.0.1:{AssetPort}");
             var app = builder.Build();
-            app.Run(ctx => ctx.Connection.LocalPort == AssetPort ? assets.Handle(ctx) : api.Handle(ctx));
+            app.Run(ctx => ctx.Connection.LocalPort == AssetPort ? assets.Handle(ctx)
+                : ctx.Request.Path.StartsWithSegments("/match") ? matchmaker.Handle(ctx) : api.Handle(ctx));
 
             relay.Start();
             app.Lifetime.ApplicationStopping.Register(relay.Stop);

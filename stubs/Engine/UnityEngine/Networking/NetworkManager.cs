@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Networking (NetworkManager, NetworkServer, NetworkCRC; the engine is not on this
-// machine). No Unity networking runs here: the matchmaker is the in-process one of NetworkMatch, listening takes the
-// call and does nothing more, and starting a host or a client loads the manager's online scene, as the engine does.
+// machine). No Unity networking runs here: the matchmaker is NetworkMatch (the server stand-in's matchmaking
+// service), listening takes the call and does nothing more, and starting a host or a client loads the manager's
+// online scene, as the engine does.
 namespace UnityEngine.Networking
 {
     using UnityEngine.Networking.Match;

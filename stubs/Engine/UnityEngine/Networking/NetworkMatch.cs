@@ -1,16 +1,18 @@
 // Stand-in for Unity's matchmaking UnityEngine.Networking.Match (NetworkMatch, MatchInfo, MatchInfoSnapshot; the
-// engine and its matchmaking service are not here). The matches live in this process: a match created is listed
-// and can be joined until it is full. Each answer calls back at once.
+// engine and its matchmaking service are not here). The matches live in the server stand-in's matchmaking service
+// (stubs/GameServer/Matchmaker.cs), which every client reaches at the server address of the file LocalServer in the
+// working folder: a match created is listed and can be joined until it is full. Each answer calls back at once.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text.Json;
 
 namespace UnityEngine.Networking.Match
 {
     public class MatchInfo
     {
         internal ulong networkId;
-        internal string name;
-        internal int size, maxSize;
     }
 
     public class MatchInfoSnapshot
@@ -21,24 +23,29 @@ namespace UnityEngine.Networking.Match
 
     public class NetworkMatch
     {
-        static readonly List<MatchInfo> matches = new List<MatchInfo>();
-        static ulong nextId = 1;
+        static readonly HttpClient http = new HttpClient();
+
+        static JsonElement Ask(string pathAndQuery) =>
+            JsonDocument.Parse(http.GetStringAsync(File.ReadAllText("LocalServer").Trim() + pathAndQuery).Result).RootElement;
+
+        static MatchInfo Info(JsonElement answer) =>
+            answer.GetProperty("success").GetBoolean() ? new MatchInfo { networkId = answer.GetProperty("networkId").GetUInt64() } : null;
+
+        static string Error(JsonElement answer) => answer.TryGetProperty("error", out var e) ? e.GetString() : "";
 
         public void CreateMatch(string matchName, uint matchSize, bool matchAdvertise, string matchPassword, string publicClientAddress,
             string privateClientAddress, int eloScoreForMatch, int requestDomain, Action<bool, string, MatchInfo> callback)
         {
-            var match = new MatchInfo { networkId = nextId++, name = matchName, size = 1, maxSize = (int)matchSize };
-            if (matchAdvertise) matches.Add(match);
-            callback(true, "", match);
+            var answer = Ask($"/match/create?name={Uri.EscapeDataString(matchName)}&size={matchSize}&advertise={matchAdvertise}");
+            callback(answer.GetProperty("success").GetBoolean(), Error(answer), Info(answer));
         }
 
         public void ListMatches(int startPageNumber, int resultPageSize, string matchNameFilter, bool filterOutPrivateMatchesFromResults,
             int eloScoreTarget, int requestDomain, Action<bool, string, List<MatchInfoSnapshot>> callback)
         {
             var list = new List<MatchInfoSnapshot>();
-            foreach (var m in matches)
-                if (m.name.Contains(matchNameFilter ?? ""))
-                    list.Add(new MatchInfoSnapshot { networkId = m.networkId, currentSize = m.size });
+            foreach (var m in Ask("/match/list?filter=" + Uri.EscapeDataString(matchNameFilter ?? "")).GetProperty("matches").EnumerateArray())
+                list.Add(new MatchInfoSnapshot { networkId = m.GetProperty("networkId").GetUInt64(), currentSize = m.GetProperty("currentSize").GetInt32() });
             int from = Math.Min(startPageNumber * resultPageSize, list.Count);
             callback(true, "", list.GetRange(from, Math.Min(resultPageSize, list.Count - from)));
         }
@@ -46,14 +53,8 @@ namespace UnityEngine.Networking.Match
         public void JoinMatch(ulong netId, string matchPassword, string publicClientAddress, string privateClientAddress,
             int eloScoreForClient, int requestDomain, Action<bool, string, MatchInfo> callback)
         {
-            var match = matches.Find(m => m.networkId == netId);
-            if (match == null || match.size >= match.maxSize)
-            {
-                callback(false, "no such match, or it is full", null);
-                return;
-            }
-            match.size++;
-            callback(true, "", match);
+            var answer = Ask("/match/join?networkId=" + netId);
+            callback(answer.GetProperty("success").GetBoolean(), Error(answer), Info(answer));
         }
     }
 }
