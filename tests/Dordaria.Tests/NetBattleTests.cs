@@ -2,8 +2,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
@@ -30,9 +33,12 @@ namespace Dordaria.Tests
                 Assert.Contains("endturn [myturn]", a.Screen());
                 Assert.Contains("endturn [eturn]", Until(b, "ecristalnb \"1\"", a));
 
-                a.Do("wait 3", "drag Grid/Hand/Slot1/thief(Clone) General_Tile(Clone)3_1");
+                // A card of cost 1 (the shuffled hand holds one) put on a tile.
+                var put = Regex.Match(a.Screen(), @"\n  Hand\n(    .*\n)*?    (Slot\d)\n      (\w+\(Clone\)) .*\n        frame .*\n.*\n.*\n          cost ""1""");
+                a.Do("wait 3", $"drag Grid/Hand/{put.Groups[2]}/{put.Groups[3]} General_Tile(Clone)3_1");
                 foreach (var (c, other) in new[] { (a, b), (b, a) })
-                    Assert.Matches(@"General_Tile\(Clone\)3_1 \[General_Tile\]\n(        .*\n)*?        thief\(Clone\)", Until(c, "        thief(Clone)", other));
+                    Assert.Matches(@"General_Tile\(Clone\)3_1 \[General_Tile\]\n(        .*\n)*?        " + Regex.Escape(put.Groups[3].Value),
+                        Until(c, "        " + put.Groups[3], other));
 
                 a.Do("wait 3", "click endturn");
                 Until(a, "endturn [eturn]", b);
@@ -47,6 +53,72 @@ namespace Dordaria.Tests
         }
 
         const string MyCrystal = "      cristalnb \"1\"";
+
+        [Fact]
+        public void TheDecksAreShuffledAndDealtTheSameOnBothSides()
+        {
+            using (var one = new Client())
+            using (var two = new Client())
+            {
+                EnterNetBattle(false, one, two);
+                // Side 0's turn has begun (its crystal, or the other's, shows) on both.
+                Until(one, "cristalnb \"1\"", two);
+                Until(two, "cristalnb \"1\"", one);
+                one.Do("wait 3");
+                two.Do("wait 3");
+                var (s1, s2) = (one.Screen(), two.Screen());
+                // Each side's cards, hand then deck, in the same order on both boards.
+                Assert.Equal(Dealt(s1, ""), Dealt(s2, "E"));
+                Assert.Equal(Dealt(s2, ""), Dealt(s1, "E"));
+                // Both play a new player's first deck: each shuffled in an order of its own.
+                Assert.NotEqual(Dealt(s1, ""), Dealt(s1, "E"));
+            }
+        }
+
+        // The names of a side's cards on a screen, its hand then its deck ("" the screen's own side, "E" the other).
+        static string Dealt(string screen, string side) =>
+            string.Join(" ", new[] { "Hand", "Deck" }.SelectMany(storage =>
+                Regex.Matches(Regex.Match(screen, $"\n  {side}{storage}\n((    .*\n)*)").Groups[1].Value, @"^ {4,6}(\w+)\(Clone\) .*\n +frame", RegexOptions.Multiline)
+                    .Select(m => m.Groups[1].Value)));
+
+        [Fact]
+        public void ASecondMatchmakingClientJoinsTheFirstsMatchAndEachPlaysItsOwnDeck()
+        {
+            using (var one = new Client())
+            using (var two = new Client())
+            {
+                var before = Matches().Count;
+                EnterNetBattle(true, one, two);
+                // The first listed no match to join and made one, which the second found and joined.
+                Assert.Equal(new[] { 2 }, Matches().Skip(before).Select(m => m.GetProperty("currentSize").GetInt32()));
+                // Each side plays its player's first deck (hero Alicia), not the game's built-in one (Freya).
+                foreach (var (c, other) in new[] { (one, two), (two, one) })
+                    Assert.Matches(@"\n  herocase\n    Alicia\(Clone\)(.*\n)*  eherocase\n    Alicia\(Clone\)", Until(c, "cristalnb \"1\"", other));
+            }
+        }
+
+        // The matches that the server stand-in's matchmaking service lists.
+        static System.Collections.Generic.List<JsonElement> Matches() =>
+            Matchmaker("/match/list?filter=").GetProperty("matches").EnumerateArray().ToList();
+
+        static JsonElement Matchmaker(string request)
+        {
+            using (var http = new HttpClient())
+                return JsonDocument.Parse(http.GetStringAsync("http://127.0.0.1:8080" + request).Result).RootElement;
+        }
+
+        [Fact]
+        public void AnIdleTurnEndsAtItsTimeLimit()
+        {
+            using (var other = new RelaySide())
+            using (var a = new Client())
+            {
+                // The other side (side 0) does nothing: when its turn's 60 s are over, the turn passes to the client.
+                other.Play(a);
+                a.Do("wait 61");
+                Until(a, "endturn [myturn]");
+            }
+        }
 
         [Fact]
         public void AStaleEndTurnIsIgnored()
@@ -93,7 +165,7 @@ namespace Dordaria.Tests
         }
 
         // Each client a new user: register and log in (before the title's timeout), Online, then NetBattle, the first deck
-        // and start, or Matchmaking (with the decks the game holds before any is read).
+        // and start, or Matchmaking.
         static void EnterNetBattle(bool matchmaking, params Client[] clients)
         {
             foreach (var c in clients)
@@ -108,7 +180,9 @@ namespace Dordaria.Tests
                 Until(c, "MainMenu", others);
                 if (matchmaking)
                 {
+                    // The next client looks for a match once this one has looked.
                     c.Do("click Online", "click Matchmaking");
+                    c.Screen();
                     continue;
                 }
                 c.Do("click Online", "click NetBattle");
@@ -202,9 +276,12 @@ namespace Dordaria.Tests
                 }) { IsBackground = true }.Start();
             }
 
-            // Pairs with the client entering the network battle, sends a deck, and waits until the client's game is on.
+            // Pairs with the client entering the network battle (by matchmaking: in a match this side made), sends a deck,
+            // and waits until the client's game is on.
             public void Play(Client c, bool matchmaking = false)
             {
+                if (matchmaking)
+                    Matchmaker("/match/create?name=lol&size=4&advertise=True");
                 EnterNetBattle(matchmaking, c);
                 string line = null;
                 for (var end = DateTime.Now.AddSeconds(60); line == null && DateTime.Now < end;)
