@@ -124,6 +124,78 @@ namespace Dordaria.Tests
             Assert.Empty(errors);
         }
 
+        // Notes the abilities that act.
+        class Applied : Dordaria._GridEvent.IGridEventListener
+        {
+            public List<string> Names = new List<string>();
+            public void BeforeEvent(Dordaria._GridEvent.GridEvent e) { }
+            public void AfterEvent(Dordaria._GridEvent.GridEvent e) => Names.Add(((Dordaria._GridEvent.GridEvent_Apply_Ability)e).TheAbility.GetType().Name);
+        }
+
+        // Each lesson's card carries the ability its lesson teaches: played as the lesson asks, the ability acts and
+        // the lesson is won.
+        [Theory]
+        [InlineData("level0_3")]
+        [InlineData("level0_6")]
+        [InlineData("level0_7")]
+        [InlineData("level0_8")]
+        [InlineData("level0_9")]
+        [InlineData("level0_12")]
+        public void EachLessonsCardCarriesTheAbilityItsLessonTeaches(string stage)
+        {
+            Enter(stage);
+            Assert.True(Player.RunUntil(MyTurn, 60));
+            Game.Do("click close");
+            var applied = new Applied();
+            Dordaria._GridEvent.GridEvent_Apply_Ability.instance.RegisterAfter(applied);
+            try
+            {
+                switch (stage)
+                {
+                    case "level0_3":   // Sneak: the lancer acts as it is put, and its line strikes the archer dead
+                        Game.Do("drag lancer(Clone) General_Tile(Clone)3_5");
+                        Assert.Contains("Sneak", applied.Names);
+                        break;
+                    case "level0_6":   // Valor: +1 attack for each of the two archers beside the marshal
+                        Game.Do("drag marshal(Clone) General_Tile(Clone)3_3");
+                        Assert.Equal(5, G[3, 3].Current_Attack);
+                        break;
+                    case "level0_7":   // Transposition: the maid swaps with the soldier, which comes in reach of both archers
+                        Game.Do("drag normal_maid(Clone) General_Tile(Clone)4_4", "click soldier(Clone)");
+                        Assert.Equal("soldier", G[4, 4]?.Piecename);
+                        break;
+                    case "level0_8":   // Focus: +1 attack at the turn's start
+                        Game.Do("drag silent_warrior(Clone) General_Tile(Clone)3_4");
+                        break;
+                    case "level0_9":   // Stealthy: the troll can't be chosen until it attacks, so the dark elf strikes the soldier
+                        Game.Do("drag dark_elf(Clone) General_Tile(Clone)3_5");
+                        Assert.Equal(new[] { "soldier" }, ((List<Piece>)G[3, 5].SelectEnemys(UseMyRange: true)).Select(p => p.Piecename));
+                        break;
+                    case "level0_12":  // Resonate: each flask thrown makes the elf strike a recruit beside it
+                        int thrown = 0;
+                        foreach (var (x, y) in new[] { (2, 2), (2, 2), (4, 4), (4, 4) })
+                            if (!Over() && G[x, y] != null)
+                            {
+                                Game.Do($"drag Magichemical(Clone) General_Tile(Clone){x}_{y}/recruit(Clone)", "wait 3");
+                                thrown++;
+                            }
+                        Assert.Equal(thrown, applied.Names.Count(n => n == "Resonate"));
+                        break;
+                }
+                Assert.True(Player.RunUntil(() => MyTurn() || Over(), 10));
+                if (!Over())
+                    Game.Do("click endturn");
+                Assert.True(Player.RunUntil(() => Shown("finish [finish]"), 30));
+                Assert.Equal(0, G.Ehero.Current_HP);
+                if (stage == "level0_8")
+                    Assert.Contains("Focus", applied.Names);
+            }
+            finally
+            {
+                Dordaria._GridEvent.GridEvent_Apply_Ability.instance.DisregisterAfter(applied);
+            }
+        }
+
         [Fact]
         public void APieceIsPutOnlyOnAFreeTileAndThenNoCrystalIsLeftToDraw()
         {
