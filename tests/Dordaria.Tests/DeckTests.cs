@@ -174,6 +174,29 @@ namespace Dordaria.Tests
             Assert.Equal(new[] { "dragon_lancer", "lancer", "light_lancer" }, shown);
         }
 
+        // The collection shows every card, the enforcer too, whose Player_Piece shares its HP with its side's hero:
+        // outside a battle there is none, and the creator opens and closes without an error.
+        [Fact]
+        public void TheCreatorShowsACardSharingItsHerosHPAndClosesWithoutAnError()
+        {
+            Login();
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (c, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(c + "\n" + s); };
+            Application.logMessageReceived += log;
+            try
+            {
+                OpenCreator("click DeckCreator");
+                Assert.Contains(Object.FindObjectsOfType<DeckCardRoot>(), r => r.Card.CardName == "enforcer");
+                Game.Do("click Back");
+                MainMenu();
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+            Assert.Empty(errors);
+        }
+
         [Fact]
         public void InLocalModeTheSelectorAndTheCreatorWorkOnThePlayersFiles()
         {

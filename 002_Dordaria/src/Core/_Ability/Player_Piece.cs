@@ -20,12 +20,14 @@ namespace Dordaria.Core._Ability
         }
         public override void Register()
         {
+            if (Grid.Current == null) return;
             Grid.Current.GetHero_By_Side(Me.Side).Current_HP_Event += OnHeroHPChange;
             Me.Current_HP_Listener += OnMyHPChange;
         }
 
         public override void Disregister()
         {
+            if (Grid.Current == null) return;
             Grid.Current.GetHero_By_Side(Me.Side).Current_HP_Event -= OnHeroHPChange;
             Me.Current_HP_Listener -= OnMyHPChange;
         }
