@@ -49,7 +49,7 @@ namespace Dordaria.Tests
         public static void Login(string user)
         {
             Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pw", "click Register",
-                  $"type UserId {user}", "type Password pw", "click Login");
+               $"type UserId {user}", "type Password pw", "click Login");
         }
     }
 }

@@ -172,7 +172,7 @@ namespace Dordaria.Tests
             {
                 var user = "net_" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 c.Do($"type NewUserId {user}", "type NewPassword pw", "type RepeatPassword pw", "click Register",
-                          $"type UserId {user}", "type Password pw", "click Login");
+                     $"type UserId {user}", "type Password pw", "click Login");
             }
             foreach (var c in clients)
             {
