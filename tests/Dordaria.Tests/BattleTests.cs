@@ -87,14 +87,8 @@ namespace Dordaria.Tests
         [MemberData(nameof(Stages))]
         public void EveryStageLoadsAndPlaysItsFirstTurns(string stage)
         {
-            var errors = new List<string>();
-            Application.LogCallback log = (c, s, t) =>
-            {
-                if ((t == LogType.Exception || t == LogType.Error) && c != "Game_Over: Game Over") errors.Add(c + "\n" + s);
-            };
             Enter(stage);
-            Application.logMessageReceived += log;
-            try
+            var errors = Game.Errors(() =>
             {
                 int ended = 0;
                 for (float t = 0; t < 120 && ended < 2 && !Over(); t += 0.5f)
@@ -117,12 +111,8 @@ namespace Dordaria.Tests
                 Assert.NotNull(G.Ehero);
                 Assert.True(G.Deck.Current_Number + G.Hand.Current_Number + G.Edeck.Current_Number + G.Ehand.Current_Number > 0
                     || G.Tilelist.Cast<Tile>().Any(x => x.Piece != null));
-            }
-            finally
-            {
-                Application.logMessageReceived -= log;
-            }
-            Assert.Empty(errors);
+            });
+            Assert.DoesNotContain(errors, e => !e.StartsWith("Game_Over: Game Over\n"));
         }
 
         // Notes the abilities that act.

@@ -213,21 +213,13 @@ namespace Dordaria.Tests
         public void TheCreatorShowsACardSharingItsHerosHPAndClosesWithoutAnError()
         {
             Login();
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback log = (c, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(c + "\n" + s); };
-            Application.logMessageReceived += log;
-            try
+            Assert.Empty(Game.Errors(() =>
             {
                 OpenCreator("click DeckCreator");
                 Assert.Contains(Object.FindObjectsOfType<DeckCardRoot>(), r => r.Card.CardName == "enforcer");
                 Game.Do("click Back");
                 MainMenu();
-            }
-            finally
-            {
-                Application.logMessageReceived -= log;
-            }
-            Assert.Empty(errors);
+            }));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -28,6 +29,17 @@ namespace Dordaria.Tests
             Player.PersistentDataPath = Path.Combine(Path.GetTempPath(), "dordaria-tests", Guid.NewGuid().ToString("N"));
             SceneManager.LoadScene(scene);
             Player.Step();
+        }
+
+        // The errors and exceptions logged, with their stacks, while play runs.
+        public static List<string> Errors(Action play)
+        {
+            var errors = new List<string>();
+            Application.LogCallback log = (c, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(c + "\n" + s); };
+            Application.logMessageReceived += log;
+            try { play(); }
+            finally { Application.logMessageReceived -= log; }
+            return errors;
         }
 
         public static string Do(params string[] commands)
