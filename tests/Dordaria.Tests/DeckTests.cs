@@ -62,7 +62,7 @@ namespace Dordaria.Tests
             return OpenCreator("click DeckCreator");
         }
 
-        // Finds the card by its name, which brings it to the first column, above the deck, and drags it down.
+        // Finds the card by its name and drags it down onto the deck.
         static void Drag(string card, int times = 1)
         {
             Game.Do($"type Filter/Keyword {card}", "click Sort");
@@ -137,6 +137,25 @@ namespace Dordaria.Tests
             Drag("thundercontroller", 3); // 2 points each: the third would make 31
             Assert.Equal("Points \"29 / 30\"", Points());
             Assert.Equal(before, Server("/card/getAllDecks").GetRawText());
+        }
+
+        // The console's drag moves as a hand does, down onto the deck bar or up off it, from any column.
+        [Fact]
+        public void ADragAddsACardFromAnyColumnAndTakesOutAnyCardOfTheDeck()
+        {
+            Login();
+            OpenCreator("click DeckCreator");
+            bool NotFirst(string card, bool inDeck)
+            {
+                var shown = Object.FindObjectsOfType<DeckCardRoot>().Where(r => r.IsInDeck == inDeck && r.transform.position.y < 10000).ToList();
+                return shown.First(r => r.Card.CardName == card).transform.position.x > shown.Min(r => r.transform.position.x);
+            }
+            Assert.True(NotFirst("thundercontroller", false));
+            Game.Do("drag Cards/Content/DeckCardRoot(Clone)/Cage/thundercontroller(Clone) Deck");
+            Assert.Equal("Points \"27 / 30\"", Points());
+            Assert.True(NotFirst("thief", true));
+            Game.Do("drag Deck/Content/DeckCardRoot(Clone)/Cage/thief(Clone) Cards");
+            Assert.Equal("Points \"26 / 30\"", Points());
         }
 
         [Fact]

@@ -382,10 +382,11 @@ namespace UnityEngine
         {
             Press(from);
             var dragged = Send<IBeginDragHandler>(from, (h, d) => h.OnBeginDrag(d)) ?? from;
-            Vector3 a = from.transform.position, b = to ? to.transform.position : a;
-            for (int i = 1; i <= 10; i++)
+            // As a hand moves a card: first to the target's height, then across to it, ten steps each way.
+            Vector3 a = from.transform.position, b = to ? to.transform.position : a, c = new Vector3(a.x, b.y, b.z);
+            for (int i = 1; i <= 20; i++)
             {
-                Input.mouse = a + (b - a) * (i / 10f);
+                Input.mouse = i <= 10 ? a + (c - a) * (i / 10f) : c + (b - c) * ((i - 10) / 10f);
                 Send<IDragHandler>(dragged, (h, d) => h.OnDrag(d));
                 Step();
             }
