@@ -69,6 +69,10 @@ namespace Dordaria.Tests
             for (int i = 0; i < times; i++) Game.Do($"drag Cards/Content/DeckCardRoot(Clone)/Cage/{card}(Clone) Deck");
         }
 
+        // The cards shown in the deck bar or in the collection (a filtered-out card is moved far above the screen).
+        static System.Collections.Generic.IEnumerable<DeckCardRoot> ShownCards(bool inDeck) =>
+            Object.FindObjectsOfType<DeckCardRoot>().Where(r => r.IsInDeck == inDeck && r.transform.position.y < 10000);
+
         static string Points() => Screen().Split('\n').First(l => l.Trim().StartsWith("Points")).Trim();
 
         JsonElement Server(string path)
@@ -147,7 +151,7 @@ namespace Dordaria.Tests
             OpenCreator("click DeckCreator");
             bool NotFirst(string card, bool inDeck)
             {
-                var shown = Object.FindObjectsOfType<DeckCardRoot>().Where(r => r.IsInDeck == inDeck && r.transform.position.y < 10000).ToList();
+                var shown = ShownCards(inDeck).ToList();
                 return shown.First(r => r.Card.CardName == card).transform.position.x > shown.Min(r => r.transform.position.x);
             }
             Assert.True(NotFirst("thundercontroller", false));
@@ -190,8 +194,7 @@ namespace Dordaria.Tests
             Login();
             OpenCreator("click DeckCreator");
             Game.Do("type Filter/Keyword lancer", "click Sort");
-            var shown = Object.FindObjectsOfType<DeckCardRoot>().Where(r => !r.IsInDeck && r.transform.position.y < 10000)
-                .Select(r => r.Card.CardName).OrderBy(n => n);
+            var shown = ShownCards(false).Select(r => r.Card.CardName).OrderBy(n => n);
             Assert.Equal(new[] { "dragon_lancer", "lancer", "light_lancer" }, shown);
         }
 
@@ -206,8 +209,7 @@ namespace Dordaria.Tests
             System.Collections.Generic.List<DeckCardRoot> Shown(params string[] commands)
             {
                 Game.Do(commands.Append("click Sort").ToArray());
-                return Object.FindObjectsOfType<DeckCardRoot>().Where(r => !r.IsInDeck && r.transform.position.y < 10000)
-                    .OrderBy(r => r.transform.position.x).ThenByDescending(r => r.transform.position.y).ToList();
+                return ShownCards(false).OrderBy(r => r.transform.position.x).ThenByDescending(r => r.transform.position.y).ToList();
             }
             var all = Shown();
             void Only(System.Func<DeckCardRoot, bool> kept, params string[] commands)
