@@ -108,9 +108,9 @@ namespace Dordaria.AI
 					}
 					Q.print("[AI]水晶数量:"+Grid.Current.Count_Mana(1),Q.PrintType.Good);
 					Q.print("[AI]存在可用卡牌:"+((MyHand[x => x.Cost <= Grid.Current.Count_Mana(1)].Count > 0)),Q.PrintType.Good);
-					// Ends the turn when no card in hand is affordable; this also covers an empty
-					// hand, so the draw branch below is reached only if that count is nonzero.
-					if (MyHand[x => x.Cost<=Grid.Current.Count_Mana(1)].Count == 0)
+					// Ends the turn when the hand holds cards but none is affordable; an empty
+					// hand falls through to the draw branch below.
+					if (MyHand.Current_Number > 0 && MyHand[x => x.Cost<=Grid.Current.Count_Mana(1)].Count == 0)
 					{
 						break;
 					}
