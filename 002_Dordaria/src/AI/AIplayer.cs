@@ -238,6 +238,22 @@ namespace Dordaria.AI
             Gnl.PutPiece(x, y, n, 1);
         }
 
+        /// <summary>
+        /// A random index among the hand's cards that the AI's crystals can pay for.
+        /// </summary>
+        protected int RandomAffordableCard()
+        {
+            List<int> affordable = new List<int>();
+            for (int i = 0; i < MyHand.Current_Number; i++)
+            {
+                if (MyHand.Get_Card(i, true).Cost <= GridManager.Current.Count_Mana(1))
+                {
+                    affordable.Add(i);
+                }
+            }
+            return affordable[Rand.Current.Next() % affordable.Count];
+        }
+
         protected void AI_DrawCard()
         {
             Gnl.DrawCardManually(1);
