@@ -201,10 +201,10 @@ namespace Dordaria.Core {
                                 case Condition.Interested_Target.Source: targetPiece = (de.source as Piece); break;
                                 default: break;
                             }
-                            // Returns instead of continuing, so a null target, such as a source
-                            // that is not a Piece, also cancels every action after it.
+                            // A null target, such as a source that is not a Piece, skips only
+                            // this action; the actions after it still run.
                             if (targetPiece == null) {
-                                return;
+                                continue;
                             }
                             // 添加技能
                             switch (action.action) {
