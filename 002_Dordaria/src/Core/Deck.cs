@@ -146,19 +146,19 @@ namespace Dordaria.Core
 
 
         /// <summary>
-        /// The comparer returns random and inconsistent results and never returns 0, so the
-        /// resulting order does not follow a uniform shuffle. The printed value also consumes one
-        /// draw from Rand.Current.
+        /// Shuffles the cards in place by swapping each card with a randomly chosen earlier or
+        /// same position. The printed value also consumes one draw from Rand.Current.
         /// </summary>
         public void Shuffle()
         {
             CustomPrint.Q.print("洗牌" + Rand.Current.Next(),CustomPrint.Q.PrintType.Core);
-            card_list.Sort(
-                delegate(Card x, Card y)
-                {
-                    return Rand.Current.Next() % 2 != 0 ? -1 : 1;
-                }
-                );
+            for (int i = card_list.Count - 1; i > 0; i--)
+            {
+                int j = Rand.Current.Next() % (i + 1);
+                Card tmp = card_list[i];
+                card_list[i] = card_list[j];
+                card_list[j] = tmp;
+            }
 
         }
 
