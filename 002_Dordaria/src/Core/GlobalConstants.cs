@@ -238,6 +238,7 @@ namespace Dordaria.Core {
 			// access it returns the default.
 			get => GlobalConstants.playerSetting.language;
 			set {
+				GlobalConstants.playerSetting = GlobalConstants.PlayerSetting;
 				GlobalConstants.playerSetting.language = value;
 				GlobalConstants.WriteSetting();
 			}
