@@ -2156,7 +2156,11 @@ namespace Dordaria.Core
 
         void Update()
         {
-            // F7 and F8 call FinishGame in every build, which throws Game_Over out of Update.
+            // F7 and F8 call FinishGame in debug builds only, which throws Game_Over out of Update.
+            if (!UnityEngine.Debug.isDebugBuild)
+            {
+                return;
+            }
             if(Input.GetKeyDown(KeyCode.F7))
             {
                 Testwin();

@@ -24,6 +24,12 @@ namespace UnityEngine
         public static void Log(object message) => Application.Emit(message?.ToString() ?? "Null", "", LogType.Log);
         public static void LogError(object message) => Application.Emit(message?.ToString() ?? "Null", "", LogType.Error);
         internal static void LogWarning(object message) => Application.Emit(message?.ToString() ?? "Null", "", LogType.Warning);
+        // A development build is the Debug configuration of this build.
+#if DEBUG
+        public static bool isDebugBuild => true;
+#else
+        public static bool isDebugBuild => false;
+#endif
         internal static void LogException(Exception e) =>
             Application.Emit(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
     }
