@@ -1060,6 +1060,7 @@ namespace Dordaria.Core {
                 Q.print(Name_Depend_On_Language + "(" + x + ", " + y + ") 的生命最大值值下降了" + (-n) + "点");
             }
             Init();
+            bool skip = Current_HP <= 0 || Current_Max_Hp <= 0;
             Current_Max_Hp += n;
             if( n > 0 ) {
                 Current_HP += n;
@@ -1067,9 +1068,9 @@ namespace Dordaria.Core {
             if( Current_HP > Current_Max_Hp ) {
                 Current_HP = Current_Max_Hp;
             }
-            // Death is queued when max HP reaches 0 or less, with no LastWord set on the event
-            // here.
-            if( Current_Max_Hp <= 0 ) {
+            // Death is queued when max HP reaches 0 or less on a living piece, with no LastWord
+            // set on the event here.
+            if( !skip && Current_Max_Hp <= 0 ) {
                 GridEventManager.instance.EnQueueEvent(new GridEvent_Death() { Victim = this, source = source });
             }
         }
