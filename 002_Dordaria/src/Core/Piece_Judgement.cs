@@ -249,7 +249,7 @@ namespace Dordaria.Core
                 case Judgement_type.ByTag:
                     // An empty string is added when hastag is true, so only the negated form gets
                     // a prefix.
-                    s += !hastag ? new Multiple_Language_String("非", "rarity", "", "").Value : new Multiple_Language_String("", "", "", "").Value;
+                    s += !hastag ? new Multiple_Language_String("非", "not", "", "").Value : new Multiple_Language_String("", "", "", "").Value;
                     s += Ope_Short.Str(tag).Value;
                     break;
                 case Judgement_type.ByValue:
