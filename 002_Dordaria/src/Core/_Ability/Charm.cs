@@ -16,9 +16,11 @@ namespace Dordaria.Core._Ability
                 if (et.ThePiece == Me)
                 {
                     // Enemies are reselected on each pass; if none are left the loop stops early.
+                    List<Piece> charmedPieces = new List<Piece>();
                     for (int i = 0; i < parameterX; i++)
                     {
                         List<List<IntPair>> targets = Me.SelectEnemys() as List<List<IntPair>>;
+                        targets = targets.FindAll(t => !charmedPieces.Contains(Grid.Current[t[0]]));
                         if (targets.Count <= 0)
                         {
                             return;
@@ -28,6 +30,7 @@ namespace Dordaria.Core._Ability
                         // The random index picks a group, and its first coordinate is the charmed
                         // piece.
                         Piece selection = Grid.Current[targets[seed % targets.Count][0]];
+                        charmedPieces.Add(selection);
 
                         _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                         _GridEvent.GridEvent_Add_Ability<Charmed> ee = new _GridEvent.GridEvent_Add_Ability<Charmed>();
