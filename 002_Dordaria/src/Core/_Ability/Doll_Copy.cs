@@ -32,15 +32,17 @@ namespace Dordaria.Core._Ability
                     if (g.source == null || !g.source.GetType().Equals(GetType()))
                     {
                         CustomPrint.Q.print(Me.Piecename + "(" + Me.X + "," + Me.Y + ") 结算<" + AbilityName + ">");
+                        // Tiles are computed once and each chosen tile is removed, so copies
+                        // queued in this loop never share a tile.
+                        List<List<IntPair>> l = (List<List<IntPair>>)g.ThePiece.SelectTiles(Attacktypes.square);
                         for (int i = 0; i < ParameterY; i++)
                         {
-                            // Tiles are recomputed on each iteration, so later copies see the
-                            // board as it stands at that point.
-                            List<List<IntPair>> l = (List<List<IntPair>>)g.ThePiece.SelectTiles(Attacktypes.square);
                             int r = Rand.Current.Next();
                             if (l.Count != 0)
                             {
-                                IntPair choice = l[r % l.Count][0];
+                                int idx = r % l.Count;
+                                IntPair choice = l[idx][0];
+                                l.RemoveAt(idx);
                                 Piece copy = Piece.Create_Piece(g.ThePiece, Me.Side);
                                 // Copies lose all abilities, so a copied Doll_Copy cannot chain.
                                 copy.Abilitylist.RemoveAll<Ability>();
