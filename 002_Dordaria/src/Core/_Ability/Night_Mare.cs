@@ -25,6 +25,7 @@ namespace Dordaria.Core._Ability
                         // Min with 0 leaves zero or negative damage only, so a positive hit does
                         // no damage and only brings sleep.
                         de.Damage = System.Math.Min(0, de.Damage);
+                        de.AddDamage = System.Math.Min(0, de.AddDamage);
                         Dordaria._GridEvent.GridEventManager.instance.EnQueueEvent(
                             new Dordaria._GridEvent.GridEvent_Add_Ability<Sleeping>()
                             {
