@@ -43,6 +43,7 @@ namespace Dordaria.Core._Ability
                 if (ex.ThePiece == Me)
                 {
                     print(Me.Piecename + "(" + Me.X + "," + Me.Y + ")结算<" + AbilityName + "> ");
+                    patheventlist.Clear();
                     Pingpong(1, 1);
                     Collectpiece();
                     Dordaria.Animation.UIAnimation.Performance.Adds(Performe());
@@ -149,8 +150,11 @@ namespace Dordaria.Core._Ability
                         yd = yd
                     });
                 }
-                sx = sx + xd;
-                sy = sy + yd;
+                if (sx + xd >= 0 && sx + xd <= 6 && sy + yd >= 0 && sy + yd <= 6 && map[sx + xd, sy + yd] == 0)
+                {
+                    sx = sx + xd;
+                    sy = sy + yd;
+                }
             }
 
             // The explosion covers the 3x3 square around the stopping tile; off-board or empty
