@@ -22,7 +22,8 @@ namespace Dordaria.Core._Ability
                     ICard_Storage gra = (gri.Side != Me.Side)? gri.Egrave : gri.Grave;
                     // The count is fixed by the grave size when the loop starts: parameterX if
                     // fewer than parameterZ cards, otherwise parameterY.
-                    for (int i = 0; i < ((gra.Current_Number < parameterZ)? parameterX : parameterY); i++)
+                    var count = (gra.Current_Number < parameterZ)? parameterX : parameterY;
+                    for (int i = 0; i < count; i++)
                     {
                         // Only pieces can be revived; the filter is run again each pass because
                         // every pass removes one card from the grave.
