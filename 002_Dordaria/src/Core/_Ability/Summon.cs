@@ -94,7 +94,7 @@ namespace Dordaria.Core._Ability
                     {
                         // Gets the storage named by from for Me's side, so the E entries read the
                         // opponent's hand, deck or graveyard.
-                        l = Grid.Current[from, Me.Side].All_Card;
+                        l = Grid.Current[from, Me.Side][x => x is Piece];
                     }
                     else
                     {
@@ -113,8 +113,7 @@ namespace Dordaria.Core._Ability
                         return;
                     }
 
-                    // With no piece condition, l may hold non-piece cards, and the as-cast would
-                    // then give ThePiece as null.
+                    // Both branches keep only pieces in l, so the as-cast always gives a piece.
                     Card thecard = l[Rand.Current.Next() % l.Count];
                     Grid.Current[from, Me.Side].Remove(thecard);
                     GridEventManager.instance.EnQueueEvent(new GridEvent_Piece_Enter_Grid()
