@@ -70,14 +70,13 @@ namespace Dordaria.Core._Objective {
                     }
                 }
 
-                // The count before decrement is passed, so images light up only when it is already
-                // 0, which never happens; every call dims them.
-                Performance.Adds(TurnOnOnePart(fonctionnal, answer));
+                // The count after decrement is passed, so images light up on the countdown turn
+                // and are dimmed on the others.
+                Performance.Adds(TurnOnOnePart(fonctionnal - 1, answer));
 
                 if (--fonctionnal == 0) {
                     // A dragon is summoned at (3,3) only when one side holds all four points on
-                    // the countdown turn; otherwise the counter stays at 0 and each later phase
-                    // decrements it below zero, so the check is never made again.
+                    // the countdown turn; either way the counter then goes back to 3.
                     if (answer.TrueForAll(x => x == 0)) {
                         Q.print("玩家0占领所有点", Q.PrintType.ERROR);
                         GridEventManager.instance.EnQueueEvent(new GridEvent_Piece_Enter_Grid() { ThePiece = Piece.Create_Piece("skeletal_dragon", 0, source: this), BattleCry = 0, Side = 0, Coordinates = new IntPair(3, 3), source = this });
@@ -92,6 +91,7 @@ namespace Dordaria.Core._Objective {
                         fonctionnal = 3;
                         Performance.Adds(TurnOnOnePart(fonctionnal, answer));
                     }
+                    fonctionnal = 3;
                 }
 
 
