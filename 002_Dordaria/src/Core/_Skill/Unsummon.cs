@@ -28,7 +28,7 @@ public class Unsummon : Skill {
                 Grid grid = Grid.Current;
                 _GridEvent.GridEventManager.instance.EnQueueEvent(new _GridEvent.GridEvent_Piece_Return_To_Storage() {
                     ThePiece = target,
-                    TheStorage = vSkill.Side != grid.Side ? grid.Ehand : grid.Hand
+                    TheStorage = target.Side != grid.Side ? grid.Ehand : grid.Hand
                 });
             }
         }
