@@ -23,9 +23,9 @@ namespace  Dordaria.Core._Spell
 
             var g = Grid.Current;
 
-            // The hand is chosen by this card's Side against the grid's own Side, not by e.Side.
+            // The hand is chosen by the target piece's Side against the grid's own Side, not by e.Side.
             GridEventManager.instance.EnQueueEvent(
-                new GridEvent_Piece_Return_To_Storage() { ThePiece = p, TheStorage = Side==g.Side?g.Hand:g.Ehand});
+                new GridEvent_Piece_Return_To_Storage() { ThePiece = p, TheStorage = p.Side==g.Side?g.Hand:g.Ehand});
         }
     }
 }
