@@ -31,7 +31,7 @@ namespace Dordaria.Core._Tile
         private Ability previous_slow;
 
         /// <summary>
-        /// Compared against Piece at phase end, but nothing in this class ever assigns it.
+        /// Occupant recorded at the previous phase end, compared against Piece at the next one.
         /// </summary>
         private Piece previous_piece;
 
@@ -148,6 +148,7 @@ namespace Dordaria.Core._Tile
 
                     }//冻回合更新
                 }
+                previous_piece = Piece;
             }
         }
 
