@@ -142,9 +142,12 @@ namespace Dordaria.Core._Tile
         }
         private IEnumerator PTile_Transformation(int x, int y, Piece p, Tile newt, Tile oldt)
         {
-            // This assumes the tile had a piece; p is dereferenced without a check.
-            p.transform.SetParent(newt.transform);
-            p.transform.localPosition = Vector3.zero;
+            // The tile may have had no piece; then only the tiles are updated.
+            if (p != null)
+            {
+                p.transform.SetParent(newt.transform);
+                p.transform.localPosition = Vector3.zero;
+            }
             newt.transform.localPosition = new Vector3(x, y, 0);
             newt.transform.localPosition = new Vector3(x, y, 0);
             Destroy(oldt.gameObject);
