@@ -163,6 +163,7 @@ namespace Dordaria.DeckCreator
         {
             DragOnCard(card);
             CancelInvoke();
+            invoking = false;
             cpt = 0;
             // While the info board is open the release does nothing apart from resetting the
             // state.
@@ -174,11 +175,14 @@ namespace Dordaria.DeckCreator
             if (act == ActionState.Undefine)
             {
                 dc.SelectCard(this);
+                clickpos = Vector2.zero;
+                contentpos = Vector2.zero;
             }
             if (act == ActionState.Scroll)
             {
                 act = ActionState.Undefine;
                 clickpos = Vector2.zero;
+                contentpos = Vector2.zero;
             }
 
 
@@ -233,7 +237,7 @@ namespace Dordaria.DeckCreator
 
 
             //短暂停顿后悬浮显示
-            if (act == ActionState.Undefine&&!invoking) Invoke("Infocpt", 1f);
+            if (act == ActionState.Undefine&&!invoking) { Invoke("Infocpt", 1f); invoking = true; }
 
 
             //移动过大不再悬浮显示
