@@ -126,6 +126,7 @@ namespace Dordaria.DeckCreator
         List<DeckHeroRoot> AvailableHero = new List<DeckHeroRoot>();//可用的全部英雄
         [SerializeField]
         List<DeckHeroRoot> AllHero = new List<DeckHeroRoot>();//所有英雄
+        List<DeckHeroRoot> OwnedHero = new List<DeckHeroRoot>();
         #endregion
         #endregion
         #region 属性&Get&Set
@@ -226,7 +227,7 @@ namespace Dordaria.DeckCreator
                 if (olc.pk_card[0] == 'h')
                 {
                     // Adds null when the owned hero has no prefab loaded into AllHero. RePosHero
-                    // later rebuilds the list from AllHero anyway.
+                    // later rebuilds the list from the owned heroes in AllHero.
                     AvailableHero.Add(AllHero.Find(delegate (DeckHeroRoot x)
                     {
                         return x.pk_hero == olc.pk_card;
@@ -261,6 +262,7 @@ namespace Dordaria.DeckCreator
             #region 打印
             Q.print("拥有卡牌数量" + deckrootsNotSel.Count);
             Q.print("拥有英雄数量" + AvailableHero.Count);
+            OwnedHero.AddRange(AvailableHero);
             #endregion
             #region 开始获取卡组
             Dordaria.Other.LoadingManager.Loading("加载英雄信息");
@@ -297,7 +299,7 @@ namespace Dordaria.DeckCreator
                 // filters by tag.
                 currenthero = AvailableHero.FindIndex(delegate (DeckHeroRoot x)
                      {
-                         return x.pk_hero == gd.pk_hero;
+                         return x != null && x.pk_hero == gd.pk_hero;
                      });
                 if (currenthero == -1)
                 {
@@ -730,8 +732,8 @@ namespace Dordaria.DeckCreator
                 Hero hero = AssetBundleLoader.Current.LoadAsset<Hero>("hero_prefab", x.pk_hero, true);
                 // Heroes that don't match the class are parked far off-screen instead of being
                 // deactivated. AvailableHero is replaced with the matching set from AllHero, which
-                // drops the ownership filtering done at load.
-                if (!hero.Tags.Contains(filter.selected) && !hero.Tags.Contains(PieceTag.Neutral))
+                // keeps the ownership filtering done at load.
+                if (!OwnedHero.Contains(x) || (!hero.Tags.Contains(filter.selected) && !hero.Tags.Contains(PieceTag.Neutral)))
                 {
                     x.transform.position = new Vector3(0, 20000, 0);
                     continue;
