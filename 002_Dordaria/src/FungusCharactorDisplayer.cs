@@ -20,9 +20,9 @@ public class FungusCharactorDisplayer : MonoBehaviour {
     }
     
     /// <summary>
-    /// The ratio is the target size over the sprite's own bounds, and it is multiplied into the
-    /// current scale. A sprite 5 units tall with scal 10 gets its scale doubled, and each new call
-    /// stacks on the last.
+    /// The ratio is the target size over the sprite's own bounds, and it becomes the scale, keeping
+    /// the current sign of each axis. A sprite 5 units tall with scal 10 gets a scale of 2, and a
+    /// new call sets it again rather than stacking on the last.
     /// </summary>
     private void ScalTo(SpriteRenderer charac, float scal,bool Byheight)
     {
@@ -36,7 +36,8 @@ public class FungusCharactorDisplayer : MonoBehaviour {
         {
             ratio = scal / charac.sprite.bounds.size.x;
         }
-        charac.transform.localScale *= ratio;
+        var s = charac.transform.localScale;
+        charac.transform.localScale = new Vector3(Mathf.Sign(s.x) * ratio, Mathf.Sign(s.y) * ratio, Mathf.Sign(s.z) * ratio);
     }
 
     public void ShowCharactor(string charactorID,CharacExpression expr, Vector2 position, float fade, bool reverse,float Scal,bool Byheight = true)

@@ -209,6 +209,7 @@ namespace UnityEngine
             if (r < 0) r += 2 * length;
             return length - Math.Abs(r - length);
         }
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
         internal static float Clamp01(float f) => f < 0 ? 0 : f > 1 ? 1 : f;
     }
 
