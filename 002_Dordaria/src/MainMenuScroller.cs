@@ -30,8 +30,8 @@ public class MainMenuScroller : MonoBehaviour
         {
             s.AppendCallback(() =>
              {
-                 trs.DOMoveX(EndX, 0.4f).Play();
-                 foreach (Graphic g in GetComponentsInChildren<Graphic>())
+                 trs.DOLocalMoveX(EndX, 0.4f).Play();
+                 foreach (Graphic g in trs.GetComponentsInChildren<Graphic>())
                  {
                      g.color=new Color(g.color.r,g.color.g,g.color.b,0);
                      g.DOColor(new Color(g.color.r,g.color.g,g.color.b,1), 0.4f);

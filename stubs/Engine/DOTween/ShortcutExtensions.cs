@@ -131,6 +131,9 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
             => Tweens.Vector(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
 
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
+            => Tweens.Axis(t, () => t.localPosition.x, x => { var p = t.localPosition; p.x = x; t.localPosition = p; }, endValue, duration);
+
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
             => Tweens.Axis(t, () => t.localPosition.y, y => { var p = t.localPosition; p.y = y; t.localPosition = p; }, endValue, duration);
 
