@@ -63,7 +63,7 @@ namespace Dordaria.NetCommunication
 		    PlayerPrefs.SetInt("Auto_Login", Auto_Login.isOn ? 1 : 0);
 		    PlayerPrefs.SetInt("Save_Account", Save_Account.isOn ? 1 : 0);
 		    PlayerPrefs.SetString("Saved_Account", username.text);
-		    PlayerPrefs.SetString("Saved_Passport", password.text);
+		    PlayerPrefs.SetString("Saved_Passport", Auto_Login.isOn ? password.text : string.Empty);
 		    waiting_callback = true;
 			StartCoroutine(StartLogin());
 	    }
