@@ -87,8 +87,8 @@ namespace Dordaria.NetCommunication
             }
             else
             {
-                // A failed join unloads "gamescene" and does not create a room.
-                SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName("gamescene"));
+                // A failed join unloads "loading" and does not create a room.
+                SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName("loading"));
             }
         }
         void OnDisconnectedFromMasterServer(NetworkDisconnection info)
