@@ -135,10 +135,9 @@ namespace Dordaria.NetCommunication.Quest
             {
                 if (expended)
                 {
-                    // Folding sets height back to MailNormalHeight, so a later expand animates to
-                    // 100 unless Height is set again.
-                    height = MailNormalHeight;
-                    self.DOSizeDelta(new Vector2(MailNormalWidth, height), 0.3f);
+                    // Folding shrinks to MailNormalHeight but keeps height, so a later expand
+                    // returns to the expanded size.
+                    self.DOSizeDelta(new Vector2(MailNormalWidth, MailNormalHeight), 0.3f);
                     expended = false;
                     // LayOut runs as the 0.3 s resize starts, not when it finishes.
                     GetComponentInParent<QuestManager>().LayOut();
