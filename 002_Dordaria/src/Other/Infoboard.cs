@@ -50,6 +50,8 @@ namespace Dordaria.Other
 
 		static Infoboard info;
 
+		Coroutine fading;
+
 		public static bool showing;
 
 		/// <summary>
@@ -109,6 +111,12 @@ namespace Dordaria.Other
 				if (!showing)
 				{
 					showing = true;
+
+					if (info.fading != null)
+					{
+						info.StopCoroutine(info.fading);
+						info.fading = null;
+					}
 
 					if (card is Core.Piece)
 					{
@@ -233,7 +241,7 @@ namespace Dordaria.Other
 				return;
 			if (showing)
 			{
-				info.StartCoroutine(info.CrossFadeOut());
+				info.fading = info.StartCoroutine(info.CrossFadeOut());
 				showing = false;
 				info.Reset();
 			}

@@ -173,6 +173,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCoroutine(this, routine);
 
+        public void StopCoroutine(Coroutine routine) => Player.Finish(routine);
+
         public void Invoke(string methodName, float time) => Player.Invokes.Add((this, methodName, Time.time + time));
 
         public void CancelInvoke() => Player.Invokes.RemoveAll(i => i.Item1 == (object)this);

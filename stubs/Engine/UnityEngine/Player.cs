@@ -193,7 +193,7 @@ namespace UnityEngine
             }
         }
 
-        static void Finish(Coroutine co) { co.done = true; Coroutines.Remove(co); }
+        internal static void Finish(Coroutine co) { co.done = true; Coroutines.Remove(co); }
 
         static bool Ready(Coroutine co, bool endOfFrame)
         {
