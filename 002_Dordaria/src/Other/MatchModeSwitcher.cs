@@ -22,7 +22,7 @@ namespace Dordaria.Other
                     text.text = new Multiple_Language_String("娱乐", "Easy", "Facile", "イ一ジ一").Value;
                     break;
                 case "ranked":
-                    text.text = new Multiple_Language_String("天梯", "Easy", "Facile", "イ一ジ一").Value;
+                    text.text = new Multiple_Language_String("天梯", "Ranked", "Classé", "ランク").Value;
                     break;
             }
             CustomPrint.Q.print("当前匹配模式为" + text.text);
