@@ -94,7 +94,9 @@ namespace Dordaria.Other
         /// </summary>
         IEnumerator EFinish()
         {
-            callback();
+            var done = callback;
+            callback = null;
+            done();
             yield return new WaitForSecondsRealtime(0.3f);
             Destroy(gameObject);
         }
