@@ -1,6 +1,7 @@
 using Dordaria.Other;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 
@@ -152,15 +153,18 @@ namespace Dordaria.Tutorial
             var sb = new StringBuilder(s);
             if (addlink)
             {
+                var pattern = new List<string>();
                 foreach (var word in keywords)
                 {
                     if (word != ignore)
                     {
-                        // Every occurrence is replaced in list order; the link id is empty, so the
+                        // Every occurrence is replaced in one pass, longer keywords first; the link id is empty, so the
                         // click handler receives the word text itself.
-                        sb = sb.Replace(word, "<link=\"\"><u>" + word + "</u></link>");
+                        pattern.Add(Regex.Escape(word));
                     }
                 }
+                pattern.Sort((a, b) => b.Length.CompareTo(a.Length));
+                sb = new StringBuilder(Regex.Replace(sb.ToString(), string.Join("|", pattern), m => "<link=\"\"><u>" + m.Value + "</u></link>"));
 
             }
             if (addbold)
