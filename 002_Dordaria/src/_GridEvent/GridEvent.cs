@@ -137,42 +137,53 @@ namespace Dordaria._GridEvent
 
         /// <summary>
         /// Removes null entries at i before calling the listener. If nulls run to the end of the
-        /// list, indexing throws, and the catch ends the loop, skipping every listener after that
-        /// point.
+        /// list, the loop ends there. A listener that throws is logged and the rest still run;
+        /// Game_Over goes on to the caller.
         /// </summary>
         protected virtual void TriggerBefore()
         {
-            try
+            triggerType = TriggerType.Before;
+            for (int i = 0; i < LBefore.Count; i++)
             {
-                triggerType = TriggerType.Before;
-                for (int i = 0; i < LBefore.Count; i++)
+                while (i < LBefore.Count && LBefore[i] == null)
                 {
-                    while (LBefore[i] == null)
-                    {
-                        LBefore.RemoveAt(i);
-                    }
+                    LBefore.RemoveAt(i);
+                }
+                if (i >= LBefore.Count)
+                    break;
+                try
+                {
                     LBefore[i].BeforeEvent(this);
                 }
+                catch (Game_Over) { throw; }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
-            catch
-            { }
         }
 
         protected virtual void TriggerAfter()
         {
-            try
+            triggerType = TriggerType.After;
+            for (int i = 0; i < LAfter.Count; ++i)
             {
-                triggerType = TriggerType.After;
-                for (int i = 0; i < LAfter.Count; ++i)
+                while (i < LAfter.Count && LAfter[i] == null)
                 {
-                    while (LAfter[i] == null)
-                    {
-                        LAfter.RemoveAt(i);
-                    }
+                    LAfter.RemoveAt(i);
+                }
+                if (i >= LAfter.Count)
+                    break;
+                try
+                {
                     LAfter[i].AfterEvent(this);
                 }
+                catch (Game_Over) { throw; }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
-            catch { }
 
         }
 

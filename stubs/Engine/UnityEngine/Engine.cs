@@ -30,7 +30,7 @@ namespace UnityEngine
 #else
         public static bool isDebugBuild => false;
 #endif
-        internal static void LogException(Exception e) =>
+        public static void LogException(Exception e) =>
             Application.Emit(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
     }
 
