@@ -244,22 +244,20 @@ namespace Dordaria._GridEvent
                 ThePiece = Grid.Current.RealPutPiece(ThePiece, Coordinates, Side, BattleCry, putMode);
                 if (ThePiece != null) CustomPrint.Q.print(ThePiece.Piece_Name_Depend_On_Language + " 进入战场位置 " + Coordinates);
                 
-                // Runs even when ThePiece is null, so a put that returns null makes this line
-                // throw.
-                if (Override_Enter_Animation != null)
-                    Override_Enter_Animation(ThePiece, ThePiece.Tile.transform);
-                else ThePiece.PuttingAnimation();
-
+                // Animations run only when a piece was actually placed.
                 if (ThePiece != null)
                 {
+                    if (Override_Enter_Animation != null)
+                        Override_Enter_Animation(ThePiece, ThePiece.Tile.transform);
+                    else ThePiece.PuttingAnimation();
                     // BattleCry is a count: 0 skips the battle cry, 2 runs it twice.
                     for (int i = 0; i < BattleCry; i++)
                         ThePiece.BattleCry(this);
                     TriggerAfter();
+                    if (Override_Land_Animation != null)
+                        Override_Land_Animation(ThePiece, ThePiece.Tile.transform);
+                    else ThePiece.LandingAnimation();
                 }
-                if (Override_Land_Animation != null)
-                    Override_Land_Animation(ThePiece, ThePiece.Tile.transform);
-                else ThePiece.LandingAnimation();
             }
 
             // Runs whether or not the event succeeded, so callers always get their callback.
