@@ -136,8 +136,8 @@ namespace Dordaria.AI
 					}
 					//出牌
 					Q.print("[AI]出牌",Q.PrintType.Good);
-					// Precondition: the hand is not empty here, or the modulo divides by zero.
-					int idx = Rand.Current.Next() % MyHand.Current_Number;
+					// Precondition: the hand holds an affordable card here, or the modulo divides by zero.
+					int idx = RandomAffordableCard();
 					Piece p = MyHand.Get_Card(idx, true) as Piece; 
 					// Coverage is weighted up (1.1) and risk down (0.9); a cell worth 1 coverage
 					// and 1 risk scores 0.2.

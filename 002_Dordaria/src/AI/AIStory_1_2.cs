@@ -83,8 +83,8 @@ namespace Dordaria.AI
 					{
 						break;
 					}
-					// Hand is nonzero here, so the modulo is defined.
-					int idx = Rand.Current.Next() % MyHand.Current_Number;
+					// The hand holds an affordable card here, so the modulo is defined.
+					int idx = RandomAffordableCard();
 					Piece p = MyHand.Get_Card(idx, true) as Piece; 
 					// 7x7 bonus grid: cells in the square range around the boss score +1, pulling
 					// placements next to it.
