@@ -109,6 +109,9 @@ namespace Dordaria.Tests
             var creator = OpenCreator("click deck4", "click start");
             Assert.Contains("TagMenu", creator);
             Game.Do("click Human", "type DeckName mydeck", "click NextHero");
+            // Only the heroes the player owns are offered.
+            var heroes = Object.FindObjectsOfType<DeckHeroRoot>().Where(h => h.transform.position.y < 10000).Select(h => h.pk_hero);
+            Assert.Equal(new[] { "Alicia", "Freya", "Lotiel", "Willamette" }, heroes.OrderBy(h => h));
             foreach (var card in new[] { "thundercontroller", "sneaker", "dribbler", "lycan_assaulter", "light_lancer" })
                 Drag(card, 3);
             Assert.Equal("Points \"30 / 30\"", Points());

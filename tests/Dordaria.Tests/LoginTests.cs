@@ -46,7 +46,8 @@ namespace Dordaria.Tests
             Assert.Equal("no_user", Api.Get($"/user/login.json?user_id={user}&password=pw").GetProperty("error").GetString());
         }
 
-        // The next start fills in the saved account, and with auto login its password too.
+        // The next start fills in the saved account, and with auto login its password too; only auto login keeps the
+        // password in the saved preferences.
         [Theory]
         [InlineData("SaveAccount", "")]
         [InlineData("AutoLogin", "pw")]
@@ -58,6 +59,7 @@ namespace Dordaria.Tests
             Game.Do($"click {toggle}");
             Game.Login(user);
             Assert.True(Game.Reach("mainscene"));
+            Assert.Equal(password, PlayerPrefs.GetString("Saved_Passport", ""));
 
             Player.Reset();
             Player.PersistentDataPath = save;

@@ -244,6 +244,22 @@ namespace Dordaria.Tests
             Assert.True(System.Math.Abs(ours[0].X - 3) <= 1 && System.Math.Abs(ours[0].Y - 3) <= 1);
         }
 
+        // A shuffle reorders the deck in place and keeps every card, whatever the random draws are.
+        [Fact]
+        public void AShuffleOfAFullDeckKeepsEveryCard()
+        {
+            Start();
+            while (g.Deck.Current_Number < 30)
+                g.Deck.Add_Card(Piece.Create_Piece("soldier", 0));
+            var cards = g.Deck.All_Card.ToHashSet();
+            for (int seed = 0; seed < 300; seed++)
+            {
+                Rand.Current.Fill(seed);
+                g.Deck.Shuffle();
+                Assert.True(cards.SetEquals(g.Deck.All_Card) && g.Deck.Current_Number == 30);
+            }
+        }
+
         // ---- slips of the rules mended: a drawn card removed twice, the hero's max HP without its listener, Flying,
         // Sleeping, Summon and Miracle_trial ----
 

@@ -52,17 +52,22 @@ namespace Dordaria.Tests
 
         void EndTurn() => g.Gn.Endturn(1, g.Nbturn);
 
-        // Listens as an ability does: notes the phase and the victim's HP it saw, and cancels when told to.
+        // Listens as an ability does: notes the phase and the victim's HP it saw, and cancels or throws when told to.
         class Listener : IGridEventListener
         {
             public List<string> Seen = new List<string>();
-            public bool Cancel;
+            public bool Cancel, Throw;
             public void BeforeEvent(GridEvent e)
             {
                 Seen.Add(e.triggerType + " " + ((GridEvent_Damage)e).Victim.Current_HP);
                 if (Cancel) e.successful = false;
+                if (Throw) throw new System.InvalidOperationException("listener failed");
             }
-            public void AfterEvent(GridEvent e) => Seen.Add(e.triggerType + " " + ((GridEvent_Damage)e).Victim.Current_HP);
+            public void AfterEvent(GridEvent e)
+            {
+                Seen.Add(e.triggerType + " " + ((GridEvent_Damage)e).Victim.Current_HP);
+                if (Throw) throw new System.InvalidOperationException("listener failed");
+            }
         }
 
         // ---- the event queue ----
@@ -95,6 +100,35 @@ namespace Dordaria.Tests
             Hit(soldier, 1, Dragon);
             Assert.Empty(l.Seen);
             Assert.Equal(1, soldier.Current_HP);
+        }
+
+        [Fact]
+        public void AListenerThatThrowsIsLoggedAndTheListenersAfterItStillRun()
+        {
+            Start();
+            var soldier = Put(0, 0);
+            var failing = new Listener { Throw = true };
+            var l = new Listener();
+            foreach (var x in new[] { failing, l })
+            {
+                GridEvent_Damage.instance.RegisterBefore(x);
+                GridEvent_Damage.instance.RegisterAfter(x);
+            }
+            List<string> errors;
+            try
+            {
+                errors = Game.Errors(() => Hit(soldier, 1, Dragon));
+            }
+            finally
+            {
+                foreach (var x in new[] { failing, l })
+                {
+                    GridEvent_Damage.instance.DisregisterBefore(x);
+                    GridEvent_Damage.instance.DisregisterAfter(x);
+                }
+            }
+            Assert.Equal(new[] { "Before 3", "After 2" }, l.Seen);
+            Assert.Equal(2, errors.Count(e => e.Contains("listener failed")));
         }
 
         [Fact]
@@ -168,6 +202,19 @@ namespace Dordaria.Tests
             Assert.Equal(5, Dragon.Current_HP);
             Assert.Equal(2, lancer.Current_Attack);
             Assert.False(lancer.Abilitylist.Exist<Buff_AttackUP>());
+        }
+
+        [Fact]
+        public void AnExtraActionComesBackAtEachTurnStart()
+        {
+            Start();
+            var dragon = Dragon;
+            var lancer = Preput(3, 1, "lancer");
+            lancer.Abilitylist.Add<Mutiple_Attack>();             // one more action each turn
+            EndTurn();
+            Assert.Equal(4, dragon.Current_HP);
+            Assert.Throws<Game_Over>(() => g.Gn.Endturn(0, g.Nbturn));   // the dragon's death wins the stage
+            Assert.Equal(CardState.Graveyard, dragon.Current_Postion);
         }
 
         [Fact]
