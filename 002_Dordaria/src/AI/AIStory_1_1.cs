@@ -137,7 +137,7 @@ namespace Dordaria.AI
 					//出牌
 					Q.print("[AI]出牌",Q.PrintType.Good);
 					// Precondition: the hand holds an affordable card here, or the modulo divides by zero.
-					int idx = RandomAffordableCard();
+					int idx = RandomAffordableCardIndex();
 					Piece p = MyHand.Get_Card(idx, true) as Piece; 
 					// Coverage is weighted up (1.1) and risk down (0.9); a cell worth 1 coverage
 					// and 1 risk scores 0.2.

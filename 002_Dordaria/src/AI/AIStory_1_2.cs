@@ -84,7 +84,7 @@ namespace Dordaria.AI
 						break;
 					}
 					// The hand holds an affordable card here, so the modulo is defined.
-					int idx = RandomAffordableCard();
+					int idx = RandomAffordableCardIndex();
 					Piece p = MyHand.Get_Card(idx, true) as Piece; 
 					// 7x7 bonus grid: cells in the square range around the boss score +1, pulling
 					// placements next to it.

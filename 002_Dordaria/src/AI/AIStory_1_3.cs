@@ -128,7 +128,7 @@ namespace Dordaria.AI
             PlayCard:
                 CustomPrint.Q.print("[AI]出牌", CustomPrint.Q.PrintType.Warning);
                 // The hand index is random among affordable cards; the same idx is passed to AI_PutPiece.
-                int idx = RandomAffordableCard();
+                int idx = RandomAffordableCardIndex();
                 Piece p = MyHand.Get_Card(idx, true) as Piece;
                 AnalyseMatrix resultmat;
                 // At full HP, risk weighs 0.9 against 1.1 coverage. When damaged, coverage rises

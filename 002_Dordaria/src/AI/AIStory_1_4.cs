@@ -128,7 +128,7 @@ namespace Dordaria.AI
             PlayCard:
                 CustomPrint.Q.print("[AI]出牌", CustomPrint.Q.PrintType.Warning);
                 // A random affordable hand slot is chosen. The same idx is later handed to AI_PutPiece.
-                int idx = RandomAffordableCard();
+                int idx = RandomAffordableCardIndex();
                 Piece p = MyHand.Get_Card(idx, true) as Piece;
                 AnalyseMatrix resultmat;
                 // Full HP scores coverage*1.1 - risk*0.9. Below max it becomes coverage*1.5 -

@@ -241,7 +241,7 @@ namespace Dordaria.AI
         /// <summary>
         /// A random index among the hand's cards that the AI's crystals can pay for.
         /// </summary>
-        protected int RandomAffordableCard()
+        protected int RandomAffordableCardIndex()
         {
             List<int> affordable = new List<int>();
             for (int i = 0; i < MyHand.Current_Number; i++)
