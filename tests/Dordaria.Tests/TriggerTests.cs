@@ -234,6 +234,19 @@ namespace Dordaria.Tests
         }
 
         [Fact]
+        public void AnAutoSummonOnAFullGridLeavesThePieceInTheHand()
+        {
+            Start();
+            var card = (Piece)g.Hand.All_Card[0];
+            var summon = card.Abilitylist.Add<Auto_Summon>();
+            foreach (var tile in g.Empty_Tile)
+                Preput(tile.Coordinate.x, tile.Coordinate.y, "lancer");
+            summon.Excute(new GridEvent_Battle_Phase_Start());
+            Events.Settle();
+            Assert.Contains(card, g.Hand.All_Card);
+        }
+
+        [Fact]
         public void ATurnEndAbilityHurtsOnlyAPieceThatDidNotAttack()
         {
             Start();

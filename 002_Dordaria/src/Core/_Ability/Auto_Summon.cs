@@ -39,13 +39,13 @@ namespace Dordaria.Core._Ability
                 // summoned twice from it.
                 if (cs.All_Card.Contains(Me))
                 {
-                    cs.Remove(Me);
                     List<_Tile.Tile> empty_tiles = Grid.Current.Empty_Tile;
                     if (empty_tiles.Count == 0)
                     {
                         return;
 
                     }
+                    cs.Remove(Me);
                     _GridEvent.GridEventManager m = _GridEvent.GridEventManager.instance;
                     _GridEvent.GridEvent_Piece_Enter_Grid et = new _GridEvent.GridEvent_Piece_Enter_Grid();
                     et.ThePiece = Me;
