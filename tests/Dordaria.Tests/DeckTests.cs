@@ -246,6 +246,20 @@ namespace Dordaria.Tests
             }));
         }
 
+        // The server gone after the login: the cards come back empty and the creator says so.
+        [Fact]
+        public void WithTheServerGoneTheCreatorShowsTheError()
+        {
+            Login();
+            var server = File.ReadAllText("LocalServer");
+            try
+            {
+                File.WriteAllText("LocalServer", "http://127.0.0.1:1");
+                Assert.Contains("Text \"GetCardFailed\"", OpenCreator("click DeckCreator"));
+            }
+            finally { File.WriteAllText("LocalServer", server); }
+        }
+
         [Fact]
         public void InLocalModeTheSelectorAndTheCreatorWorkOnThePlayersFiles()
         {
@@ -257,7 +271,7 @@ namespace Dordaria.Tests
             Drag("militia");
             Game.Do("type DeckName local1", "click Confirm");
             Assert.Contains("Text \"上传卡组成功\"", Screen());
-            Assert.Contains("local1", File.ReadAllText(Application.persistentDataPath + "PlayerDecks"));
+            Assert.Contains("local1", File.ReadAllText(Application.persistentDataPath + "/PlayerDecks"));
             Game.Do("click Ok", "click Back");
             MainMenu();
             Assert.Contains("Text \"local1\"", OpenSelector());

@@ -28,10 +28,7 @@ namespace Dordaria.NetCommunication
         {
             try
             {
-				// The file name is appended to persistentDataPath with no separator, so the file
-				// sits beside that folder rather than inside it, and every other local file in
-				// this class follows the same rule.
-				string tmpVersion = File.ReadAllText(Application.persistentDataPath + "Version");
+				string tmpVersion = File.ReadAllText(Application.persistentDataPath + "/Version");
                 if (tmpVersion != GlobalConstants.Version)
                 {
                     // The throw only exists to send a mismatch into the same catch branch as a
@@ -53,8 +50,8 @@ namespace Dordaria.NetCommunication
         {
 			// The version stamp is written first, so the next VersionCheck passes even if one of
 			// the later writes fails.
-			File.WriteAllText(Application.persistentDataPath + "Version", GlobalConstants.Version, Encoding.UTF8);
-			File.WriteAllText(Application.persistentDataPath + "PlayerCards", "{\"allcards\":[{\"pk_card\":\"p001\",\"quantity\":3},{\"pk_card\":\"p002\",\"quantity\":3},{\"pk_card\":\"p003\",\"quantity\":3},{\"pk_card\":\"p004\",\"quantity\":3},{\"pk_card\":\"p005\",\"quantity\":3},{\"pk_card\":\"p006\",\"quantity\":3},{\"pk_card\":\"p007\",\"quantity\":3},{\"pk_card\":\"p008\",\"quantity\":3},{\"pk_card\":\"p009\",\"quantity\":3},{\"pk_card\":\"p010\",\"quantity\":3},{\"pk_card\":\"p011\",\"quantity\":3},{\"pk_card\":\"p012\",\"quantity\":3},{\"pk_card\":\"p013\",\"quantity\":3},{\"pk_card\":\"p014\",\"quantity\":3},{\"pk_card\":\"p015\",\"quantity\":3},{\"pk_card\":\"p016\",\"quantity\":3},{\"pk_card\":\"p017\",\"quantity\":3},{\"pk_card\":\"p018\",\"quantity\":3},{\"pk_card\":\"p021\",\"quantity\":3},{\"pk_card\":\"p023\",\"quantity\":3},{\"pk_card\":\"p024\",\"quantity\":3},{\"pk_card\":\"p026\",\"quantity\":3},{\"pk_card\":\"p027\",\"quantity\":3},{\"pk_card\":\"p028\",\"quantity\":3},{\"pk_card\":\"p029\",\"quantity\":3},{\"pk_card\":\"p030\",\"quantity\":3},{\"pk_card\":\"p031\",\"quantity\":3},{\"pk_card\":\"p032\",\"quantity\":3},{\"pk_card\":\"p033\",\"quantity\":3},{\"pk_card\":\"p035\",\"quantity\":3},{\"pk_card\":\"p037\",\"quantity\":3},{\"pk_card\":\"p038\",\"quantity\":3},{\"pk_card\":\"p039\",\"quantity\":3},{\"pk_card\":\"p040\",\"quantity\":3},{\"pk_card\":\"p044\",\"quantity\":3},{\"pk_card\":\"p077\",\"quantity\":3},{\"pk_card\":\"p099\",\"quantity\":3},{\"pk_card\":\"p101\",\"quantity\":3},{\"pk_card\":\"p103\",\"quantity\":3},{\"pk_card\":\"s001\",\"quantity\":3},{\"pk_card\":\"s002\",\"quantity\":3},{\"pk_card\":\"s005\",\"quantity\":3},{\"pk_card\":\"s008\",\"quantity\":3},{\"pk_card\":\"s009\",\"quantity\":3},{\"pk_card\":\"s016\",\"quantity\":3},{\"pk_card\":\"s017\",\"quantity\":3},{\"pk_card\":\"s020\",\"quantity\":3},{\"pk_card\":\"s021\",\"quantity\":3},{\"pk_card\":\"s026\",\"quantity\":3},{\"pk_card\":\"s028\",\"quantity\":3},{\"pk_card\":\"s037\",\"quantity\":3},{\"pk_card\":\"s040\",\"quantity\":3},{\"pk_card\":\"s041\",\"quantity\":3}]}", Encoding.UTF8);
+			File.WriteAllText(Application.persistentDataPath + "/Version", GlobalConstants.Version, Encoding.UTF8);
+			File.WriteAllText(Application.persistentDataPath + "/PlayerCards", "{\"allcards\":[{\"pk_card\":\"p001\",\"quantity\":3},{\"pk_card\":\"p002\",\"quantity\":3},{\"pk_card\":\"p003\",\"quantity\":3},{\"pk_card\":\"p004\",\"quantity\":3},{\"pk_card\":\"p005\",\"quantity\":3},{\"pk_card\":\"p006\",\"quantity\":3},{\"pk_card\":\"p007\",\"quantity\":3},{\"pk_card\":\"p008\",\"quantity\":3},{\"pk_card\":\"p009\",\"quantity\":3},{\"pk_card\":\"p010\",\"quantity\":3},{\"pk_card\":\"p011\",\"quantity\":3},{\"pk_card\":\"p012\",\"quantity\":3},{\"pk_card\":\"p013\",\"quantity\":3},{\"pk_card\":\"p014\",\"quantity\":3},{\"pk_card\":\"p015\",\"quantity\":3},{\"pk_card\":\"p016\",\"quantity\":3},{\"pk_card\":\"p017\",\"quantity\":3},{\"pk_card\":\"p018\",\"quantity\":3},{\"pk_card\":\"p021\",\"quantity\":3},{\"pk_card\":\"p023\",\"quantity\":3},{\"pk_card\":\"p024\",\"quantity\":3},{\"pk_card\":\"p026\",\"quantity\":3},{\"pk_card\":\"p027\",\"quantity\":3},{\"pk_card\":\"p028\",\"quantity\":3},{\"pk_card\":\"p029\",\"quantity\":3},{\"pk_card\":\"p030\",\"quantity\":3},{\"pk_card\":\"p031\",\"quantity\":3},{\"pk_card\":\"p032\",\"quantity\":3},{\"pk_card\":\"p033\",\"quantity\":3},{\"pk_card\":\"p035\",\"quantity\":3},{\"pk_card\":\"p037\",\"quantity\":3},{\"pk_card\":\"p038\",\"quantity\":3},{\"pk_card\":\"p039\",\"quantity\":3},{\"pk_card\":\"p040\",\"quantity\":3},{\"pk_card\":\"p044\",\"quantity\":3},{\"pk_card\":\"p077\",\"quantity\":3},{\"pk_card\":\"p099\",\"quantity\":3},{\"pk_card\":\"p101\",\"quantity\":3},{\"pk_card\":\"p103\",\"quantity\":3},{\"pk_card\":\"s001\",\"quantity\":3},{\"pk_card\":\"s002\",\"quantity\":3},{\"pk_card\":\"s005\",\"quantity\":3},{\"pk_card\":\"s008\",\"quantity\":3},{\"pk_card\":\"s009\",\"quantity\":3},{\"pk_card\":\"s016\",\"quantity\":3},{\"pk_card\":\"s017\",\"quantity\":3},{\"pk_card\":\"s020\",\"quantity\":3},{\"pk_card\":\"s021\",\"quantity\":3},{\"pk_card\":\"s026\",\"quantity\":3},{\"pk_card\":\"s028\",\"quantity\":3},{\"pk_card\":\"s037\",\"quantity\":3},{\"pk_card\":\"s040\",\"quantity\":3},{\"pk_card\":\"s041\",\"quantity\":3}]}", Encoding.UTF8);
 			AllDeckAnswer newPlayerDeck = new AllDeckAnswer()
 			{
 				alldecks = new List<Onedeck>
@@ -98,7 +95,7 @@ namespace Dordaria.NetCommunication
 			};
 			
 
-			File.WriteAllText(Application.persistentDataPath + "PlayerDecks", JsonMapper.ToJson(newPlayerDeck), Encoding.UTF8);
+			File.WriteAllText(Application.persistentDataPath + "/PlayerDecks", JsonMapper.ToJson(newPlayerDeck), Encoding.UTF8);
 			
 			CustomPrint.Q.print("UpdateVersion",CustomPrint.Q.PrintType.Critical);
 		}
@@ -131,7 +128,7 @@ namespace Dordaria.NetCommunication
                 if (GlobalConstants.LocalMode)
                 {
                     VersionCheck();
-                    answer = JsonMapper.ToObject<AllDeckAnswer>(File.ReadAllText(Application.persistentDataPath + "PlayerDecks"));
+                    answer = JsonMapper.ToObject<AllDeckAnswer>(File.ReadAllText(Application.persistentDataPath + "/PlayerDecks"));
                 }
                 else
                 {
@@ -180,7 +177,7 @@ namespace Dordaria.NetCommunication
                     try
                     {
                         VersionCheck();
-                        answer = JsonMapper.ToObject<AllCardAnswer>(File.ReadAllText(Application.persistentDataPath + "PlayerCards"));
+                        answer = JsonMapper.ToObject<AllCardAnswer>(File.ReadAllText(Application.persistentDataPath + "/PlayerCards"));
                     }
                     catch 
                     {
@@ -189,7 +186,7 @@ namespace Dordaria.NetCommunication
                    }
                     // The file is parsed a second time because the read in the try block may have
                     // failed before the defaults were rewritten.
-                    answer = JsonMapper.ToObject<AllCardAnswer>(File.ReadAllText(Application.persistentDataPath + "PlayerCards"));
+                    answer = JsonMapper.ToObject<AllCardAnswer>(File.ReadAllText(Application.persistentDataPath + "/PlayerCards"));
                 }
                 else
                 {
@@ -197,6 +194,11 @@ namespace Dordaria.NetCommunication
                 	WWW www = new WWW(GlobalConstants.db_url + "/card/getAllCards?access_token="+GlobalConstants.access_token);
                 	yield return www;
                 	CustomPrint.Q.print("读取卡牌完毕" + www.text,CustomPrint.Q.PrintType.Net);
+                	if (www.text.Length == 0)
+                	{
+                		callback.Invoke(new List<OneCard>());
+                		yield break;
+                	}
                 	answer = JsonMapper.ToObject<AllCardAnswer>(www.text);
 				}
 				callback.Invoke(answer.allcards);
@@ -252,7 +254,7 @@ namespace Dordaria.NetCommunication
         {
             if (GlobalConstants.LocalMode)
             {
-                string lines = File.ReadAllText(Application.persistentDataPath + "PlayerDecks");
+                string lines = File.ReadAllText(Application.persistentDataPath + "/PlayerDecks");
                 AllDeckAnswer answer = JsonMapper.ToObject<AllDeckAnswer>(lines);
                 for (int i = 0; i < answer.alldecks.Count; i++)
                 {
@@ -268,7 +270,7 @@ namespace Dordaria.NetCommunication
                         };
                     }
                 }
-                File.WriteAllText(Application.persistentDataPath + "PlayerDecks", JsonMapper.ToJson(answer), Encoding.UTF8);
+                File.WriteAllText(Application.persistentDataPath + "/PlayerDecks", JsonMapper.ToJson(answer), Encoding.UTF8);
                 callback.Invoke("{\"success\":true}");
                 yield return null;
             }
