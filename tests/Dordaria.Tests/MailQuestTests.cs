@@ -1,3 +1,4 @@
+using System.Linq;
 using Dordaria._GridEvent;
 using Dordaria.Core;
 using Dordaria.NetCommunication.Quest;
@@ -7,7 +8,8 @@ using Xunit;
 namespace Dordaria.Tests
 {
     // The main menu's mail box (MailManager, MailObject) and quests (QuestManager, QuestObject), against the server's
-    // mail and quests of a new player: a gift of 100 gold and 300 dust, a card; a quest to win one battle for 100 gold.
+    // mail and quests of a new player: a gift of 100 gold and 300 dust, a card; three daily quests, one to win a battle
+    // for 100 gold.
     [Collection("Game")]
     public class MailQuestTests
     {
@@ -52,6 +54,9 @@ namespace Dordaria.Tests
             Player.Run(1);
             Game.Do("click Quest");
             Assert.Contains("progress \"1/1\"", Menu.Screen);
+            // The three folded entries stack 100 high with a gap of 10.
+            var tops = Object.FindObjectsOfType<QuestObject>().Select(q => q.GetComponent<RectTransform>().anchoredPosition.y);
+            Assert.Equal(new[] { -50f, -160f, -270f }, tops.OrderByDescending(y => y));
             Assert.DoesNotContain("alreadyReceived", Menu.Screen);
 
             Game.Do("click receive");

@@ -124,9 +124,10 @@ namespace Dordaria.NetCommunication.Quest
         }
 
         /// <summary>
-        /// 展开时的高度
+        /// The size LayOut spaces by: the expanded height, which a set changes, while expanded, and
+        /// MailNormalHeight while folded.
         /// </summary>
-        public float Height { get => height; set => height = value; }
+        public float Height { get => expended ? height : MailNormalHeight; set => height = value; }
 
 
     public void ExpendAndFold()
