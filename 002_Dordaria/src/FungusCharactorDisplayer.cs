@@ -50,10 +50,10 @@ public class FungusCharactorDisplayer : MonoBehaviour {
         charac.transform.position = position;
         if(reverse)
             charac.transform.localRotation = new Quaternion(0,180.0f,0,0);
-        // A Scal of 10 leaves the size unchanged and 20 doubles it. The factor stacks on the
-        // current scale each time the character is shown.
+        // A Scal of 10 leaves the size unchanged and 20 doubles the character's own size, however
+        // often it is shown.
         if(Scal!=10.0f)
-            charac.transform.localScale *= Scal/10.0f;
+            charac.transform.localScale = Vector3.one * (Scal/10.0f);
         charac.Show(fade);
     }
 
