@@ -275,6 +275,15 @@ namespace Dordaria.Tests
             Game.Do("click Ok", "click Back");
             MainMenu();
             Assert.Contains("Text \"local1\"", OpenSelector());
+
+            // The empty slot's new deck is added to the file.
+            OpenCreator("click deck4", "click start");
+            Game.Do("click Human", "type DeckName local2", "click NextHero");
+            foreach (var card in new[] { "thundercontroller", "sneaker", "dribbler", "lycan_assaulter", "light_lancer" })
+                Drag(card, 3);
+            Game.Do("click Confirm", "click Ok", "click Back");
+            MainMenu();
+            Assert.Contains("Text \"local2\"", OpenSelector());
         }
     }
 }

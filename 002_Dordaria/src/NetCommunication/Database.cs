@@ -247,8 +247,9 @@ namespace Dordaria.NetCommunication
         }
 
         /// <summary>
-        /// In LocalMode this replaces the stored deck whose pk_deck matches. When no deck matches,
-        /// the file is rewritten unchanged and success is still reported.
+        /// In LocalMode this replaces the stored deck whose pk_deck matches, and a pk_deck of -1, a
+        /// new deck, is added with the deck count as its pk_deck. For any other pk_deck that no deck
+        /// matches, the file is rewritten unchanged and success is still reported.
         /// </summary>
         public IEnumerator StartEditOneDeck(int pk_deck,string pk_hero,string deck_name,string deck,string tag,Action<string> callback)
         {
@@ -270,6 +271,8 @@ namespace Dordaria.NetCommunication
                         };
                     }
                 }
+                if (pk_deck == -1)
+                    answer.alldecks.Add(new Onedeck() { pk_deck = answer.alldecks.Count, pk_hero = GlobalConstants.HeroNameToHeroId[pk_hero], deck = deck, deck_name = deck_name, tag = tag });
                 File.WriteAllText(Application.persistentDataPath + "/PlayerDecks", JsonMapper.ToJson(answer), Encoding.UTF8);
                 callback.Invoke("{\"success\":true}");
                 yield return null;
