@@ -251,13 +251,7 @@ namespace Dordaria.Tests
         public void WithTheServerGoneTheCreatorShowsTheError()
         {
             Login();
-            var server = File.ReadAllText("LocalServer");
-            try
-            {
-                File.WriteAllText("LocalServer", "http://127.0.0.1:1");
-                Assert.Contains("Text \"GetCardFailed\"", OpenCreator("click DeckCreator"));
-            }
-            finally { File.WriteAllText("LocalServer", server); }
+            Game.WithoutServer(() => Assert.Contains("Text \"GetCardFailed\"", OpenCreator("click DeckCreator")));
         }
 
         [Fact]

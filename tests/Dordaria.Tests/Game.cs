@@ -42,6 +42,15 @@ namespace Dordaria.Tests
             return errors;
         }
 
+        // Plays with the server's address (the file LocalServer) pointing where nothing listens.
+        public static void WithoutServer(Action play)
+        {
+            var server = File.ReadAllText("LocalServer");
+            File.WriteAllText("LocalServer", "http://127.0.0.1:1");
+            try { play(); }
+            finally { File.WriteAllText("LocalServer", server); }
+        }
+
         public static string Do(params string[] commands)
         {
             var printed = "";

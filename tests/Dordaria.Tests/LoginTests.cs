@@ -37,6 +37,15 @@ namespace Dordaria.Tests
         }
 
         [Fact]
+        public void WithTheServerGoneRegisteringSaysSoAndEndsItsLoading()
+        {
+            Game.Begin();
+            Game.WithoutServer(() => Game.Do("type NewUserId nobody", "type NewPassword pw", "type RepeatPassword pw", "click Register"));
+            Assert.Contains("RegisterMessage \"无法连接服务器\"", Menu.Screen);
+            Assert.DoesNotContain("新用户注册", Menu.Screen);
+        }
+
+        [Fact]
         public void MismatchedRepeatedPasswordIsRefused()
         {
             var user = Menu.NewUser("mism");

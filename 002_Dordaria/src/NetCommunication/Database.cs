@@ -225,6 +225,11 @@ namespace Dordaria.NetCommunication
                     WWW www = new WWW(GlobalConstants.db_url + "/user/heros?access_token=" + GlobalConstants.access_token);
                     yield return www;
                     CustomPrint.Q.print("读取英雄完毕" + www.text,CustomPrint.Q.PrintType.Net);
+                    if (www.text.Length == 0)
+                    {
+                        callback.Invoke(new List<string>());
+                        yield break;
+                    }
                     AllHeroAnswer answer2 = JsonMapper.ToObject<AllHeroAnswer>(www.text);
                     for (int i = 0; i < answer2.heros.Count; i++)
                     {

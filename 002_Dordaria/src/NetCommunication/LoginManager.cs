@@ -157,6 +157,12 @@ namespace Dordaria.NetCommunication
 			CustomPrint.Q.print(GlobalConstants.db_url + "/user/register.json?user_id=" + id + "&name=" + id, CustomPrint.Q.PrintType.Error);
 		    yield return www;
 		    CustomPrint.Q.print(www.text, CustomPrint.Q.PrintType.Error);
+		    if (www.text.Length == 0)
+		    {
+			    rtext.text = "无法连接服务器";
+			    LoadingManager.Loadfinish("新用户注册");
+			    yield break;
+		    }
 		    RegisterAnswer answer = JsonMapper.ToObject<RegisterAnswer>(www.text);
 		    if (answer.success)
 			    rtext.text = "注册成功";
